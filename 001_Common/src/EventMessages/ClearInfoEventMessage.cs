@@ -1,0 +1,10 @@
+namespace Common.EventMessages
+{
+    public class ClearInfoEventMessage
+    {
+        public ClearInfoEventMessage()
+        {
+
+        }
+    }
+}

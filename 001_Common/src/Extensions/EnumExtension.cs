@@ -1,0 +1,19 @@
+using Common.Properties;
+using System;
+using System.Resources;
+using System.Threading;
+
+namespace Common.Extensions
+{
+    public static class EnumExtension
+    {
+        public static string GetDisplayName(this Enum e)
+        {
+            ResourceManager rm = new ResourceManager(typeof(Resources)); // get the object of ResourceManager
+            string pathC = Thread.CurrentThread.CurrentCulture.TextInfo.ToTitleCase(e.ToString().ToLower().Replace("_", " ")).Replace(" ", "");
+            string enumName = "ErrorType_" + pathC;
+            string res = rm.GetString(enumName);
+            return string.IsNullOrWhiteSpace(res) ? string.Format("[[{0}]]", e) : res;
+        }
+    }
+}

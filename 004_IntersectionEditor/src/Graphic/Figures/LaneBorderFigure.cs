@@ -1,0 +1,15 @@
+using DynamicGeometry;
+
+namespace IntersectionEditor.Graphic.Figures
+{
+    /// <summary>
+    /// The outline polygon of a lane, drawn below the lane line (825).
+    /// </summary>
+    public class LaneBorderFigure : PolygonBase
+    {
+        public LaneBorderFigure() : base()
+        {
+            ZIndex = 800;
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Common.Properties;
+
+namespace J2735.Checks
+{
+    /// <summary>
+    /// Checks a whole lane list: the list size, duplicate lane IDs, duplicate lane-to-lane
+    /// connections, and diverge/merge marking.
+    /// </summary>
+    public class LaneListCheck : IPlausibilityCheck<ILaneList>
+    {
+        private readonly GenericLaneCheck genericLaneCheck;
+        private readonly ConnectionCheck connectionCheck;
+
+        public ICollection<PlausibilityIssue> Check(ILaneList candidate, string parentPath)
+        {
+            // Collects every lane's node list so that group IDs can be compared across lanes after
+            // the loop.
+            var nodeListToCheckCollisions = new List<NodeListXY>();
+            if (candidate == null)
+                return null;
+
+            var list = new HashSet<PlausibilityIssue>();
+            var path = Path.Combine(parentPath ?? "", candidate.ToString());
+
+            var unitParentPath = parentPath;
+            int length = candidate.BackArray.Length;
+            // More than 255 lanes is reported, but the lanes are still checked.
+            if (length > 255)
+            {
+                list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
+                    PlausibilityCode.INVALID_SEQUENCE_SIZE, path,
+                    string.Format(Resources.Plausi_LaneListSizeIsInvalid, length), Common.EventMessages.InfoTypeEnum.PlausiInvalidLaneListSize));
+            }
+
+            var laneDictionary = new Dictionary<byte, GenericLane>();
+            var connectionLaneKeyValue = new Dictionary<(byte, byte), Connection>();
+            for (var i = 0; i < candidate.BackArray.Length; i++)
+            {
+                var lane = candidate.BackArray[i];
+                nodeListToCheckCollisions.Add(lane.nodeList);
+                // A second lane with the same ID is FATAL. Only the first occurrence is kept in
+                // the dictionary.
+                if (laneDictionary.ContainsKey(lane.laneID))
+                {
+                    var lanePath = Path.Combine(unitParentPath, lane.ToString());
+                    var msg = string.Format(Resources.Plausi_LaneIDIsDuplicated, lane.laneID);
+                    list.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL,
+                        PlausibilityCode.DUPLICATED_LANE_ID,
+                        lanePath, msg, Common.EventMessages.InfoTypeEnum.PlausiDuplicationLaneID));
+                }
+                else
+                {
+                    laneDictionary.Add(lane.laneID, lane);
+                }
+
+                list.AddRange(genericLaneCheck.Check(lane, unitParentPath));
+
+                var connections = lane.connectsTo?.BackArray;
+                if (connections != null)
+                    for (var j = 0; j < connections.Length; j++)
+                    {
+                        list.AddRange(connectionCheck.Check(connections[j], path));
+                        // The key is the pair (source lane, destination lane). The destination is
+                        // cast to byte, so values above 255 wrap and may collide.
+                        var key = (lane.laneID, (byte)connections[j].connectingLane.lane);
+                        if (connectionLaneKeyValue.TryGetValue(key, out var value))
+                        {
+                            var connectionPath = Path.Combine(unitParentPath, lane.ToString(),
+                                value + $" [{j}]");
+                            var msg = string.Format(Resources.Plausi_TrafficStreamKeyIsDuplicated,
+                                lane.laneID, connections[j].connectingLane.lane);
+                            list.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
+                                PlausibilityCode.DUPLICATED_TRAFFICSTREAM_KEY,
+                                connectionPath, msg, Common.EventMessages.InfoTypeEnum.PlausiDupKeyConnMap));
+                        }
+                        else
+                        {
+                            connectionLaneKeyValue.Add(key, connections[j]);
+                        }
+                    }
+            }
+
+            // Runs after the loop so that all lanes' nodes are known.
+            CheckDivergeAndMergePoint(nodeListToCheckCollisions, list,
+                path);
+
+            return list;
+        }
+
+        public LaneListCheck()
+        {
+            genericLaneCheck = new GenericLaneCheck();
+            connectionCheck = new ConnectionCheck();
+        }
+
+        /// <summary>
+        /// Every node group with a non-zero GroupID must mark a diverge or merge point.
+        /// </summary>
+        private void CheckDivergeAndMergePoint(List<NodeListXY> nodeListXies, ISet<PlausibilityIssue> message, string path)
+        {
+            var listAllNodeXY = new List<NodeXY>();
+            nodeListXies.Select(a =>
+            {
+                // Direct cast: a node list that does not hold a NodeSetXY makes this throw.
+                var res = (NodeSetXY)a.Item;
+                return res.BackArray;
+            }).ToList().ForEach(i => i.ToList().ForEach(j => listAllNodeXY.Add(j)));
+
+            var groupByNode = listAllNodeXY.GroupBy(l => l.GroupID).Where(i => i.Key != 0).ToList();
+            foreach (var group in groupByNode)
+            {
+                var groupNodesByGroupID = group.Select(x => x).ToList();
+                var found = false;
+                for (var i = 0; i < groupNodesByGroupID.Count; i++)
+                {
+                    var localNodeAttributsXy = groupNodesByGroupID[i].attributes.localNode?.BackArray;
+                    // Overwritten on each iteration, so only the last node in the group decides
+                    // the outcome.
+                    found = localNodeAttributsXy?.FirstOrDefault(a =>
+                        a.ItemElementName == NodeAttributeXYName.divergePoint ||
+                        a.ItemElementName == NodeAttributeXYName.mergePoint) != null;
+                }
+
+                if (!found)
+                {
+                    message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
+                        PlausibilityCode.MISSING_DIVERGE_MERGE_ATTRIBUTE,
+                        path, Resources.DivergePointMergePointShouldBeSet, Common.EventMessages.InfoTypeEnum.PlausiIDAMDivergeMerge));
+                }
+            }
+        }
+    }
+}

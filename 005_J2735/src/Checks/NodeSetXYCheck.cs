@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using Common.Properties;
+
+namespace J2735.Checks
+{
+    /// <summary>
+    /// Checks the node count and then each node.
+    /// </summary>
+    public class NodeSetXYCheck : IPlausibilityCheck<NodeSetXY>
+    {
+        private readonly NodeXYCheck nodeXYCheck;
+
+        public ICollection<PlausibilityIssue> Check(NodeSetXY candidate, string parentPath)
+        {
+            if (candidate is null)
+                return null;
+            var list = new HashSet<PlausibilityIssue>();
+            var str = parentPath;
+            int length = candidate.BackArray.Length;
+            // A node set needs 2 to 63 nodes. The nodes are still checked even when the count is
+            // out of range.
+            if (length < 2 || length > 63)
+            {
+                list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
+                  PlausibilityCode.INVALID_SEQUENCE_SIZE,
+                  str, string.Format(Resources.Plausi_NumberOfNodesIsInvalid, length, 2, 63), Common.EventMessages.InfoTypeEnum.PlausiNumberOfNodes));
+            }
+
+            for (var i = 0; i < candidate.BackArray.Length; i++)
+            {
+                var nodeXy = candidate.BackArray[i];
+                list.AddRange(nodeXYCheck.Check(nodeXy, str));
+            }
+
+            return list;
+        }
+
+        public NodeSetXYCheck()
+        {
+            nodeXYCheck = new NodeXYCheck();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Xml.Serialization;
+
+namespace J2735
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute()]
+    public enum DirectionOfUse
+    {
+
+        /// <remarks/>
+        unavailable,
+
+        /// <remarks/>
+        forward,
+
+        /// <remarks/>
+        reverse,
+
+        /// <remarks/>
+        both,
+    }
+}

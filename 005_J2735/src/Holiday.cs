@@ -1,0 +1,19 @@
+using System;
+using System.Xml.Serialization;
+
+namespace J2735
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute()]
+    public enum Holiday
+    {
+
+        /// <remarks/>
+        weekday,
+
+        /// <remarks/>
+        holiday,
+    }
+}
