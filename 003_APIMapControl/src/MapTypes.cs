@@ -53,7 +53,7 @@ namespace APIMapControl {
                 // too because it depends on the name.
                 currentMapLayerName = value;
                 if (PropertyChanged != null) {
-                    PropertyChanged(this, new PropertyChangedEventArgs(nameof(currentMapLayerName)));
+                    PropertyChanged(this, new PropertyChangedEventArgs(nameof(CurrentMapLayerName)));
                     PropertyChanged(this, new PropertyChangedEventArgs(nameof(CurrentMapLayer)));
                 }
             }

@@ -55,6 +55,7 @@ namespace Common.Config
         /// <param name="configPath"></param>
         public void WriteConfigFile(String configPath)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(configPath));
             using (FileStream fs = File.Create(configPath))
             {
                 serializer.Serialize(fs, this);

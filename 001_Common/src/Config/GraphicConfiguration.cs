@@ -4,10 +4,13 @@ namespace Common.Config
 {
     public class GraphicConfiguration
     {
-        public string DEFAULT_EGRESSCOLOR = Color.FromArgb(122, 0, 191, 255).ToString();
-        public string DEFAULT_INGRESSCOLOR = Color.FromArgb(122, 255, 78, 78).ToString();
-        public string DEFAULT_BorderBothDir = Color.FromArgb(122, 128, 0, 128).ToString();
-        public string DEFAULT_BorderNoDir = Color.FromArgb(122, 255, 140, 0).ToString();
+        // The "#AARRGGBB" texts of Color.FromArgb(122, 0, 191, 255), (122, 255, 78, 78),
+        // (122, 128, 0, 128) and (122, 255, 140, 0), written out so the configuration needs no
+        // WPF media types.
+        public string DEFAULT_EGRESSCOLOR = "#7A00BFFF";
+        public string DEFAULT_INGRESSCOLOR = "#7AFF4E4E";
+        public string DEFAULT_BorderBothDir = "#7A800080";
+        public string DEFAULT_BorderNoDir = "#7AFF8C00";
 
         private string egressColor;
         private string ingressColor;

@@ -18,5 +18,10 @@ namespace Common.EventMessages
             Message = message;
             InfoType = infoType;
         }
+
+        public InfoEventMessage(DateTime time, InfoLevelEnum level, string path, string message)
+            : this(time, level, path, message, InfoTypeEnum.INFO)
+        {
+        }
     }
 }

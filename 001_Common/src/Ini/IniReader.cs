@@ -109,7 +109,7 @@ namespace Common.Ini
                     }
                     else
                     {
-                        Common.Logging.Logger.GetLog.Invoke().Warn("Expected format is key=value: " + line);
+                        Common.Logger.GetLog.Invoke().Warn("Expected format is key=value: " + line);
                     }
                 }
 
@@ -140,7 +140,7 @@ namespace Common.Ini
             }
             catch (Exception e)
             {
-                Common.Logging.Logger.GetLog.Invoke().Error("Could not get info for section=" + section + " and key=" + key, e);
+                Common.Logger.GetLog.Invoke().Error("Could not get info for section=" + section + " and key=" + key, e);
             }
 
             return v;

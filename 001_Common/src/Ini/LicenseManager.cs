@@ -175,7 +175,7 @@ namespace Common.Ini
                     // feature entry is missing or its last field is blank.
                     var version = args.Last();
 
-                    Logging.Logger.GetLog.Invoke().Info("License version: " + version);
+                    Logger.GetLog.Invoke().Info("License version: " + version);
 
                     if (!string.IsNullOrWhiteSpace(version))
                     {
@@ -227,7 +227,7 @@ namespace Common.Ini
             catch (Exception e)
             {
                 // A null version or a non-numeric part ends here and yields false.
-                Logging.Logger.GetLog.Invoke().Error(e.Message, e);
+                Logger.GetLog.Invoke().Error(e.Message, e);
             }
             
 
@@ -269,7 +269,7 @@ namespace Common.Ini
 
             string signedMsg = allLines.Substring(0, idx + 1);
 
-            return Common.Hash.Signature.CheckSig(signedMsg, GetLicenseKey(iniReader), IsLocalEnhancement(iniReader));
+            return Common.Ini.Signature.CheckSig(signedMsg, GetLicenseKey(iniReader), IsLocalEnhancement(iniReader));
         }
 
         [LicenseStatus(LicenseStatusCode.EXPIRED)]
@@ -312,7 +312,7 @@ namespace Common.Ini
             }
             catch(Exception e)
             {
-                Logging.Logger.GetLog?.Invoke().Error(e.Message, e);
+                Logger.GetLog?.Invoke().Error(e.Message, e);
             }
 
             return local;

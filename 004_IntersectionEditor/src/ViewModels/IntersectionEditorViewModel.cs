@@ -511,7 +511,7 @@ namespace IntersectionEditor.ViewModels
                 DrawPanelHeader = Resources.DrawPanel;
             }
 
-            if (SearchPositionVM.SelectedMapTile != APIMapControl.MapType.WMS) {
+            if (SearchPositionVM.SelectedMapTile != APIMapControl.MapType.WebMapService) {
                 DrawPanelHeader = Resources.DrawPanel;
             }
         }

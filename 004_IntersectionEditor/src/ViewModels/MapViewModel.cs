@@ -673,7 +673,7 @@ namespace IntersectionEditor.ViewModels
                     case MapType.OpenStreetMap:
                         SetOpenStreetMap();
                         break;
-                    case MapType.GoogMap:
+                    case MapType.GoogleStaticImageMap:
                         SetGoogleMap();
                         break;
                     case MapType.WebMapTileService:
@@ -1032,7 +1032,7 @@ namespace IntersectionEditor.ViewModels
 
         private void SetGoogleMap()
         {
-            this.TopologyVM.MapType = MapType.GoogMap;
+            this.TopologyVM.MapType = MapType.GoogleStaticImageMap;
             mapControl.SetWebProjection();
             var googleMapsKey = ConfigConstants.GetGoogleMapsAPIKey(SSAP, 
                 BaseViewModel.TLAS, ConfigurationSet.GetInstance().EditorConfig.GoogleMapsAPIKey, false);
@@ -1067,13 +1067,13 @@ namespace IntersectionEditor.ViewModels
                 switch (webServiceConfig.Projection)
                 {
                     case "epsg:3395":
-                        mapControl.SetProjectionType(APIMapControl.ProjectionEnum.Epsg3395);
+                        mapControl.SetProjectionType(APIMapControl.ProjectionEnum.WorldMercatorProjection);
                         break;
                     case "epsg:25832":
-                        mapControl.SetProjectionType(APIMapControl.ProjectionEnum.Epsg25832);
+                        mapControl.SetProjectionType(APIMapControl.ProjectionEnum.GeoApiProjection);
                         break;
                     case "epsg:3857":
-                        mapControl.SetProjectionType(APIMapControl.ProjectionEnum.Epsg3857_Default);
+                        mapControl.SetProjectionType(APIMapControl.ProjectionEnum.WebMercatorProjection);
                         break;
                     default:
                         InfoEventMessage msg = new InfoEventMessage(DateTime.Now, InfoLevelEnum.Error,

@@ -206,11 +206,11 @@ namespace IntersectionEditor.ViewModels
         }
 
         /// <summary>
-        /// Hybrid is never restored; a revert from it falls back to Aerial.
+        /// Steps back to the map type selected before the current one.
         /// </summary>
         public void Handle(EventMessages.RevertSelectedMapTileMessage message)
         {
-            this.selectedMapTile = (this.previousMapType == MapType.Hybrid) ? MapType.Aerial : this.previousMapType;
+            this.selectedMapTile = this.previousMapType;
             NotifyOfPropertyChange("SelectedMapTile");
         }
 

@@ -1,0 +1,10 @@
+namespace Common.Views
+{
+    public partial class InfoListView
+    {
+        public InfoListView()
+        {
+            InitializeComponent();
+        }
+    }
+}
