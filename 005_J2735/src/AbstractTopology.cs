@@ -265,7 +265,7 @@ namespace J2735
         /// </summary>
         /// <param name="childObject">a speed limit or a lane or a RefPoint (Should be only one).</param>
         /// <param name="index">Index of the child object being added.</param>
-        public virtual void AddChild(ITopologyObject childObject, int index)
+        public virtual void AddChild(ITopologyObject childObject, int index = -1)
         {
             // Parent is set before the type is known, so an unsupported child is still linked to
             // this topology when the exception below is thrown.

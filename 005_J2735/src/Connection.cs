@@ -142,7 +142,7 @@ namespace J2735
         /// </summary>
         /// <param name="childObject">Object to be added</param>
         /// <param name="index">Index for insertion</param>
-        public void AddChild(ITopologyObject childObject, int index)
+        public void AddChild(ITopologyObject childObject, int index = -1)
         {
 
             var userType = childObject as RestrictionUserType;

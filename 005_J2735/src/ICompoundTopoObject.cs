@@ -14,7 +14,7 @@ namespace J2735
         /// </summary>
         /// <param name="childObject">From type Lane expected</param>
         /// <param name="index">The position where the element should be placed (starting from 0)</param>
-        void AddChild(ITopologyObject childObject, int index);
+        void AddChild(ITopologyObject childObject, int index = -1);
 
         /// <summary>
         /// Checks if the given child could be inserted into the collection with the given index.

@@ -184,6 +184,15 @@ namespace J2735
             }
         }
 
+        public bool CanAddChild(ITopologyObject childObject, int index)
+        {
+            return childObject is NodeAttributeXY;
+        }
+
+        public int ChildIndex(ITopologyObject childObject)
+        {
+            return (childObject is NodeAttributeXY attributeXY && attributes?.localNode != null) ? attributes.localNode.Index(attributeXY) : -1;
+        }
 
 
         public void RemoveChildFromSpeedLimitAttributeList(ITopologyObject childObject)

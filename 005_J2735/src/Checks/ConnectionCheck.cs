@@ -38,7 +38,7 @@ namespace J2735.Checks
                 message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                     PlausibilityCode.CONNECTION_DIRECTION_INVALID,
                     path, string.Format(Resources.ConnectionConnectsLanesOfDifferentLaneTypesWarning,
-                        (candidate.Parent as GenericLane).laneID, candidate.DesLane.laneID), Common.EventMessages.InfoTypeEnum.PlausiConnectionDirection));
+                        (candidate.Parent as GenericLane).laneID, candidate.DesLane.laneID), Common.EventMessages.InfoTypeEnum.CONNECTION_DIRECTION_INVALID));
             }
         }
 
@@ -55,20 +55,20 @@ namespace J2735.Checks
             {
                 message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                     PlausibilityCode.CONNECTION_DIRECTION_INVALID,
-                    path, Resources.ConnectionDirectionWarning, Common.EventMessages.InfoTypeEnum.PlausiConnectionDirection));
+                    path, Resources.ConnectionDirectionWarning, Common.EventMessages.InfoTypeEnum.CONNECTION_DIRECTION_INVALID));
             }
             else if (genericLane.laneAttributes.EgressPath && candidate.DesLane != null &&
                      candidate.DesLane.laneAttributes.EgressPath && !candidate.DesLane.laneAttributes.IngressPath)
             {
                 message.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                     PlausibilityCode.CONNECTION_DIRECTION_INVALID,
-                    path, Resources.ConnectionDirectionInvalid, Common.EventMessages.InfoTypeEnum.PlausiConnectionDirection));
+                    path, Resources.ConnectionDirectionInvalid, Common.EventMessages.InfoTypeEnum.CONNECTION_DIRECTION_INVALID));
             }
             else if (candidate.connectingLane.maneuver == "000000000000" || candidate.connectingLane.maneuver == null)
             {
                 message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                     PlausibilityCode.MISSING_MANEUVER_CONNECTION_LANE,
-                    path, Resources.ManeuverMissing, Common.EventMessages.InfoTypeEnum.PlausiManeuverCL));
+                    path, Resources.ManeuverMissing, Common.EventMessages.InfoTypeEnum.MANEUVER_MISSING));
             }
             else
             {
@@ -80,7 +80,7 @@ namespace J2735.Checks
                 {
                     message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                         PlausibilityCode.MISSING_ALLOW_MANEUVER_CONNECTION_LANE,
-                        path, Resources.FourBitOfManeuverMustBeSet, Common.EventMessages.InfoTypeEnum.PlausiManeuverAL));
+                        path, Resources.FourBitOfManeuverMustBeSet, Common.EventMessages.InfoTypeEnum.MANEUVER_MISMATCH));
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace J2735.Checks
                     var msg = string.Format(Resources.Plausi_ConnectionIDIsDuplicated, candidate.connectionID);
                     message.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                         PlausibilityCode.DUPLICATED_CONNECTION_ID,
-                        path, msg, Common.EventMessages.InfoTypeEnum.PlausiConnectionID));
+                        path, msg, Common.EventMessages.InfoTypeEnum.CONNECTION_ID_DUPLICATED));
                 }
             }
         }
@@ -114,7 +114,7 @@ namespace J2735.Checks
             {
                 message.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                     PlausibilityCode.MISSING_CONNECTION_ID,
-                    path, Resources.ConnectionIDMissing, Common.EventMessages.InfoTypeEnum.PlausiEmptyConnectionID));
+                    path, Resources.ConnectionIDMissing, Common.EventMessages.InfoTypeEnum.CONNECTION_ID_MISSING));
 
             }
         }

@@ -53,7 +53,7 @@ namespace J2735.Checks
                 {
                     message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                         PlausibilityCode.MISSING_DE_APPROACH_ID,
-                        path, Resources.ApproachMissing, Common.EventMessages.InfoTypeEnum.PlausiApproach));
+                        path, Resources.ApproachMissing, Common.EventMessages.InfoTypeEnum.APPROACH_MISSING));
                     return;
                 }
             }
@@ -64,7 +64,7 @@ namespace J2735.Checks
                 {
                     message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                         PlausibilityCode.MISSING_DE_APPROACH_ID,
-                        path, Resources.EgressApproachMissing, Common.EventMessages.InfoTypeEnum.PlausiEApproach));
+                        path, Resources.EgressApproachMissing, Common.EventMessages.InfoTypeEnum.EGRESS_MISSING));
                     // Returns so that one lane gets at most one approach warning.
                     return;
                 }
@@ -76,7 +76,7 @@ namespace J2735.Checks
                 {
                     message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                         PlausibilityCode.MISSING_DE_APPROACH_ID,
-                        path, Resources.IngressApproachMissing, Common.EventMessages.InfoTypeEnum.PlausiIApproach));
+                        path, Resources.IngressApproachMissing, Common.EventMessages.InfoTypeEnum.INGRESS_MISSING));
                 }
             }
         }
@@ -94,7 +94,7 @@ namespace J2735.Checks
             {
                 message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                     PlausibilityCode.LIMITED_NODES_PER_LANE,
-                    path, Resources.LimitNodePerLane, Common.EventMessages.InfoTypeEnum.PlausiLimitNodeCount));
+                    path, Resources.LimitNodePerLane, Common.EventMessages.InfoTypeEnum.LANE_LIMIT_EXCEEDED));
             }
         }
 
@@ -114,7 +114,7 @@ namespace J2735.Checks
             {
                 message.Add(new PlausibilityIssue(PlausibilityIssueType.INFO,
                     PlausibilityCode.EGRESS_LANE_SHOULD_HAVE_TWO_NODE,
-                    path, Resources.EgressLaneShouleHaveTwoNodes, Common.EventMessages.InfoTypeEnum.PlausiEgressNodeCount));
+                    path, Resources.EgressLaneShouleHaveTwoNodes, Common.EventMessages.InfoTypeEnum.TOO_MANY_NODES_IN_EGRESS));
             }
         }
 
@@ -125,7 +125,7 @@ namespace J2735.Checks
             {
                 message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                     PlausibilityCode.MANEUVER_ON_LANE,
-                    path, Resources.ManeuverOnLaneWarning, Common.EventMessages.InfoTypeEnum.PlausiManeuverOnLane));
+                    path, Resources.ManeuverOnLaneWarning, Common.EventMessages.InfoTypeEnum.MANEUVER_ON_LANE));
             }
         }
     }

@@ -43,7 +43,8 @@ namespace J2735.Checks
         FATAL,
         ERROR,
         WARNING,
-        INFO
+        INFO,
+        Passed
     }
 
    /// <summary>

@@ -32,7 +32,7 @@ namespace J2735.Checks
             {
                 list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                     PlausibilityCode.INVALID_SEQUENCE_SIZE, path,
-                    string.Format(Resources.Plausi_LaneListSizeIsInvalid, length), Common.EventMessages.InfoTypeEnum.PlausiInvalidLaneListSize));
+                    string.Format(Resources.Plausi_LaneListSizeIsInvalid, length), Common.EventMessages.InfoTypeEnum.LANE_LIST_SIZE_INVALID));
             }
 
             var laneDictionary = new Dictionary<byte, GenericLane>();
@@ -49,7 +49,7 @@ namespace J2735.Checks
                     var msg = string.Format(Resources.Plausi_LaneIDIsDuplicated, lane.laneID);
                     list.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL,
                         PlausibilityCode.DUPLICATED_LANE_ID,
-                        lanePath, msg, Common.EventMessages.InfoTypeEnum.PlausiDuplicationLaneID));
+                        lanePath, msg, Common.EventMessages.InfoTypeEnum.LANE_ID_DUPLICATED));
                 }
                 else
                 {
@@ -74,7 +74,7 @@ namespace J2735.Checks
                                 lane.laneID, connections[j].connectingLane.lane);
                             list.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                                 PlausibilityCode.DUPLICATED_TRAFFICSTREAM_KEY,
-                                connectionPath, msg, Common.EventMessages.InfoTypeEnum.PlausiDupKeyConnMap));
+                                connectionPath, msg, Common.EventMessages.InfoTypeEnum.TRAFFIC_STREAM_DUPLICATED));
                         }
                         else
                         {
@@ -128,7 +128,7 @@ namespace J2735.Checks
                 {
                     message.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                         PlausibilityCode.MISSING_DIVERGE_MERGE_ATTRIBUTE,
-                        path, Resources.DivergePointMergePointShouldBeSet, Common.EventMessages.InfoTypeEnum.PlausiIDAMDivergeMerge));
+                        path, Resources.DivergePointMergePointShouldBeSet, Common.EventMessages.InfoTypeEnum.DIVERGE_OR_MERGE_POINT_MISSING));
                 }
             }
         }

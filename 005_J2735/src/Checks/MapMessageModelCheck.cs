@@ -30,7 +30,7 @@ namespace J2735.Checks
             if (string.IsNullOrWhiteSpace(candidate.Name))
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL, PlausibilityCode.MESSAGE_NAME_MISSING, path,
-                    Resources.Plausi_MessageNameMustNotBeNullOrEmpty, Common.EventMessages.InfoTypeEnum.SETTINGS));
+                    Resources.Plausi_MessageNameMustNotBeNullOrEmpty, Common.EventMessages.InfoTypeEnum.MESSAGE_NAME_MISSING));
             }
 
             // Uniqueness relies on the equality and hash code of the IReferenceID implementation.
@@ -46,7 +46,7 @@ namespace J2735.Checks
                     {
                         issues.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL, PlausibilityCode.DUPLICATED_TOPOLOGY_REFERENCE_ID, path,
                             string.Format(Resources.Plausi_TheReferenceIDIsNotUniqueInMessage, topo.ReferenceId.Region, topo.ReferenceId.Id),
-                            Common.EventMessages.InfoTypeEnum.MAP));
+                            Common.EventMessages.InfoTypeEnum.PROJECT_ISSUES));
                     }
                     else
                     {

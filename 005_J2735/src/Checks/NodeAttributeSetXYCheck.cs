@@ -22,7 +22,7 @@ namespace J2735.Checks
                 {
                     list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                         PlausibilityCode.INVALID_DELTA,
-                        path, string.Format(Resources.Plausi_DeltaWidthIsInvalid, (short)-511, (short)511), Common.EventMessages.InfoTypeEnum.PlausiDeltaWidth));
+                        path, string.Format(Resources.Plausi_DeltaWidthIsInvalid, (short)-511, (short)511), Common.EventMessages.InfoTypeEnum.DELTA_WIDTH_INVALID));
                 }
             }
 
@@ -33,7 +33,7 @@ namespace J2735.Checks
                 {
                     list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                         PlausibilityCode.INVALID_DELTA,
-                        path, string.Format(Resources.Plausi_DeltaElevationIsInvalid, (short)-511, (short)511), Common.EventMessages.InfoTypeEnum.PlausiDeltaElevation));
+                        path, string.Format(Resources.Plausi_DeltaElevationIsInvalid, (short)-511, (short)511), Common.EventMessages.InfoTypeEnum.DELTA_ELEVATION_INVALID));
                 }
             }
 

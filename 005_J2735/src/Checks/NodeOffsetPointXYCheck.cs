@@ -25,7 +25,7 @@ namespace J2735.Checks
                     {
                         list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                             PlausibilityCode.INVALID_OFFSET,
-                            unitParentPath, string.Format(Resources.Plausi_OffsetsAreInvalid, -32767, 32767), Common.EventMessages.InfoTypeEnum.PlausiOffsetsInvalid));
+                            unitParentPath, string.Format(Resources.Plausi_OffsetsAreInvalid, -32767, 32767), Common.EventMessages.InfoTypeEnum.OFFSETS_INVALID));
                     }
 
                     break;

@@ -23,7 +23,7 @@ namespace J2735.Checks
             {
                 list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                   PlausibilityCode.INVALID_SEQUENCE_SIZE,
-                  str, string.Format(Resources.Plausi_NumberOfNodesIsInvalid, length, 2, 63), Common.EventMessages.InfoTypeEnum.PlausiNumberOfNodes));
+                  str, string.Format(Resources.Plausi_NumberOfNodesIsInvalid, length, 2, 63), Common.EventMessages.InfoTypeEnum.NUMBER_OF_NODES_INVALID));
             }
 
             for (var i = 0; i < candidate.BackArray.Length; i++)

@@ -40,7 +40,7 @@ namespace J2735.Checks
                     {
                         list.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING,
                             PlausibilityCode.INVALID_LAST_NODE_STOP_LINE_ATTRIBUTE,
-                            path, string.Format(Resources.Plausi_LastNodeAttributeStopLineIsInvalid), Common.EventMessages.InfoTypeEnum.PlausiAttributStopLine));
+                            path, string.Format(Resources.Plausi_LastNodeAttributeStopLineIsInvalid), Common.EventMessages.InfoTypeEnum.INVALID_LAST_NODE_STOP_LINE_ATTRIBUTE));
                     }
                 }
             }

@@ -31,19 +31,19 @@ namespace J2735.Checks
             if (string.IsNullOrWhiteSpace(candidate.ProjectName))
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL, PlausibilityCode.PROJECT_NAME_MISSING, path,
-                    Resources.Plausi_ProjectNameMustNotBeNullOrEmpty, Common.EventMessages.InfoTypeEnum.MAP));
+                    Resources.Plausi_ProjectNameMustNotBeNullOrEmpty, Common.EventMessages.InfoTypeEnum.PROJECT_ISSUES));
             }
 
             if (string.IsNullOrWhiteSpace(candidate.Location))
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL, PlausibilityCode.PROJECT_LOCATION_MISSING, path,
-                    Resources.Plausi_ProjectLocationMustNotBeNullOrEmpty, Common.EventMessages.InfoTypeEnum.MAP));
+                    Resources.Plausi_ProjectLocationMustNotBeNullOrEmpty, Common.EventMessages.InfoTypeEnum.PROJECT_ISSUES));
             }
 
             if (string.IsNullOrWhiteSpace(candidate.ProjectFile))
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL, PlausibilityCode.PROJECT_FILENAME_MISSING, path,
-                    Resources.Plausi_ProjectFilenameMustNotBeNullOrEmpty, Common.EventMessages.InfoTypeEnum.MAP));
+                    Resources.Plausi_ProjectFilenameMustNotBeNullOrEmpty, Common.EventMessages.InfoTypeEnum.PROJECT_ISSUES));
             }
 
             // Names are compared with the default ordinal, case-sensitive comparer. Blank names
@@ -61,7 +61,7 @@ namespace J2735.Checks
                     {
                         issues.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL, PlausibilityCode.DUPLICATED_MESSAGE_NAME, path,
                             string.Format(Resources.Plausi_TheMessageNameIsNotUniqueInProject, message.Name),
-                            Common.EventMessages.InfoTypeEnum.MAP));
+                            Common.EventMessages.InfoTypeEnum.PROJECT_ISSUES));
                     }
                     else
                     {
@@ -81,7 +81,7 @@ namespace J2735.Checks
                     {
                         issues.Add(new PlausibilityIssue(PlausibilityIssueType.FATAL, PlausibilityCode.DUPLICATED_TOPOLOGY_REFERENCE_ID, path,
                             string.Format(Resources.Plausi_TheReferenceIDIsNotUniqueInProject, topo.ReferenceId.Region, topo.ReferenceId.Id),
-                            Common.EventMessages.InfoTypeEnum.SPEED));
+                            Common.EventMessages.InfoTypeEnum.PROJECT_ISSUES));
                     }
                     else
                     {

@@ -24,7 +24,7 @@ namespace J2735.Checks
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR, PlausibilityCode.INVALID_SPEED_VALUE, path,
                     $"Invalid speed value {candidate.speed} (0.02 m/s)",
-                    Common.EventMessages.InfoTypeEnum.SPEED));
+                    Common.EventMessages.InfoTypeEnum.SPEED_VALUE_INVALID));
             }
 
             return issues;

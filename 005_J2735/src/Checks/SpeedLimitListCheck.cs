@@ -34,7 +34,7 @@ namespace J2735.Checks
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR, PlausibilityCode.INVALID_SEQUENCE_SIZE, path,
                 $"SpeedLimitList size {size} is invalid",
-                Common.EventMessages.InfoTypeEnum.SPEED));
+                Common.EventMessages.InfoTypeEnum.SPEED_VALUE_INVALID));
             }
             // A list without a vehicleMaxSpeed entry is only a WARNING, reported under
             // INTERSECTION rather than SPEED.
@@ -43,7 +43,7 @@ namespace J2735.Checks
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.WARNING, PlausibilityCode.SPEED_LIMIT_MISSING, path,
                 Resources.SpeedLimitForIntersectionShouldBeSet,
-                Common.EventMessages.InfoTypeEnum.INTERSECTION));
+                Common.EventMessages.InfoTypeEnum.SPEED_LIMIT_MISSING));
             }
             for (int i = 0; i < candidate.BackArray.Length; i++)
             {

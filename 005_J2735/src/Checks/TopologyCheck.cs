@@ -35,7 +35,7 @@ namespace J2735.Checks
             if (candidate.ReferenceId == null)
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR, PlausibilityCode.UNDEFINED_REFERENCE_ID, path,
-                    Resources.Plausi_UndefinedReferenceId, Common.EventMessages.InfoTypeEnum.TOPOLOGY));
+                    Resources.Plausi_UndefinedReferenceId, Common.EventMessages.InfoTypeEnum.REFERENCES_UNDEFINED));
             }
 
             //RefPoint
@@ -50,7 +50,7 @@ namespace J2735.Checks
             if (candidate.LaneSet == null)
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR, PlausibilityCode.UNDEFINED_LANELIST, path,
-                    Resources.Plausi_UndefinedLaneList, Common.EventMessages.InfoTypeEnum.TOPOLOGY));
+                    Resources.Plausi_UndefinedLaneList, Common.EventMessages.InfoTypeEnum.LANE_LIST_UNDEFINED));
             }
             else
             { 

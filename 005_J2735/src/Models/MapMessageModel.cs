@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using J2735.IO;
 using J2735.Siemens;
 using J2735.Utilities;
 using System.Collections.Generic;

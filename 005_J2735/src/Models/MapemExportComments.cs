@@ -1,5 +1,4 @@
 using J2735.Exceptions;
-using J2735.IO;
 using J2735.Models;
 using J2735.Utilities;
 using System.Collections.Generic;
