@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using DynamicGeometry.Localization;
-using DynamicGeometry.Windows;
 using Microsoft.Win32;
 
 namespace DynamicGeometry

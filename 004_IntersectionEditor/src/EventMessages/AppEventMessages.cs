@@ -45,7 +45,7 @@ namespace IntersectionEditor.EventMessages
 
         /// <summary>
         /// A manually set type wins over the view model; with neither, the result is
-        /// ObjectType.none.
+        /// ObjectType.Unknown.
         /// </summary>
         public ObjectType ObjectType
         {
@@ -56,7 +56,7 @@ namespace IntersectionEditor.EventMessages
                     return ObjectTypeManuallySet.Value;
                 }
 
-                return ObjectTypeVM != null ? ObjectTypeVM.ObjType : ObjectType.none;
+                return ObjectTypeVM != null ? ObjectTypeVM.ObjType : ObjectType.Unknown;
             }
         }
 

@@ -18,7 +18,7 @@ namespace IntersectionEditor.Graphic
         /// <summary>
         /// The ByAction variants are separate from AddChild and RemoveChild below.
         /// </summary>
-        void AddChildByAction(ITopoObjectGraphic childGraphic, int index);
+        void AddChildByAction(ITopoObjectGraphic childGraphic, int index = -1);
 
         void RemoveChildByAction(ITopoObjectGraphic childGraphic);
 

@@ -4,7 +4,6 @@ using System.Linq;
 
 using System.Windows;
 using DynamicGeometry;
-using DynamicGeometry.Commands;
 using System.Reflection;
 using System.Linq.Expressions;
 using GuiLabs.Undo;

@@ -17,6 +17,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Media;
+using Math = DynamicGeometry.Math;
 
 namespace IntersectionEditor.Graphic
 {

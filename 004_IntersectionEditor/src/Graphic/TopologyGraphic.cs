@@ -2,20 +2,17 @@ using Caliburn.Micro;
 using Common;
 using Common.Exceptions;
 using Common.Utilities;
-using IntersectionEditor.Actions;
 using IntersectionEditor.EventMessages;
 using IntersectionEditor.Exceptions;
 using IntersectionEditor.Graphic.Actions;
 using IntersectionEditor.Graphic.Figures;
 using IntersectionEditor.ViewModels.Data;
 using J2735;
-using ProjNET.CoordinateSystems;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Linq.Expressions;
-using IntersectionEditor.Graphic.Utilities;
 using System.Reflection;
 
 namespace IntersectionEditor.Graphic
@@ -515,7 +512,7 @@ namespace IntersectionEditor.Graphic
         /// </summary>
         /// <param name="childGraphic">child graphic to add</param>
         /// <param name="index">can be -1 if need to append to the end</param>
-        public void AddChildByAction(ITopoObjectGraphic childGraphic, int index)
+        public void AddChildByAction(ITopoObjectGraphic childGraphic, int index = -1)
         {
             if (childGraphic == null)
                 return;
@@ -698,7 +695,7 @@ namespace IntersectionEditor.Graphic
         /// <param name="bIsSelected">true to select, false to unselect</param>
         /// <param name="bKeepOtherStatus">true to keep the status of other graphics in selecting or unselecting actions, false to clear the other 
         /// topology graphics to unselected in selecting action</param>
-        public static void SetSelected(this ITopoObjectGraphic topoGraphic, bool bIsSelected, bool bKeepOtherStatus)
+        public static void SetSelected(this ITopoObjectGraphic topoGraphic, bool bIsSelected, bool bKeepOtherStatus = false)
         {
             
             topoGraphic.DataContext.Selected = bIsSelected;

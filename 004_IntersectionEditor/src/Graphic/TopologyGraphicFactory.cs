@@ -166,7 +166,9 @@ namespace IntersectionEditor.Graphic
             CheckNotNull(drawing);
             CheckNotNull(context);
 
-            RefPointFigure figure = TopologyFigureFactory.CreateRefPointFigure(drawing);
+            // The reference point is the origin of the logical coordinates; the other figures
+            // are placed by their offsets from it.
+            RefPointFigure figure = TopologyFigureFactory.CreateRefPointFigure(drawing, new Point(0, 0));
 
             RefPointGraphic refPointGraphic = new RefPointGraphic()
             {

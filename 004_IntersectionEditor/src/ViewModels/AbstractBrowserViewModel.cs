@@ -57,8 +57,8 @@ namespace IntersectionEditor.ViewModels
     }
 
     /// <summary>
-    /// The base class never assigns these commands, so they stay null until a subclass creates
-    /// them.
+    /// BaseViewModel creates these commands from the subclass's ExecuteAdd, ExecuteRemove and
+    /// ExecuteDuplicate methods (and their CanExecute methods).
     /// </summary>
     public virtual ICommand AddCommand { get; protected set; }
     public virtual ICommand RemoveCommand { get; protected set; }

@@ -71,7 +71,7 @@ namespace IntersectionEditor.ViewModels
 
             // The new connection becomes a child of the source lane; if the lane has no add
             // delegate, nothing is added.
-            src.AddChildDelegate?.Invoke(conn);
+            src.AddChildDelegate?.Invoke(conn, -1);
         }
 
         protected override bool CanExecuteRemove()
@@ -127,7 +127,7 @@ namespace IntersectionEditor.ViewModels
             }
 
 
-            src.AddChildDelegate?.Invoke(newConn);
+            src.AddChildDelegate?.Invoke(newConn, -1);
         }
 
         #endregion Toolbar Functionality

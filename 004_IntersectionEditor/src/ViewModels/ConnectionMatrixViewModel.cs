@@ -49,7 +49,7 @@ namespace IntersectionEditor.ViewModels
                 NotifyOfPropertyChange(nameof(SelectedConnectionVM));
                 // The selection is published only while connections are the active object type, so
                 // other editing modes are not disturbed.
-                if (presentObjectType == ObjectType.connection)
+                if (presentObjectType == ObjectType.Connection)
                 {
                     EventAggregator.PublishOnUIThread(new TopoObjectSelectedEventMessage(selectedConnectionVM) { Source = this });
                 }

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using Common.Database;
 using Common.Properties;
 using Common.Utilities;
 using Common.ViewModels;
@@ -10,7 +9,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
-using IntersectionEditor.ViewModels.Data.CopyPaste;
 using System.Linq;
 
 namespace IntersectionEditor.ViewModels

@@ -1,7 +1,4 @@
 using Caliburn.Micro;
-using Common.DataUtility;
-using Common.DataUtility.ConversionMethods;
-using Common.Model;
 using Common.Properties;
 using Common.Utilities;
 using Common.ViewModels;
@@ -9,7 +6,6 @@ using GeoJSON.Net.Feature;
 using GeoJSON.Net.Geometry;
 using IntersectionEditor.ViewModels.Data;
 using J2735;
-using J2735.CTL;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System.ComponentModel.Composition;
@@ -71,8 +67,8 @@ namespace IntersectionEditor.ViewModels
         [ImportingConstructor]
         public ImportGeoJsonViewModel(IEventAggregator events) : base(events)
         {
-            // The dialog starts in Editing; ExecuteOK later moves it to Accepted or cancels it.
-            State = DialogState.Editing;
+            // The dialog starts in INIT; ExecuteOK later moves it to OK or cancels it.
+            State = DialogState.INIT;
         }
 
         /// <summary>
@@ -108,9 +104,9 @@ namespace IntersectionEditor.ViewModels
                 }
             }
             
-            // State is set to Accepted before the file is read, so a read that throws still leaves
+            // State is set to OK before the file is read, so a read that throws still leaves
             // the dialog accepted but not closed.
-            State = DialogState.Accepted;
+            State = DialogState.OK;
             ReadFileContentFromCurrentLocationPath();
             TryClose();
             return;
@@ -162,10 +158,10 @@ namespace IntersectionEditor.ViewModels
         private void SelectGeoFile()
         {
             string path;
-            // A cancelled file dialog marks the whole dialog Canceled and leaves FilePath
+            // A cancelled file dialog marks the whole dialog CANCEL and leaves FilePath
             // unchanged.
             if ((path = OpenFile()) == null)
-                State = DialogState.Canceled;
+                State = DialogState.CANCEL;
             else
                 FilePath = path;
         }

@@ -367,7 +367,7 @@ namespace IntersectionEditor.ViewModels
             }
             set {
                 importGeoJsonVM = value;
-                objectTypeGroupListVM.ConductWith(this);
+                importGeoJsonVM.ConductWith(this);
                 EnsureItem(value);
             }
         }
@@ -396,8 +396,8 @@ namespace IntersectionEditor.ViewModels
                 if (msgBoxResult == MessageBoxResult.Yes) {
                     SaveObjects();
                     // Lower PlausibilityIssueType values are more serious (see
-                    // DoPlausibilityCheck), so "<= Fatal" means at least one fatal issue.
-                    if (DoPlausibilityCheck(false, true) <= PlausibilityIssueType.Fatal) {
+                    // DoPlausibilityCheck), so "<= FATAL" means at least one fatal issue.
+                    if (DoPlausibilityCheck(false, true) <= PlausibilityIssueType.FATAL) {
                         msgBoxResult = MessageBoxResult.Cancel;
                     }
                 }
@@ -438,7 +438,7 @@ namespace IntersectionEditor.ViewModels
         /// own message box, because the error shown here replaces it.
         /// </summary>
         public void Handle(SaveTopologyEventMessage message) {
-            if (DoPlausibilityCheck(false, false) <= PlausibilityIssueType.Fatal) {
+            if (DoPlausibilityCheck(false, false) <= PlausibilityIssueType.FATAL) {
                 MessageBoxUtility.ShowError(Resources.PlausibilityCheckFatal);
             }
             else {
@@ -461,10 +461,10 @@ namespace IntersectionEditor.ViewModels
                 case ObjectType.Approach:
                     ObjectBrowserDC = ApproachBrowserVM;
                     break;
-                case ObjectType.Topology:
+                case ObjectType.Intersection:
                     ObjectBrowserDC = TopologyBrowserVM;
                     break;
-                case ObjectType.RefPoint:
+                case ObjectType.ReferencePoint:
                     ObjectBrowserDC = RefPointBrowserVM;
                     break;
                 case ObjectType.Lane:
@@ -476,14 +476,14 @@ namespace IntersectionEditor.ViewModels
                 case ObjectType.LocationPlan:
                     ObjectBrowserDC = LocationPlanBrowserVM;
                     break;
-                case ObjectType.CalibrationPoint:
+                case ObjectType.Map:
                     ObjectBrowserDC = MapBrowserVM;
                     break;
             }
 
             // The navigation panel is shown only for calibration points and is hidden for every
             // other type.
-            if(message.ObjectType == ObjectType.CalibrationPoint) {
+            if(message.ObjectType == ObjectType.Map) {
                 NavVisibility = Visibility.Visible;
             }
             else {
@@ -703,7 +703,7 @@ namespace IntersectionEditor.ViewModels
             ITopology topology = TopologyVM.DataModel as ITopology;
             // An empty or whitespace return path means the export failed. Otherwise it is the file
             // written.
-            string filePathToOpen = KmlExporter.ExportTopologyToKmlFile(topology, firstFileName, folder);
+            string filePathToOpen = KmlExporter.ExportTopologyToKmlFile(topology, firstFileName, folder, false);
 
             if (string.IsNullOrWhiteSpace(filePathToOpen)) {
                 MessageBoxUtility.ShowError(Resources.ErrorCannotExportKml, Resources.IntersectionEditorName);
@@ -789,7 +789,7 @@ namespace IntersectionEditor.ViewModels
         /// </summary>
         private PlausibilityIssueType DoPlausibilityCheck(bool showMessageOnSuccess, bool silent = false) {
             events?.PublishOnUIThread(new ClearInfoEventMessage());
-            ICollection<PlausibilityIssue> issueList = topologyCheck.Check(TopologyVM.DataModel as ITopology);
+            ICollection<PlausibilityIssue> issueList = topologyCheck.Check(TopologyVM.DataModel as ITopology, string.Empty);
             // Smaller enum values are more serious, so the minimum seen over all issues is kept.
             var mostSeriousType = PlausibilityIssueType.Passed;
             bool isPassed = true;
@@ -841,17 +841,18 @@ namespace IntersectionEditor.ViewModels
 
         private InfoLevelEnum IssueTypeToInfoLevel(PlausibilityIssueType issueType) {
             switch (issueType) {
+                case PlausibilityIssueType.INFO:
                 case PlausibilityIssueType.Passed:
-                    return InfoLevelEnum.Passed;
-                case PlausibilityIssueType.Warn:
-                    return InfoLevelEnum.Warn;
-                case PlausibilityIssueType.Error:
-                    return InfoLevelEnum.Error;
-                case PlausibilityIssueType.Fatal:
-                    return InfoLevelEnum.Fatal;
+                    return InfoLevelEnum.INFO;
+                case PlausibilityIssueType.WARNING:
+                    return InfoLevelEnum.WARNING;
+                case PlausibilityIssueType.ERROR:
+                    return InfoLevelEnum.ERROR;
+                case PlausibilityIssueType.FATAL:
+                    return InfoLevelEnum.FATAL;
                 // Unknown issue types are reported at the most serious level.
                 default:
-                    return InfoLevelEnum.Fatal;
+                    return InfoLevelEnum.FATAL;
             }
         }
 

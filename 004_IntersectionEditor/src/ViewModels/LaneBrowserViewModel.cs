@@ -53,7 +53,7 @@ namespace IntersectionEditor.ViewModels
 			var lastNode = TopologyObjectViewModelFactory.CreateNodeXYViewModel(40, yPos + laneVM.LaneID * 3, TopologyVM.LaneWidth, laneVM.DataModel as GenericLane);
 			laneVM.AddChild(firstNode);
 			laneVM.AddChild(lastNode);
-			TopologyVM.AddChildDelegate?.Invoke(laneVM);
+			TopologyVM.AddChildDelegate?.Invoke(laneVM, -1);
 		}
 
 		protected override bool CanExecuteRemove()
@@ -141,7 +141,7 @@ namespace IntersectionEditor.ViewModels
 				nodeVMs[i].Y += offsetAmount.Y;
 			}
 
-			TopologyVM.AddChildDelegate?.Invoke(newLaneVM);
+			TopologyVM.AddChildDelegate?.Invoke(newLaneVM, -1);
 		}
 
 		/// <summary>

@@ -98,7 +98,7 @@ namespace IntersectionEditor.ViewModels
 						locationPlanVM.FileLocation = filePath;
 						locationPlanVM.Filename = imageName;
 
-						TopologyVM.AddChildDelegate?.Invoke(locationPlanVM);
+						TopologyVM.AddChildDelegate?.Invoke(locationPlanVM, -1);
 					}
 				}
 			}

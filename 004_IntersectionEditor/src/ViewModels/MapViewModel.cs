@@ -11,7 +11,6 @@ using Common.Utilities;
 using Caliburn.Micro;
 using Common;
 using Common.ViewModels;
-using DevExpress.Xpf.Core.Native;
 using GuiLabs.Undo;
 using IntersectionEditor.EventMessages;
 using IntersectionEditor.Graphic;
@@ -629,7 +628,7 @@ namespace IntersectionEditor.ViewModels
             if (message.ObjectTypes == null)
                 return;
 
-            if (message.ObjectTypes.Contains(ObjectType.Raster))
+            if (message.ObjectTypes.Contains(ObjectType.Map))
             {
                 // Raster visibility hides or shows the base map itself.
                 mapControl.SetVisible(message.IsVisible);
@@ -727,7 +726,7 @@ namespace IntersectionEditor.ViewModels
                     this.PublishOnUIThread(new BehaviorChangeEventMessage(BehaviorType.ApproachBehavior));
                     defaultSelectionBehavior = BehaviorType.ApproachBehavior;
                     break;
-                case ObjectType.RefPoint:
+                case ObjectType.ReferencePoint:
                     this.PublishOnUIThread(new BehaviorChangeEventMessage(BehaviorType.RefPointBehavior));
                     defaultSelectionBehavior = BehaviorType.RefPointBehavior;
                     break;
@@ -739,7 +738,7 @@ namespace IntersectionEditor.ViewModels
                     this.PublishOnUIThread(new BehaviorChangeEventMessage(BehaviorType.NodeBehavior));
                     defaultSelectionBehavior = BehaviorType.NodeBehavior;
                     break;
-                case ObjectType.Segment:
+                case ObjectType.LocationPlan:
                     this.PublishOnUIThread(new BehaviorChangeEventMessage(BehaviorType.LocationPlanManipulator));
                     defaultSelectionBehavior = BehaviorType.LocationPlanManipulator;
                     break;
@@ -747,7 +746,7 @@ namespace IntersectionEditor.ViewModels
                     this.PublishOnUIThread(new BehaviorChangeEventMessage(BehaviorType.IntersectionBehavior));
                     defaultSelectionBehavior = BehaviorType.IntersectionBehavior;
                     break;
-                case ObjectType.Raster:
+                case ObjectType.Map:
                     this.PublishOnUIThread(new BehaviorChangeEventMessage(BehaviorType.PanZoom));
                     defaultSelectionBehavior = BehaviorType.PanZoom;
                     break;
@@ -785,7 +784,7 @@ namespace IntersectionEditor.ViewModels
                     connectionBehavior.MouseDown(message.Sender, message.e);
                     break;
                 case BehaviorType.RefPointBehavior:
-                    EventAggregator.PublishOnUIThread(new ObjectTypeSelectionEventMessage(ObjectType.RefPoint));
+                    EventAggregator.PublishOnUIThread(new ObjectTypeSelectionEventMessage(ObjectType.ReferencePoint));
                     SelectRefPointBehavior();
                     refPointBehavior.MouseDown(message.Sender, message.e);
                     break;
@@ -1040,9 +1039,9 @@ namespace IntersectionEditor.ViewModels
             // An empty key is reported to the user. The map type is switched anyway.
             if (string.IsNullOrEmpty(googleMapsKey))
             {
-                InfoEventMessage msg = new InfoEventMessage(DateTime.Now, InfoLevelEnum.Error,
+                InfoEventMessage msg = new InfoEventMessage(DateTime.Now, InfoLevelEnum.ERROR,
                     null, Common.Properties.Resources.GoogleKeyNA,
-                    InfoTypeEnum.Map);
+                    InfoTypeEnum.SYSTEM_ERROR);
                 events?.PublishOnUIThread(msg);
             }
             mapControl.ZoomMap(mapControl.ViewportCenter, (int)mapControl.TargetZoomLevel);
@@ -1076,9 +1075,9 @@ namespace IntersectionEditor.ViewModels
                         mapControl.SetProjectionType(APIMapControl.ProjectionEnum.WebMercatorProjection);
                         break;
                     default:
-                        InfoEventMessage msg = new InfoEventMessage(DateTime.Now, InfoLevelEnum.Error,
+                        InfoEventMessage msg = new InfoEventMessage(DateTime.Now, InfoLevelEnum.ERROR,
                             null, Common.Properties.Resources.NotSupportWms + string.Join(", ", Common.Map.WmsProjectionHelper.SupportedProjections),
-                            InfoTypeEnum.User_Input);
+                            InfoTypeEnum.SYSTEM_ERROR);
                         events?.PublishOnUIThread(msg);
                         return;
                 }
@@ -1107,9 +1106,9 @@ namespace IntersectionEditor.ViewModels
             catch (Exception)
             {
                 TopologyVM.MapType = currentMapType;
-                var msg = new InfoEventMessage(DateTime.Now, InfoLevelEnum.Error,
+                var msg = new InfoEventMessage(DateTime.Now, InfoLevelEnum.ERROR,
                     null, Common.Properties.Resources.ProxyError,
-                    InfoTypeEnum.User_Input);
+                    InfoTypeEnum.SYSTEM_ERROR);
                 events?.PublishOnUIThread(msg);
                 MessageBoxUtility.ShowError(Common.Properties.Resources.WMSError);
                 events?.PublishOnUIThread(new RevertSelectedMapTileMessage());

@@ -126,30 +126,30 @@ namespace IntersectionEditor.ViewModels
         public void Handle(ObjectTypeSelectionEventMessage message)
         {
             // Only one object type is active at a time. A type with no case, such as
-            // RegionalExtension or Unknown, leaves the list empty, so every later non-null
+            // Map or Unknown, leaves the list empty, so every later non-null
             // selection is ignored.
             defaultViewModelTypeList.Clear(); // Clear types to re-set below according to the message
             switch (message.ObjectType)
             {
-                case ObjectType.RoadSegment:
+                case ObjectType.Approach:
                     defaultViewModelTypeList.Add(typeof(ApproachViewModel));
                     break;
-                case ObjectType.Computed:
+                case ObjectType.ReferencePoint:
                     defaultViewModelTypeList.Add(typeof(Position3DViewModel));
                     break;
                 case ObjectType.Connection:
                     defaultViewModelTypeList.Add(typeof(ConnectionViewModel));
                     break;
-                case ObjectType.GenericLane:
+                case ObjectType.Lane:
                     defaultViewModelTypeList.Add(typeof(GenericLaneViewModel));
                     // Lane selection can also produce node points, so both view models are
-                    // accepted under GenericLane.
+                    // accepted under Lane.
                     defaultViewModelTypeList.Add(typeof(NodeXYViewModel));
                     break;
-                case ObjectType.Path:
+                case ObjectType.LocationPlan:
                     defaultViewModelTypeList.Add(typeof(LocationPlanViewModel));
                     break;
-                case ObjectType.NodeSetXY:
+                case ObjectType.Intersection:
                     defaultViewModelTypeList.Add(typeof(IntersectionGeometryViewModel));
                     break;
                 default:

@@ -4,7 +4,6 @@ using Common.ViewModels;
 using Common.Utilities;
 using IntersectionEditor.EventMessages;
 using IntersectionEditor.ViewModels.Data;
-using IntersectionEditor.Views.Data;
 using J2735.Models;
 using System;
 using System.Collections.Generic;
@@ -52,7 +51,7 @@ namespace IntersectionEditor.ViewModels
                 // deactivating here also clears the groups' child lists.
                 _ = groupViewModel.ConductWith(this); ;
 #pragma warning restore CA1062 // Validate arguments of public methods
-                _ = ObjectTypeGroupList.Add(groupViewModel);
+                ObjectTypeGroupList.Add(groupViewModel);
 
                 foreach (var value in group.Value)
                 {
@@ -128,7 +127,7 @@ namespace IntersectionEditor.ViewModels
         {
             if (objTypeVM != null)
             {
-                _ = ObjectTypeVMList.Add(objTypeVM);
+                ObjectTypeVMList.Add(objTypeVM);
                 _ = objTypeVM.ConductWith(this);
                 objTypeVM.ObjectTypeGroupVM = this;
             }
@@ -198,12 +197,12 @@ namespace IntersectionEditor.ViewModels
         private static readonly IReadOnlyDictionary<ObjectType, string> ObjectTypeToIconDict = new ReadOnlyDictionary<ObjectType, string>(new Dictionary<ObjectType, string>
         {
             { ObjectType.Connection,        "pack://application:,,,/UIStyle;component/Icons/link_24.png" },
-            { ObjectType.NodeSetXY,         "pack://application:,,,/UIStyle;component/Icons/intersection_24.png" },
-            { ObjectType.GenericLane,       "pack://application:,,,/UIStyle;component/Icons/signalgroup_turnleft_24.png" },
-            { ObjectType.Path,              "pack://application:,,,/UIStyle;component/Icons/layout_24.png" },
-            { ObjectType.RegionalExtension, "pack://application:,,,/UIStyle;component/Icons/globe_24.png" },
-            { ObjectType.Computed,          "pack://application:,,,/UIStyle;component/Icons/position_24.png" },
-            { ObjectType.RoadSegment,       "pack://application:,,,/UIStyle;component/Icons/roadsection_24.png" },
+            { ObjectType.Intersection,      "pack://application:,,,/UIStyle;component/Icons/intersection_24.png" },
+            { ObjectType.Lane,              "pack://application:,,,/UIStyle;component/Icons/signalgroup_turnleft_24.png" },
+            { ObjectType.LocationPlan,      "pack://application:,,,/UIStyle;component/Icons/layout_24.png" },
+            { ObjectType.Map,               "pack://application:,,,/UIStyle;component/Icons/globe_24.png" },
+            { ObjectType.ReferencePoint,    "pack://application:,,,/UIStyle;component/Icons/position_24.png" },
+            { ObjectType.Approach,          "pack://application:,,,/UIStyle;component/Icons/roadsection_24.png" },
             { ObjectType.Unknown,           null }
         });
 
@@ -300,7 +299,7 @@ namespace IntersectionEditor.ViewModels
 
             // Hiding lanes also hides the reversed lane ID labels. Showing lanes does not restore
             // them here.
-            if(!isVisible && ObjType == ObjectType.GenericLane)
+            if(!isVisible && ObjType == ObjectType.Lane)
                 base.PublishOnUIThread(new HideLaneIDReverseEventMessage());
 
             //update the object type group's visibility state accordingly

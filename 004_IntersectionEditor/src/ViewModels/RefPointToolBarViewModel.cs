@@ -33,15 +33,15 @@ namespace IntersectionEditor.ViewModels
             ToolBarMetadata = SearchForToolBarMetadata(typeof(RefPointToolBarViewModel));
         }
 
-        [ToolBarItemAttribute(nameof(Properties.Resources.SelectReferencePoint), nameof(Properties.Resources.SpacebarHint), "pack://application:,,,/UIStyle;component/Icons/move_24.png")]
+        [ToolBarItemAttribute(nameof(Common.Properties.Resources.SelectReferencePoint), nameof(Common.Properties.Resources.SpacebarHint), "pack://application:,,,/UIStyle;component/Icons/move_24.png")]
         [ToggleGroupAttribute(1, true)]
         public ICommand SelectRefPointCommand { get; private set; }
 
-        [ToolBarItemAttribute(nameof(Properties.Resources.CreateReferencePoint), nameof(Properties.Resources.SpacebarHint), "pack://application:,,,/UIStyle;component/Icons/position_24.png", position: 10)]
+        [ToolBarItemAttribute(nameof(Common.Properties.Resources.CreateReferencePoint), nameof(Common.Properties.Resources.SpacebarHint), "pack://application:,,,/UIStyle;component/Icons/position_24.png", relativePosition: 10)]
         [ToggleGroupAttribute(1)]
         public ICommand CreateRefPointCommand { get; private set; }
 
-        [ToolBarItemAttribute(nameof(Properties.Resources.SelectAndMoveOnlyReferencePoint), nameof(Properties.Resources.SpacebarHint), "pack://application:,,,/UIStyle;component/Icons/cursor_arrow_24.png")]
+        [ToolBarItemAttribute(nameof(Common.Properties.Resources.SelectAndMoveOnlyReferencePoint), nameof(Common.Properties.Resources.SpacebarHint), "pack://application:,,,/UIStyle;component/Icons/cursor_arrow_24.png")]
         [ToggleGroupAttribute(1)]
         public ICommand SelectAndMoveOnlyRefPointCommand { get; private set; }
 

@@ -155,8 +155,8 @@ namespace IntersectionEditor.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    PublishOnUIThread(new Common.EventMessages.InfoEventMessage(DateTime.Now, Common.EventMessages.InfoLevelEnum.Info,
-                                          null, ex.Message, Common.EventMessages.InfoTypeEnum.RegularExpression));
+                    PublishOnUIThread(new Common.EventMessages.InfoEventMessage(DateTime.Now, Common.EventMessages.InfoLevelEnum.INFO,
+                                          null, ex.Message, Common.EventMessages.InfoTypeEnum.SYSTEM_ERROR));
                     return;
                 }
             }
@@ -184,8 +184,8 @@ namespace IntersectionEditor.ViewModels
                 catch (Exception ex)
                 {
                     Common.Logger.GetLog().Error(ex.Message, ex);
-                    PublishOnUIThread(new Common.EventMessages.InfoEventMessage(DateTime.Now, Common.EventMessages.InfoLevelEnum.Info,
-                                          null, ex.Message, Common.EventMessages.InfoTypeEnum.OpenStreetMap));
+                    PublishOnUIThread(new Common.EventMessages.InfoEventMessage(DateTime.Now, Common.EventMessages.InfoLevelEnum.INFO,
+                                          null, ex.Message, Common.EventMessages.InfoTypeEnum.SYSTEM_ERROR));
                     return;
                 }
             }

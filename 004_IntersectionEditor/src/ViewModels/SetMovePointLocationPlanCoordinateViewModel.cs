@@ -3,7 +3,6 @@ using Common;
 using Common.ViewModels;
 using Common.Utilities;
 using GuiLabs.Undo;
-using IntersectionEditor.Extensions;
 using IntersectionEditor.Graphic.Behaviors;
 using IntersectionEditor.Graphic.Figures;
 using IntersectionEditor.ViewModels.Data;

@@ -86,11 +86,11 @@ namespace IntersectionEditor.ViewModels
 			// Each object type maps to exactly one imported context toolbar; a later assignment
 			// for the same key would replace the earlier one.
 			toolBarViewModelDict = new Dictionary<ObjectType, BaseContextToolBarViewModel>();
-            toolBarViewModelDict[ObjectType.REF_POINT] = refPointToolBarVM;
-            toolBarViewModelDict[ObjectType.LANE] = laneToolBarVM;
-            toolBarViewModelDict[ObjectType.CONNECTION] = connectionToolBarVM;
-            toolBarViewModelDict[ObjectType.LOCATION_PLAN] = locationPlanToolBarVM;
-            toolBarViewModelDict[ObjectType.APPROACH] = approachToolBarVM;
+            toolBarViewModelDict[ObjectType.ReferencePoint] = refPointToolBarVM;
+            toolBarViewModelDict[ObjectType.Lane] = laneToolBarVM;
+            toolBarViewModelDict[ObjectType.Connection] = connectionToolBarVM;
+            toolBarViewModelDict[ObjectType.LocationPlan] = locationPlanToolBarVM;
+            toolBarViewModelDict[ObjectType.Approach] = approachToolBarVM;
 		}
 
 		private void ExecuteSave()

@@ -10,18 +10,17 @@ namespace IntersectionEditor.Wms
         private ICoordinateTransformation toTarget;
         private ICoordinateTransformation toSource;
         /// <summary>
-        /// source is either the literal "wgs84" or WKT that must describe a geographic system,
-        /// because it is cast to one; target is WKT.
+        /// source is either the literal "wgs84" or WKT (geographic or projected); target is WKT.
         /// </summary>
         public ProjectionTransformer(string source, string target)
         {
             try
             {
                 // WMS deals with WGS84.
-                GeographicCoordinateSystem wgs84 = GeographicCoordinateSystem.WGS84;
+                CoordinateSystem wgs84 = GeographicCoordinateSystem.WGS84;
                 if (source != "wgs84")
                 {
-                    wgs84 = (GeographicCoordinateSystem)(new CoordinateSystemFactory()).CreateFromWkt(source);
+                    wgs84 = (new CoordinateSystemFactory()).CreateFromWkt(source);
                 }
                 CoordinateSystem cs = (new CoordinateSystemFactory()).CreateFromWkt(target);
                 CoordinateTransformationFactory ctf = new CoordinateTransformationFactory();

@@ -1,5 +1,4 @@
 using Common.Attributes;
-using IntersectionEditor.Utils;
 using IntersectionEditor.Wms;
 using MapControl;
 
@@ -9,7 +8,7 @@ namespace IntersectionEditor.Wms
     /// Service title and abstract shown in the property grid; the display attributes take resource
     /// keys, so the "WmsAbtract" spelling must match those keys.
     /// </summary>
-    public class WmsInfo
+    public class MapServiceInfo
     {
         [LocalizedDisplayName("WmsTitle")]
         [DisplayCategory("WmsInfo")]
@@ -19,6 +18,6 @@ namespace IntersectionEditor.Wms
         [LocalizedDisplayName("WmsAbtract")]
         [DisplayCategory("WmsInfo")]
         [DisplayDescription("WmsAbtract")]
-        public string Abtract { get; set; }
+        public string Abstract { get; set; }
     }
 }

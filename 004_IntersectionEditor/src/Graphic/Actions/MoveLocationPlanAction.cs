@@ -5,6 +5,7 @@ using System.Windows;
 using IntersectionEditor.Graphic.Figures;
 using IntersectionEditor.Utilities;
 using IntersectionEditor.ViewModels.Data;
+using Math = DynamicGeometry.Math;
 
 namespace IntersectionEditor.Graphic.Actions
 {

@@ -12,7 +12,6 @@ using Caliburn.Micro;
 using GuiLabs.Undo;
 using IntersectionEditor.Graphic.Actions;
 using IntersectionEditor.EventMessages;
-using IntersectionEditor.Graphic.Controls;
 using IntersectionEditor.ViewModels.Data;
 using System.ComponentModel.Design;
 using IntersectionEditor.Graphic.Figures;
@@ -329,8 +328,8 @@ namespace IntersectionEditor.Graphic.Behaviors
             var soFigures = Drawing.Figures.OfType<ITopologyFigure>().ToList();
             foreach (var item in soFigures)
             {
-                // Ctrl+A selects only signal-group objects, not approaches.
-                if (item.ObjectType == J2735.Models.ObjectType.IL_SIGNAL_GROUP)
+                // Ctrl+A selects only approaches.
+                if (item.ObjectType == J2735.Models.ObjectType.Approach)
                 {
                     item.TopoGraphic.SetSelected(true, true);
                 }

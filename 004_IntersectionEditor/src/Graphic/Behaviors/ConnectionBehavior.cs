@@ -14,7 +14,6 @@ using System.Windows.Media;
 using GuiLabs.Undo;
 using IntersectionEditor.Graphic.Figures;
 using Math = DynamicGeometry.Math;
-using IntersectionEditor.Graphic.Controls;
 
 namespace IntersectionEditor.Graphic.Behaviors
 {
@@ -254,7 +253,7 @@ namespace IntersectionEditor.Graphic.Behaviors
             foreach (var item in soFigures)
             {
                 // Ctrl+A selects only connection objects.
-                if (item.ObjectType == J2735.Models.ObjectType.CONNECTION)
+                if (item.ObjectType == J2735.Models.ObjectType.Connection)
                 {
                     isTriggeredByThis = true;
                     item.TopoGraphic.SetSelected(true, true);

@@ -7,9 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using IntersectionEditor.EventMessages;
-using IntersectionEditor.Graphic.Controls;
 using IntersectionEditor.Graphic.Figures;
-using IntersectionEditor.Graphic.Topology;
 
 using Math = DynamicGeometry.Math;
 

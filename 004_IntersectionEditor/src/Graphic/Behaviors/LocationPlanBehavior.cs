@@ -1,7 +1,7 @@
 using Caliburn.Micro;
 using Common;
 using DynamicGeometry;
-using DynamicGeometry.Drawing;
+using static DynamicGeometry.Drawing;
 using GuiLabs.Undo;
 using IntersectionEditor.EventMessages;
 using IntersectionEditor.Exceptions;

@@ -3,7 +3,7 @@ using Common;
 using Common.Properties;
 using Common.Utilities;
 using DynamicGeometry;
-using DynamicGeometry.Drawing;
+using static DynamicGeometry.Drawing;
 using GuiLabs.Undo;
 using IntersectionEditor.EventMessages;
 using IntersectionEditor.Exceptions;

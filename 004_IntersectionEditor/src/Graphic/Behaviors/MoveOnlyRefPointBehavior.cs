@@ -1,7 +1,5 @@
 using Caliburn.Micro;
 using Common.Actions;
-using Common.Logic;
-using Common.Logic.UndoRedo;
 using Common.Utilities;
 using DynamicGeometry;
 using GuiLabs.Undo;
@@ -20,6 +18,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using Math = DynamicGeometry.Math;
 
 namespace IntersectionEditor.Graphic.Behaviors
 {
@@ -45,7 +44,7 @@ namespace IntersectionEditor.Graphic.Behaviors
         {
             EventAggregator = eventAggregator;
             EventAggregator?.Subscribe(this);
-            PresentObjectType = ObjectType.INTERSECTION;
+            PresentObjectType = ObjectType.Intersection;
         }
 
         public override string Name
@@ -393,7 +392,7 @@ namespace IntersectionEditor.Graphic.Behaviors
 
             foreach (ITopologyFigure topoFigure in figuresInDrawing)
             {
-                // Only figures of the present layer type, which is INTERSECTION here, are added to
+                // Only figures of the present layer type, which is Intersection here, are added to
                 // the selection; selection on other layers stays as it is.
                 if (topoFigure.ObjectType == PresentObjectType)
                 {

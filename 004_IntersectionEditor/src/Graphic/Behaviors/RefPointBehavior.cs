@@ -366,7 +366,7 @@ namespace IntersectionEditor.Graphic.Behaviors
             foreach (var figure in figures)
             {
                 // Ctrl+A selects only reference points, not every figure on the map.
-                if (figure.ObjectType == Intersection.ObjectType.RefPoint)
+                if (figure.ObjectType == Intersection.ObjectType.ReferencePoint)
                 {
                     figure.TopoGraphic.SetSelected(true, true);
                 }

@@ -3,6 +3,7 @@ using System.Windows;
 using DynamicGeometry;
 using IntersectionEditor.Graphic.Styles;
 using IntersectionEditor.ViewModels.Data;
+using Math = System.Math;
 
 namespace IntersectionEditor.Graphic.Figures
 {

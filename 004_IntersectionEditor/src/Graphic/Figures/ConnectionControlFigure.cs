@@ -20,7 +20,7 @@ namespace IntersectionEditor.Graphic.Figures
 
         public ConnectionControlFigure()
         {
-            ObjectType = ObjectType.ConnectionControl;
+            ObjectType = ObjectType.CurveControl;
             ZIndex = 950;
         }
         /// <summary>
@@ -32,7 +32,7 @@ namespace IntersectionEditor.Graphic.Figures
             ConnectionViewModel = cntViewModel;
             this.X = X;
             this.Y = Y;
-            ObjectType = ObjectType.ConnectionControl;
+            ObjectType = ObjectType.CurveControl;
         }
 
         public void AddToDrawing()

@@ -1,4 +1,5 @@
 using System.Windows;
+using DynamicGeometry;
 
 namespace IntersectionEditor.Graphic.Figures
 {

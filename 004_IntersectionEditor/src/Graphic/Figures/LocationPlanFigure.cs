@@ -1,8 +1,6 @@
 using DynamicGeometry;
 using IntersectionEditor.Graphic.Styles;
-using IntersectionEditor.Models.Spat;
 using IntersectionEditor.Utilities;
-using IntersectionEditor.Views.Graphic;
 using System.Collections.Generic;
 using System.Numerics;
 using System.Windows;

@@ -5,11 +5,9 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using IntersectionEditor.Graphic.Styles;
-using IntersectionEditor.Models.Spat;
 using System.Windows.Media;
 using IntersectionEditor.Graphic.Actions;
 using IntersectionEditor.ViewModels.Data;
-using IntersectionEditor.Views.Graphic;
 using DynamicGeometry;
 using GuiLabs.Undo;
 

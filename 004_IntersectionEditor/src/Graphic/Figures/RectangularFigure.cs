@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
+using Drawing = DynamicGeometry.Drawing;
 
 namespace IntersectionEditor.Graphic.Figures
 {

@@ -16,7 +16,7 @@ namespace IntersectionEditor.Graphic.Figures
         public ObjectType ObjectType { get; private set; }
         public RefPointFigure(BitmapImage bitmapImage, bool drawResizePoint) : base(bitmapImage, drawResizePoint)
         {
-            ObjectType = ObjectType.Pivot;
+            ObjectType = ObjectType.ReferencePoint;
             ZIndex = 500;
             // The handler is attached only if the base constructor already made the shape.
             if (Shape != null)

@@ -1,5 +1,4 @@
 using DynamicGeometry;
-using ProjNet.Converters;
 
 namespace IntersectionEditor.Graphic.Figures
 {

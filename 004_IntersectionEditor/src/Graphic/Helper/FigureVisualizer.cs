@@ -57,7 +57,7 @@ namespace IntersectionEditor.Graphic.Helper
                 foreach (var fig in Drawing.Figures.OfType<LocationPlanFigure>().ToList())
                     fig.SetVisible(message.IsVisible);
             }
-            if (objectTypes.Contains(ObjectType.RefPoint))
+            if (objectTypes.Contains(ObjectType.ReferencePoint))
             {
                 foreach (var fig in Drawing.Figures.OfType<RefPointFigure>().ToList())
                     fig.SetVisible(message.IsVisible);

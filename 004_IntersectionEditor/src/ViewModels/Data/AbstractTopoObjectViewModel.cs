@@ -9,7 +9,6 @@ using Common.Attributes;
 using System.Linq.Expressions;
 using J2735;
 using Common;
-using IntersectionEditor.Models.Data;
 using GuiLabs.Undo;
 
 namespace IntersectionEditor.ViewModels.Data
@@ -72,7 +71,7 @@ namespace IntersectionEditor.ViewModels.Data
 		}
 
 		#region Child manipulation
-		public abstract void AddChild(ITopologyObjectViewModel childVM, int index);
+		public abstract void AddChild(ITopologyObjectViewModel childVM, int index = -1);
 
 		public abstract bool CanAddChild(Type childType, int index);
 

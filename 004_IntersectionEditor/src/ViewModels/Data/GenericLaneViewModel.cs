@@ -69,7 +69,7 @@ namespace IntersectionEditor.ViewModels.Data
         /// there. Adding a child that is already held is logged and ignored, and the data model is
         /// left unchanged.
         /// </summary>
-        public override void AddChild(ITopologyObjectViewModel childVM, int index)
+        public override void AddChild(ITopologyObjectViewModel childVM, int index = -1)
         {
             childVM.EventAggregator = EventAggregator;
             childVM.Parent = this;
@@ -182,8 +182,8 @@ namespace IntersectionEditor.ViewModels.Data
                             {
                                 Point point = new Point((start.X + end.X) / 2, (start.Y + end.Y) / 2);
                                 var node = J2735Factory.CreateNodeXY(point.X, point.Y, originNodeXY[0].Width);
-                                var nodeVM = TopologyObjectViewModelFactory.CreateNodeXYViewModel(node);
-                                conVM.AddChild(nodeVM, -1);
+                                var middleNodeVM = TopologyObjectViewModelFactory.CreateNodeXYViewModel(node);
+                                conVM.AddChild(middleNodeVM, -1);
                             }
                             conVM.AddChild(terminalNodeVM, -1);
                         }
@@ -209,8 +209,8 @@ namespace IntersectionEditor.ViewModels.Data
                             {
                                 Point point = new Point((start.X + end.X) / 2, (start.Y + end.Y) / 2);
                                 var node = J2735Factory.CreateNodeXY(point.X, point.Y, originNodeXY.Last().Width);
-                                var nodeVM = TopologyObjectViewModelFactory.CreateNodeXYViewModel(node);
-                                conVM.AddChild(nodeVM, -1);
+                                var middleNodeVM = TopologyObjectViewModelFactory.CreateNodeXYViewModel(node);
+                                conVM.AddChild(middleNodeVM, -1);
                             }
                             conVM.AddChild(terminalNodeVM, -1);
                         }

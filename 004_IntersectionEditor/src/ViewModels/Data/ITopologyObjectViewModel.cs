@@ -33,7 +33,7 @@ namespace IntersectionEditor.ViewModels.Data
         Action<string, object, object> ChangePropertyDelegate { get; set; }
         Action<bool, bool> SetSelectedDelegate { get; set; }
 
-        void AddChild(ITopologyObjectViewModel childVM, int index);
+        void AddChild(ITopologyObjectViewModel childVM, int index = -1);
         bool CanAddChild(Type childType, int index);
         void RemoveChild(ITopologyObjectViewModel childVM);
         int ChildIndex(ITopologyObjectViewModel childVM);

@@ -1,4 +1,3 @@
-using IntersectionEditor.Models.MapData;
 using J2735;
 using System;
 using Common.Attributes;

@@ -40,7 +40,7 @@ namespace IntersectionEditor.ViewModels.Data
         /// The view collection is updated before the data model. A duplicate returns early and
         /// leaves the data model untouched, but the child's Parent is still set to this node.
         /// </summary>
-        public override void AddChild(ITopologyObjectViewModel childVM, int index)
+        public override void AddChild(ITopologyObjectViewModel childVM, int index = -1)
         {
             childVM.Parent = this;
             if (childVM is NodeAttributeXYViewModel attributeVM)
@@ -98,7 +98,7 @@ namespace IntersectionEditor.ViewModels.Data
             node.AddChildToSpeedLimitList(childVM.DataModel as ITopologyObject, index);
         }
 
-        public void AddChildToEnabledAttributeList(ITopologyObjectViewModel childVM, int index)
+        public void AddChildToEnabledAttributeList(ITopologyObjectViewModel childVM, int index = -1)
         {
             childVM.Parent = this;
             if (childVM is SegmentAttributeXYViewModel attributeVM)
@@ -124,7 +124,7 @@ namespace IntersectionEditor.ViewModels.Data
             node.AddChildToEnabledAttributeList(childVM.DataModel as ITopologyObject, index);
         }
 
-        public void AddChildToDisabledAttributeList(ITopologyObjectViewModel childVM, int index)
+        public void AddChildToDisabledAttributeList(ITopologyObjectViewModel childVM, int index = -1)
         {
             childVM.Parent = this;
             if (childVM is SegmentAttributeXYViewModel attributeVM)
@@ -165,6 +165,19 @@ namespace IntersectionEditor.ViewModels.Data
             {
                 throw new InvalidViewModelException(String.Format("Invalid child view model {0}", childVM));
             }
+        }
+
+        /// <summary>
+        /// Node attributes are the only children that AddChild takes.
+        /// </summary>
+        public override bool CanAddChild(Type childType, int index)
+        {
+            return childType == typeof(NodeAttributeXYViewModel);
+        }
+
+        public override int ChildIndex(ITopologyObjectViewModel childVM)
+        {
+            return node.ChildIndex(childVM.DataModel as ITopologyObject);
         }
 
         public void RemoveChildFromEnabledAttributeList(ITopologyObjectViewModel childVM)

@@ -10,7 +10,6 @@ using Common.Utilities;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Xml.Serialization;
-using IntersectionEditor.ViewModels.Map;
 
 namespace IntersectionEditor.ViewModels.Data
 {

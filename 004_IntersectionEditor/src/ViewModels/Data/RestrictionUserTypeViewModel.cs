@@ -21,12 +21,6 @@ namespace IntersectionEditor.ViewModels.Data
         public override object DataModel
         {
             get => restrictionUserType;
-            set
-            {
-                // The as-cast turns any other object into null.
-                restrictionUserType = value as RestrictionUserType;
-                NotifyOfPropertyChange("DataModel");
-            }
         }
 
         public override string DisplayText

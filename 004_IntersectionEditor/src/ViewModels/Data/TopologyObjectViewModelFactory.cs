@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 
-using IntersectionEditor.ViewModels.Map;
-using IntersectionEditor.ViewModels.Data.KmlAdapter;
 
 using J2735;
 using J2735.Exceptions;

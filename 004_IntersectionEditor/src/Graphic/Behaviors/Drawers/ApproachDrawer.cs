@@ -11,7 +11,6 @@ using Caliburn.Micro;
 using DynamicGeometry;
 using System.ComponentModel.Composition;
 using IntersectionEditor.Graphic.Figures;
-using IntersectionEditor.DataTypes.Enums;
 using J2735;
 using IntersectionEditor.ViewModels.Data;
 using Common.Actions;
@@ -102,7 +101,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
                     {
                         //user clicked on an empty spot. Create free point, but only if it's used in the construction
                         underMouse = TopologyFigureFactory.CreateApproachControlPoint(Drawing, coordinates);
-                        Actions.Add(Drawing, underMouse);
+                        DynamicGeometry.Actions.Add(Drawing, underMouse);
                     }
                 }
             }

@@ -114,7 +114,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
                 
                 //Draw curveControlFigure;
                 curveControlFigure = TopologyFigureFactory.CreateConnectionControlFigure(Drawing, MouseDownCoordinates);
-                Actions.Add(Drawing, curveControlFigure);   
+                DynamicGeometry.Actions.Add(Drawing, curveControlFigure);   
             }
         }
 
@@ -290,7 +290,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
             // figure, so dragging that figure later reshapes the curve.
             FoundDependencies[2] = curveControlPointPair.Point2;
 
-            Actions.Add(Drawing, curveControlPointPair);
+            DynamicGeometry.Actions.Add(Drawing, curveControlPointPair);
             
             List<LaneFigure> ingressLanes = FoundDependencies[0].Dependents.OfType<LaneFigure>().ToList();
             // The connection is attached under the lane that owns the first node; without one
@@ -358,8 +358,8 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
             //end curve control figure
             curveControlPointPair = TopologyFigureFactory.CreateConnectionControlPointPair(Drawing, new ConnectionControlFigure[] { curveControlFigure });
 
-            Actions.Add(Drawing, curveControlPointPair);
-            Actions.Add(Drawing, curveControlFigure);
+            DynamicGeometry.Actions.Add(Drawing, curveControlPointPair);
+            DynamicGeometry.Actions.Add(Drawing, curveControlFigure);
 
             //Use modified curvePoints(curveControlPoint1 & curveControlPoint2) as Dependencies for connectorFigure.
             figures.Add(curveControlPointPair.Point1);

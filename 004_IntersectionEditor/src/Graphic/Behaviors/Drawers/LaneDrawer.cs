@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using DynamicGeometry;
-using IntersectionEditor.EventMessages.Messages;
 using IntersectionEditor.Graphic.Figures;
 using IntersectionEditor.ViewModels;
 using IntersectionEditor.ViewModels.Data;
@@ -11,10 +10,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ITopoObjectGraphicExtension = IntersectionEditor.Graphic.TopologyGraphicExtensions.ITopoObjectGraphicExtension;
-using IntersectionEditor.ViewModels.Data.Interface;
-using IntersectionEditor.ViewModels.Enum;
 using IntersectionEditor.EventMessages;
+using Transaction = GuiLabs.Undo.Transaction;
 
 namespace IntersectionEditor.Graphic.Behaviors.Drawers
 {
@@ -159,7 +156,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
                     // Nodes take the lane width of the parent view model so they are drawn at that
                     // width.
                     underMouse = TopologyFigureFactory.CreateNodeFigure(Drawing, coordinates, laneWidth);
-                    Actions.Add(Drawing, underMouse);
+                    DynamicGeometry.Actions.Add(Drawing, underMouse);
                 }
 
                 Drawing.RaiseConstructionStepStarted();

@@ -8,7 +8,6 @@ using APIMapControl;
 using MapControl;
 using System.Windows;
 using System.Windows.Input;
-using ITopoObjectGraphicExtension = IntersectionEditor.Graphic.TopologyGraphicExtensions.ITopoObjectGraphicExtension;
 
 namespace IntersectionEditor.Graphic.Behaviors.Drawers
 {

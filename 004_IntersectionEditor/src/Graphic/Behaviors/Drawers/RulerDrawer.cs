@@ -286,7 +286,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
             // The temp text is added and removed without undo recording so previews never appear
             // in the undo history; the flag is reset right after.
             Drawing.ActionManager.ExecuteImmediatelyWithoutRecording = true;
-            Actions.Add(Drawing, TempRulerText);
+            DynamicGeometry.Actions.Add(Drawing, TempRulerText);
             Drawing.ActionManager.ExecuteImmediatelyWithoutRecording = false;
         }
 
@@ -295,7 +295,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
             if (TempRulerText != null)
             {
                 Drawing.ActionManager.ExecuteImmediatelyWithoutRecording = true;
-                Actions.Remove(TempRulerText);
+                DynamicGeometry.Actions.Remove(TempRulerText);
                 Drawing.ActionManager.ExecuteImmediatelyWithoutRecording = false;
                 TempRulerText = null;
             }
