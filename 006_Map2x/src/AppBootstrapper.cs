@@ -315,6 +315,9 @@ namespace Map2x
             }
 
             ConfigurationSet.GetInstance().ReadConfigFile(ConfigConstants.CONFIG_PATH);
+            // A first-run file has no recent-projects list; an empty one can be read at start and
+            // receives the first opened project.
+            ConfigurationSet.GetInstance().GeneralConfig.RecentProjectLocations ??= new List<Common.Attributes.RecentProjectLocation>();
 
             SetRuntimeCulture(ConfigurationSet.GetInstance().GeneralConfig.Language);
         }
@@ -329,8 +332,10 @@ namespace Map2x
         {
             try
             {
-                // The licence date must be in yyyy-MM-dd form. Any failure here is logged, and no
+                // Nothing has loaded the licence yet at start-up, so it is loaded here first. The
+                // licence date must be in yyyy-MM-dd form. Any failure here is logged, and no
                 // warning is shown.
+                LicenseManager.VerifyLicense();
                 DateTime expirationDate = DateTime.ParseExact(LicenseManager.GetExpirationDate(null), "yyyy-MM-dd", null);
                 // The warning period runs from three months before expiry to one month before it,
                 // with both ends excluded. In the last month nothing is shown.

@@ -120,7 +120,7 @@ namespace Map2x.ViewModels
                 catch(Exception e)
                 {
                     Logger.GetLog?.Invoke().Error(e.Message, e);
-                    events?.PublishOnUIThread(new InfoEventMessage(DateTime.Now, InfoLevelEnum.Error, null, Resources.GoogleKeyNA, InfoTypeEnum.GoogleKeyNA));
+                    events?.PublishOnUIThread(new InfoEventMessage(DateTime.Now, InfoLevelEnum.ERROR, null, Resources.GoogleKeyNA, InfoTypeEnum.SYSTEM_ERROR));
                 }
                 
                 return string.Empty;

@@ -80,7 +80,7 @@ namespace Map2x.ViewModels
         [ImportingConstructor]
         public ExportViewModel(IEventAggregator events) : base(events)
         {
-            State = DialogState.Static;
+            State = DialogState.INIT;
         }
 
         public void Handle(ProjectLoadedEventMessage message)
@@ -128,7 +128,7 @@ namespace Map2x.ViewModels
 
             string logContent = "Exporting messages";
             Logger.GetLog().Info(logContent);
-            events.PublishOnUIThread(new InfoEventMessage(System.DateTime.Now, InfoLevelEnum.Info, null, logContent));
+            events.PublishOnUIThread(new InfoEventMessage(System.DateTime.Now, InfoLevelEnum.INFO, null, logContent));
 
             bool isExportSuccess = true;
             foreach (MessageViewModel msg in ProjectVM.MessageViewModels)
@@ -170,7 +170,7 @@ namespace Map2x.ViewModels
 
             logContent = "Export finishes";
             Logger.GetLog().Info(logContent);
-            events.PublishOnUIThread(new InfoEventMessage(System.DateTime.Now, InfoLevelEnum.Info, null, logContent));
+            events.PublishOnUIThread(new InfoEventMessage(System.DateTime.Now, InfoLevelEnum.INFO, null, logContent));
 
             if (isExportSuccess)
             {

@@ -252,7 +252,7 @@ namespace Map2x.ViewModels
                 {
                     // Any issue whose type is not above Warning fails the check; only types ranked
                     // above Warning are tolerated.
-                    if (!(error.IssueType > PlausibilityIssue.PlausibilityIssueType.Warning))
+                    if (!(error.IssueType > PlausibilityIssueType.WARNING))
                     {
                         everythingIsFine = false;
                         break;

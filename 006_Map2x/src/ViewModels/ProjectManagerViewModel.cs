@@ -279,7 +279,7 @@ namespace Map2x.ViewModels
 
                 MessageBoxUtility.ShowExclamation(Common.Properties.Resources.MessageCannotCloseProjectManagerMustCloseAllEditors);
             }
-            else if (ProjectVM.ProjectStatus == ProjectStatusEnum.EDIT)
+            else if (ProjectVM.ProjectStatus == ProjectStatusEnum.MODIFIED)
             {
                 var result = MessageBoxUtility.ShowConfirmYesNoCancel(Common.Properties.Resources.AskToSave);
 
@@ -431,7 +431,7 @@ namespace Map2x.ViewModels
                     viewModel.CreateFolderForProject);
             string infoMessage = $"Creating new project at {projectLocPath}";
             Common.Logger.GetLog().Info(infoMessage);
-            events.PublishOnUIThread(new InfoEventMessage(DateTime.Now, InfoLevelEnum.INFO, null, infoMessage, InfoTypeEnum.GENERAL));
+            events.PublishOnUIThread(new InfoEventMessage(DateTime.Now, InfoLevelEnum.INFO, null, infoMessage, InfoTypeEnum.INFO));
 
             if (Directory.Exists(projectLocPath))
             {
@@ -443,7 +443,7 @@ namespace Map2x.ViewModels
                 {
                     infoMessage = "Canceling creation of project";
                     Common.Logger.GetLog().Info(infoMessage);
-                    events.PublishOnUIThread(new InfoEventMessage(DateTime.Now, InfoLevelEnum.INFO, null, infoMessage, InfoTypeEnum.GENERAL));
+                    events.PublishOnUIThread(new InfoEventMessage(DateTime.Now, InfoLevelEnum.INFO, null, infoMessage, InfoTypeEnum.INFO));
                     return;
                 }
 
@@ -479,8 +479,7 @@ namespace Map2x.ViewModels
 
         public void Handle(OpenProjectEventMessage message)
         {
-            // The wait cursor must be cleared on every early return; on success it stays until
-            // ProjectLoaded handling or an editor resets it.
+            // The wait cursor must be cleared on every early return and at the end.
             Mouse.OverrideCursor = Cursors.Wait;
 
             if (!GuardBeforeOpenProject())
@@ -517,6 +516,7 @@ namespace Map2x.ViewModels
             events?.PublishOnUIThread(new ProjectLoadedEventMessage(ProjectVM.ProjectFile) { Source = this });
 
             UpdateRecentProjectLocation();
+            Mouse.OverrideCursor = null;
         }
 
         public void Handle(ExtractArchiveEventMessage message)
@@ -671,7 +671,7 @@ namespace Map2x.ViewModels
                 return;
             }
 
-            ProjectVM.ProjectStatus = ProjectStatusEnum.EDIT;
+            ProjectVM.ProjectStatus = ProjectStatusEnum.MODIFIED;
         }
 
         public void Handle(OpenTopologyEditorEventMessage message)
@@ -683,7 +683,7 @@ namespace Map2x.ViewModels
 
             // An intersection editor works on the saved topology files, so any unsaved project
             // must be checked and written before one opens.
-            if (this.projectModel.ProjectStatus != ProjectStatusEnum.SAVE)
+            if (this.projectModel.ProjectStatus != ProjectStatusEnum.SAVED)
             {
                 var result = MessageBoxUtility.ShowConfirmOkCancel(
                     Common.Properties.Resources.MessageConfirmSaveProjectBeforeOpeningEditor);
@@ -769,7 +769,7 @@ namespace Map2x.ViewModels
             try
             {
                 LicenseStatusCode licenseStatusCode = default(LicenseStatusCode);
-                bool valid = LicenseManager.VerifyLicense(inputLicensePath, ref licenseStatusCode);
+                bool valid = LicenseManager.VerifyLicense(inputLicensePath, out licenseStatusCode);
 
                 if (!valid)
                 {
@@ -848,7 +848,7 @@ namespace Map2x.ViewModels
                 return false;
             }
 
-            if (ProjectVM.ProjectStatus == ProjectStatusEnum.EDIT)
+            if (ProjectVM.ProjectStatus == ProjectStatusEnum.MODIFIED)
             {
                 var result = MessageBoxUtility.ShowConfirmYesNoCancel(Common.Properties.Resources.AskToSave);
 
@@ -943,7 +943,7 @@ namespace Map2x.ViewModels
             var registrationStatus = String.IsNullOrEmpty(facility) ? "[" + Common.Properties.Resources.UNREGISTERED + "]" : "[" + facility + "]";
             var project = projectModel.ProjectName != null ? " - " + ProjectVM.ProjectName : null;
             // An asterisk marks unsaved changes only once the project has a file.
-            var modified = projectModel.ProjectFile != null && projectModel.ProjectStatus != ProjectStatusEnum.SAVE ? "*" : null;
+            var modified = projectModel.ProjectFile != null && projectModel.ProjectStatus != ProjectStatusEnum.SAVED ? "*" : null;
             var version = AssemblyVersion.GetEntryAssemblyVersion3();
             var baseTitle = string.Format(BASE_WINDOW_TITLE, version);
             WindowTitle = baseTitle + " " + registrationStatus + project + modified;
@@ -1065,7 +1065,7 @@ namespace Map2x.ViewModels
 
         public void PropertyGridControl_CellValueChanged()
         {
-            ProjectVM.ProjectStatus = ProjectStatusEnum.EDIT;
+            ProjectVM.ProjectStatus = ProjectStatusEnum.MODIFIED;
         }
 
         /// <summary>
@@ -1203,11 +1203,15 @@ namespace Map2x.ViewModels
 
 
         /// <summary>
-        /// Handles an event message requesting that the Intersection editor be closed. 
+        /// Closes the Intersection editor of the selected topology; the editor then sends its own
+        /// close message, which Handle(IntersectionEditorCloseEventMessage) takes.
         /// </summary>
         public void ControlPlusPressed()
         {
-            this.events?.PublishOnUIThread(new IntersectionEditorCloseEventMessage());
+            if (SelectedObject is TopologyViewModel topologyVM && topoToIntersectionDict.TryGetValue(topologyVM, out var editorVM))
+            {
+                editorVM.TryClose();
+            }
         }
 
 

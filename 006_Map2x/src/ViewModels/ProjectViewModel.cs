@@ -47,7 +47,10 @@ namespace Map2x.ViewModels
             private set { projectModel = value; }
         }
 
-        public Window OwnerWindow { get; set; }
+        // Held as object so that this view model also loads where WPF's PresentationFramework is
+        // absent (the tests under Mono); a field of type Window would stop the type from loading.
+        private object ownerWindow;
+        public Window OwnerWindow { get => ownerWindow as Window; set => ownerWindow = value; }
 
         public string ProjectName
         {
@@ -424,7 +427,7 @@ namespace Map2x.ViewModels
             string infoMessage = "Saving project: " + ProjectFile;
             Logger.GetLog ().Info (infoMessage);
             events.PublishOnUIThread (new InfoEventMessage (DateTime.Now, InfoLevelEnum.INFO,
-                    null, infoMessage, InfoTypeEnum.UNKNOWN));
+                    null, infoMessage, InfoTypeEnum.INFO));
 
             try
             {
@@ -442,7 +445,7 @@ namespace Map2x.ViewModels
             infoMessage = "Project is saved";
             Logger.GetLog ().Info (infoMessage);
             events.PublishOnUIThread (new InfoEventMessage (DateTime.Now, InfoLevelEnum.INFO,
-                null, infoMessage, InfoTypeEnum.UNKNOWN));
+                null, infoMessage, InfoTypeEnum.INFO));
         }
 
         /// <summary>
@@ -453,18 +456,18 @@ namespace Map2x.ViewModels
             string infoMessage = "Loading project: " + ProjectFile;
             Logger.GetLog ().Info (infoMessage);
             events.PublishOnUIThread (new InfoEventMessage (DateTime.Now, InfoLevelEnum.INFO,
-                    null, infoMessage, InfoTypeEnum.UNKNOWN));
+                    null, infoMessage, InfoTypeEnum.INFO));
 
             try
             {
-                // On failure the status becomes BLANK and nothing is notified, so the view keeps
+                // On failure the status becomes INITIAL and nothing is notified, so the view keeps
                 // its previous bindings.
                 projectModel.ReadProjectFile (Location, ProjectFile);
             }
             catch (Exception e)
             {
                 MessageBoxUtility.ShowError (e.Message);
-                this.ProjectStatus = ProjectStatusEnum.BLANK;//Fail to Load Project file
+                this.ProjectStatus = ProjectStatusEnum.INITIAL;//Fail to Load Project file
                 return;
             }
 
@@ -506,7 +509,7 @@ namespace Map2x.ViewModels
             infoMessage = "Project is loaded";
             Logger.GetLog ().Info (infoMessage);
             events.PublishOnUIThread (new InfoEventMessage (DateTime.Now, InfoLevelEnum.INFO,
-                    null, infoMessage, InfoTypeEnum.UNKNOWN));
+                    null, infoMessage, InfoTypeEnum.INFO));
 
             //Trigger a Save project  
             Handle (new SaveProjectEventMessage ());
@@ -520,7 +523,7 @@ namespace Map2x.ViewModels
             string infoMessage = "Loading map file: " + msgPath;
             Logger.GetLog ().Info (infoMessage);
             events.PublishOnUIThread (new InfoEventMessage (DateTime.Now, InfoLevelEnum.INFO,
-                    null, infoMessage, InfoTypeEnum.UNKNOWN));
+                    null, infoMessage, InfoTypeEnum.INFO));
             int lastIdx;
             try
             {
@@ -539,12 +542,12 @@ namespace Map2x.ViewModels
             AddMessage (projectModel.MessageModels[lastIdx]);
 
             events.PublishOnUIThread (new UpdateProjectModelEventMessage (this, null));
-            // The status stays BLANK after an import, unlike after Read, which sets SAVED.
-            ProjectStatus = ProjectStatusEnum.BLANK; //Successfully Load Map file
+            // The status stays INITIAL after an import, unlike after Read, which sets SAVED.
+            ProjectStatus = ProjectStatusEnum.INITIAL; //Successfully Load Map file
             infoMessage = "Map file is imported.";
             Logger.GetLog ().Info (infoMessage);
             events.PublishOnUIThread (new InfoEventMessage (DateTime.Now, InfoLevelEnum.INFO,
-                    null, infoMessage, InfoTypeEnum.UNKNOWN));
+                    null, infoMessage, InfoTypeEnum.INFO));
         }
 
         /// <summary>
@@ -770,7 +773,7 @@ namespace Map2x.ViewModels
             {
                 Logger.GetLog ().Info ("Plausibility check project |" + projectModel.ProjectName + "| at |" + projectModel.Location + "| successes.");
                 events.PublishOnUIThread (new InfoEventMessage (DateTime.Now, InfoLevelEnum.INFO,
-                        null, Resources.PlausibilityCheckOK, InfoTypeEnum.UNKNOWN));
+                        null, Resources.PlausibilityCheckOK, InfoTypeEnum.INFO));
                 if (showMessageBox) MessageBoxUtility.ShowInfo (Resources.PlausibilityCheckOK);
 
                 return true;
@@ -848,7 +851,7 @@ namespace Map2x.ViewModels
                 case PlausibilityIssueType.WARNING:
                     return InfoLevelEnum.WARNING;
                 default:
-                    return InfoLevelEnum.UNKNOWN;
+                    return InfoLevelEnum.INFO;
             }
         }
 

@@ -69,7 +69,7 @@ namespace Map2x.ViewModels
         [ImportingConstructor]
         public RecentProjectViewModel(IEventAggregator events) : base(events)
         {
-            State = DialogState.Cancel;
+            State = DialogState.CANCEL;
         }
 
         public override void ExecuteOK()

@@ -59,7 +59,7 @@ namespace Map2x.ViewModels
         {
             // Rereading the file restores the shared configuration to its last saved state.
             ConfigurationSet.GetInstance().ReadConfigFile(ConfigConstants.CONFIG_PATH);
-            State = DialogState.Cancel;
+            State = DialogState.CANCEL;
             Clipboard.Clear();
             TryClose();
         }

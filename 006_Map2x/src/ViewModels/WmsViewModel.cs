@@ -2,6 +2,7 @@ using Caliburn.Micro;
 using Common.Config;
 using Common.Map;
 using Common.ViewModels;
+using IntersectionEditor.Wms;
 using Map2x.MapServices;
 using Map2x.MapServices.Wms;
 using System.Collections.Generic;

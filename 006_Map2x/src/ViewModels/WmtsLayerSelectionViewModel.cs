@@ -5,6 +5,7 @@ using Common.Config;
 using Common.Properties;
 using Common.Utilities;
 using Common.ViewModels;
+using IntersectionEditor.Wms;
 using Map2x.MapServices;
 using Map2x.MapServices.Wmts;
 using System;

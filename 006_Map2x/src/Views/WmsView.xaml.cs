@@ -5,8 +5,8 @@ namespace Map2x.Views
     public partial class WmsView : Window
     {
         /// <summary>
-        /// InitializeComponent creates the EditorConfig property grid that Caliburn.Micro binds by
-        /// name.
+        /// InitializeComponent creates the service information grid, the layer list and the
+        /// OK/Cancel buttons bound to WmsViewModel.
         /// </summary>
         public WmsView()
         {

@@ -5,6 +5,7 @@ namespace Map2x.MapServices.Wms
     using System.Xml.Linq;
     using System.Collections.Generic;
     using Common.Map;
+    using IntersectionEditor.Wms;
 
     /// <summary>
     /// Holds the raw capabilities document plus cached results of the extension getters; clear

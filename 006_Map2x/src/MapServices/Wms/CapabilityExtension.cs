@@ -8,6 +8,7 @@ namespace Map2x.MapServices.Wms
 
     using Caliburn.Micro;
     using Common.Map;
+    using IntersectionEditor.Wms;
 
     /// <summary>
     /// Lazy readers over a parsed capabilities document; each getter fills its cached property on
