@@ -29,7 +29,8 @@ namespace J2735
         public bool toRevertSignalGroup = false;
 
         /// <summary>
-        /// Lane ID from connects to
+        /// The connection's trajectory as its lane keeps it for files and export: the lane's
+        /// regional ConnectionTrajectory-addGrpC entry, whose nodes are this connection's nodeList.
         /// </summary>
         [XerIgnore]
         public GenericLaneRegionalSEQUENCE GenericLaneRegionalSEQUENCE { get; set; }
@@ -44,6 +45,10 @@ namespace J2735
         {
             this.nodeList = new NodeListXY();
             nodeList.Item = new NodeSetXY();
+            // The trajectory entry shares the node set, so the nodes drawn are the ones saved and
+            // exported (GenericLane.AddChild puts the entry into the lane's regional list).
+            var trajectory = new ConnectionTrajectoryaddGrpC { nodes = (NodeSetXY)nodeList.Item };
+            GenericLaneRegionalSEQUENCE = new GenericLaneRegionalSEQUENCE { regExtValue = new GenericLaneRegionalSEQUENCERegExtValue { Item = trajectory } };
         }
 
         public override string ToString()
@@ -77,7 +82,7 @@ namespace J2735
         /// Connection ID
         /// </summary>
         [XmlIgnore]
-        public byte ConnectionID { get => connectionID; set { connectionID = value; connectionIDSpecified = true; } }
+        public byte ConnectionID { get => connectionID; set { connectionID = value; connectionIDSpecified = true; if (GenericLaneRegionalSEQUENCE?.regExtValue?.Item != null) GenericLaneRegionalSEQUENCE.regExtValue.Item.connectionID = value; } }
 
         /// <summary>
         /// Signal group of the connection
@@ -247,7 +252,7 @@ namespace J2735
                 signalGroupFieldSpecified = signalGroupFieldSpecified,
                 userClassField = userClassField,
                 userClassFieldSpecified = userClassFieldSpecified,
-                connectionIDField = connectionIDField,
+                ConnectionID = connectionIDField,
                 connectionIDFieldSpecified = connectionIDFieldSpecified,
                 Restrictions = Restrictions.Clone() as CloneableList<RestrictionUserType>,
                 SecondarySignalGroup = SecondarySignalGroup,

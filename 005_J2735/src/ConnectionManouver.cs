@@ -710,6 +710,7 @@ namespace J2735
             }
         }
 
+        [Serialization.XerIgnore]
         public RoadSegmentRegional regional
         {
             get
@@ -768,7 +769,7 @@ namespace J2735
         [XmlIgnore]
         public override SpeedLimitList SpeedLimits { get => speedLimits; set => speedLimits = value; }
         [XmlIgnore]
-        public bool regionalSpecified { get { return false; } }
+        public bool regionalSpecified { get { return regional != null; } }
 
         [XmlIgnore]
         public override ILaneList LaneSet
@@ -783,6 +784,7 @@ namespace J2735
             }
         }
 
+        [Serialization.XerIgnore]
         public override ApproachList ApproachSet {
             get;
             set;
@@ -1087,6 +1089,7 @@ namespace J2735
             }
         }
 
+        [Serialization.XerIgnore]
         public IntersectionGeometryRegional regional
         {
             get
@@ -1162,7 +1165,7 @@ namespace J2735
         }
 
         [XmlIgnore]
-        public bool regionalSpecified { get{ return false; } }
+        public bool regionalSpecified { get{ return regional != null; } }
 
         [XmlIgnore]
         public override string CountryCode

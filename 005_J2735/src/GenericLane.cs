@@ -274,6 +274,11 @@ namespace J2735
             }
             else if (childObject is Connection connection)
             {
+                // A drawn trajectory is kept as this lane's regional entry, also when the connection
+                // is already here (the editor adds loaded connections again after drawing one).
+                var trajectory = connection.GenericLaneRegionalSEQUENCE;
+                if (trajectory?.regExtValue?.Item?.nodes?.NodeXY?.Length > 0 && !regional.Contains(trajectory))
+                    regional.Insert(trajectory, -1);
                 if (connectsTo.Contains(connection))
                     return;
 
@@ -302,6 +307,7 @@ namespace J2735
             else if (childObject is Connection connection)
             {
                 connectsTo.Remove(connection);
+                regional.Remove(connection.GenericLaneRegionalSEQUENCE);
             }
             else
             {

@@ -63,10 +63,10 @@ namespace J2735
                 name = Common.Properties.Resources.RoadSegment,
                 id = CreateRoadSegmentReferenceID(),
                 LaneSet = new RoadLaneSetList(),
+                ApproachSet = new ApproachList(),
+                regional = new RoadSegmentRegional()
             };
             obj.LaneSet.BackArray = new GenericLane[0];
-            // ApproachSet is not set in the initializer above. This line relies on RoadSegment
-            // creating its own ApproachSet.
             obj.ApproachSet.BackArray = new Approach[0];
             return obj;
         }
@@ -94,6 +94,8 @@ namespace J2735
                 obj.laneWidth = intersection.laneWidth;
                 obj.speedLimits = intersection.speedLimits;
                 obj.LaneSet.BackArray = intersection.LaneSet.BackArray;
+                obj.ApproachSet = intersection.ApproachSet;
+                obj.MapType = intersection.MapType;
             }
             return obj;
         }
@@ -596,9 +598,35 @@ namespace J2735
                             break;
                         }
                     }
+                    RestoreTrajectory(upstreamLane, conn);
                 }
             }
         }
+
+        /// <summary>
+        /// Joins a loaded or imported connection with its trajectory: files and exports keep it as
+        /// the lane's regional ConnectionTrajectory-addGrpC entry with the connection's id, and the
+        /// editor draws the connection's nodeList, so both must share one node set. An entry that
+        /// another connection of the lane has taken is skipped; without an entry in the lane the
+        /// connection keeps its own (the copy saved with it).
+        /// </summary>
+        private static void RestoreTrajectory(GenericLane lane, Connection conn)
+        {
+            var sequences = lane.regional.SEQUENCE;
+            var sequence = Array.Find(sequences, s => s == conn.GenericLaneRegionalSEQUENCE)
+                ?? Array.Find(sequences, s => s.regExtValue?.Item?.connectionID == conn.ConnectionID
+                    && !Array.Exists(lane.connectsTo.Connection, c => c.GenericLaneRegionalSEQUENCE == s))
+                ?? conn.GenericLaneRegionalSEQUENCE;
+            var nodes = sequence?.regExtValue?.Item?.nodes;
+            if (nodes == null)
+                return;
+            if (nodes.NodeXY == null)
+                nodes.NodeXY = new NodeXY[0];
+            sequence.regExtValue.Item.connectionID = conn.ConnectionID;
+            conn.GenericLaneRegionalSEQUENCE = sequence;
+            conn.nodeList.Item = nodes;
+        }
+
         public static Approach CreateApproach(byte approachID)
         {
             return new Approach { ApproachID = approachID };

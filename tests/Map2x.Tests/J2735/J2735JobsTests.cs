@@ -9,18 +9,16 @@ using J2735.Import;
 using J2735.Models;
 using J2735.Utilities;
 using Xunit;
+using static Map2x.Tests.J2735.J2735Model;
 
 namespace Map2x.Tests.J2735
 {
     /// <summary>
     /// The jobs of the J2735 part (005): export, import, project files, checks, GeoJSON import. Each
-    /// test works on a model built with J2735Factory the way the editor builds it: a reference
-    /// point, an ingress lane with a connection (and its 10-node trajectory) to an egress lane.
+    /// test works on the model that J2735Model builds the way the editor does.
     /// </summary>
     public class J2735JobsTests : IDisposable
     {
-        private static readonly Point ControlPoint = new Point(1200, 900);
-
         private readonly string root = Path.Combine(Path.GetTempPath(), "j2735-" + Guid.NewGuid().ToString("N"));
         private readonly string location;
 
@@ -38,7 +36,7 @@ namespace Map2x.Tests.J2735
         [Fact]
         public void ExportMessageFrame_WritesMapDataAsXer()
         {
-            var message = CreateProject().MessageModels[0];
+            var message = CreateProject(location).MessageModels[0];
 
             message.ExportMessageFrame(new ExportParameter { OutputPath = location });
 
@@ -52,7 +50,7 @@ namespace Map2x.Tests.J2735
         [Fact]
         public void ExportMapem_WritesHeaderMapAndTrafficStreams()
         {
-            var message = CreateProject().MessageModels[0];
+            var message = CreateProject(location).MessageModels[0];
 
             message.ExportMAPEM(new ExportParameter { OutputPath = location, Author = "Tester" });
 
@@ -71,7 +69,7 @@ namespace Map2x.Tests.J2735
         [Fact]
         public void ImportMapem_RebuildsTopologyWithCoordinatesAndControlPoint()
         {
-            CreateProject().MessageModels[0].ExportMAPEM(new ExportParameter { OutputPath = location });
+            CreateProject(location).MessageModels[0].ExportMAPEM(new ExportParameter { OutputPath = location });
             var project = ModelFactory.CreateProjectModel();
 
             project.ImportMessageFromFile(Path.Combine(location, "North.mapem.xer"));
@@ -93,7 +91,7 @@ namespace Map2x.Tests.J2735
         [Fact]
         public void WriteAndReadProject_RestoresMessagesAndTopologies()
         {
-            var project = CreateProject();
+            var project = CreateProject(location);
             var lane = project.MessageModels[0].Topologies[0].LaneSet.BackArray[0];
             project.MessageModels[0].Topologies[0].RefPoint.VerifiedLatitude = 481234000;
             project.MessageModels[0].Topologies[0].RefPoint.VerifiedLatitudeSpecified = true;
@@ -119,7 +117,7 @@ namespace Map2x.Tests.J2735
         [Fact]
         public void Checks_PassSoundModelAndReportLaneWithoutApproach()
         {
-            var project = CreateProject();
+            var project = CreateProject(location);
             Assert.Empty(new ProjectModelCheck().Check(project, ""));
 
             var topology = project.MessageModels[0].Topologies[0];
@@ -134,16 +132,7 @@ namespace Map2x.Tests.J2735
         public void ImportGeoJson_BuildsLanesApproachAndSignalledConnection()
         {
             string file = Path.Combine(root, "crossing.geojson");
-            File.WriteAllText(file, @"{ ""type"": ""FeatureCollection"", ""features"": [
-  { ""type"": ""Feature"", ""id"": ""REF"", ""properties"": { ""type"": ""GeoReferencePoint"" }, ""geometry"": { ""type"": ""Point"", ""coordinates"": [11.5, 48.1] } },
-  { ""type"": ""Feature"", ""id"": ""LEG1"", ""properties"": { ""type"": ""leg"", ""nr"": 1 }, ""geometry"": { ""type"": ""LineString"", ""coordinates"": [[11.4999, 48.0999], [11.5001, 48.0998]] } },
-  { ""type"": ""Feature"", ""id"": ""L1"", ""properties"": { ""type"": ""Lane"", ""nr"": 1, ""width"": 3.5, ""legRef"": ""LEG1"", ""isIngress"": true, ""connectsTo"": [""RL1""] },
-    ""geometry"": { ""type"": ""LineString"", ""coordinates"": [[11.5, 48.0999], [11.5, 48.0995]] } },
-  { ""type"": ""Feature"", ""id"": ""L2"", ""properties"": { ""type"": ""Lane"", ""nr"": 2, ""connectsFrom"": [""RL1""] },
-    ""geometry"": { ""type"": ""LineString"", ""coordinates"": [[11.5001, 48.1], [11.5005, 48.1]] } },
-  { ""type"": ""Feature"", ""id"": ""RL1"", ""properties"": { ""type"": ""ReferenceLine"", ""nr"": 4, ""signalization"": [""SG1""] },
-    ""geometry"": { ""type"": ""LineString"", ""coordinates"": [[11.5, 48.0999], [11.5, 48.09995], [11.50005, 48.1], [11.5001, 48.1]] } },
-  { ""type"": ""Feature"", ""id"": ""SG1"", ""properties"": { ""type"": ""Signalgroup"", ""nr"": 7 }, ""geometry"": null } ] }");
+            File.WriteAllText(file, CrossingGeoJson);
 
             var intersection = new GeoJsonImporter().ImportIntersection(file, false);
 
@@ -185,83 +174,6 @@ namespace Map2x.Tests.J2735
             // Program data stays in the project files only.
             string[] programOnly = { "ApproachSet", "LocationPlan", "MapType", "Coordinates", "Width", "TextCoors", "ControlPoint", "Restrictions" };
             Assert.DoesNotContain(intersection.Descendants(), e => programOnly.Contains(e.Name.LocalName));
-        }
-
-        /// <summary>
-        /// Project "Crossing" with message "North" holding intersection 3/17.
-        /// </summary>
-        private IProjectModel CreateProject()
-        {
-            var intersection = J2735Factory.CreateIntersectionGeometry();
-            intersection.ReferenceId.Region = 3;
-            intersection.ReferenceId.Id = 17;
-            intersection.AddChild(J2735Factory.CreatePosition3D(481234567, 115678901, 5200));
-
-            var ingress = J2735Factory.CreateGenericLane(1, true, false);
-            ingress.IngressApproach = 1;
-            AddNodes(ingress, new Point(500, -200), new Point(2500, -200));
-            var egress = J2735Factory.CreateGenericLane(2, false, true);
-            egress.EgressApproach = 2;
-            AddNodes(egress, new Point(200, 500), new Point(200, 2500));
-            intersection.AddChild(ingress);
-            intersection.AddChild(egress);
-
-            var connection = J2735Factory.CreateConnection(egress);
-            connection.ConnectionID = 1;
-            connection.SignalGroup = 5;
-            connection.connectingLane.maneuver = "010000000000";
-            ingress.AddChild(connection);
-            AddTrajectory(ingress, connection, new Point(500, -200), new Point(200, 500));
-
-            var message = ModelFactory.CreateMapMessageModel("North");
-            message.ItsPduHeader.stationID = 4711;
-            message.Topologies.Add(intersection);
-
-            var project = ModelFactory.CreateProjectModel();
-            project.ProjectName = "Crossing";
-            project.Location = location;
-            project.ProjectFile = ProjectPathUtility.CreateProjectFilePath(location, project.ProjectName);
-            project.MessageModels.Add(message);
-            return project;
-        }
-
-        /// <summary>
-        /// Adds nodes at the given coordinates (cm from the reference point); each delta is the
-        /// offset from the previous node, as the editor keeps it.
-        /// </summary>
-        private static void AddNodes(ICompoundTopoObject parent, params Point[] points)
-        {
-            var previous = new Point(0, 0);
-            foreach (var point in points)
-            {
-                var node = J2735Factory.CreateNodeXY(point.X, point.Y, 330);
-                var delta = (INodeXYDelta)node.delta.Item;
-                delta.X = (int)(Math.Round(point.X) - Math.Round(previous.X));
-                delta.Y = (int)(Math.Round(point.Y) - Math.Round(previous.Y));
-                previous = point;
-                parent.AddChild(node);
-            }
-        }
-
-        /// <summary>
-        /// The trajectory the editor draws for the connection: 10 points of the Bezier curve from
-        /// start to end with both inner control points on ControlPoint, kept as the lane's regional
-        /// ConnectionTrajectory-addGrpC entry.
-        /// </summary>
-        private static void AddTrajectory(GenericLane lane, Connection connection, Point start, Point end)
-        {
-            var points = Enumerable.Range(0, 10).Select(i => i / 9.0).Select(t => new Point(
-                Math.Pow(1 - t, 3) * start.X + 3 * t * (1 - t) * ControlPoint.X + Math.Pow(t, 3) * end.X,
-                Math.Pow(1 - t, 3) * start.Y + 3 * t * (1 - t) * ControlPoint.Y + Math.Pow(t, 3) * end.Y)).ToArray();
-            AddNodes(connection, points);
-            var trajectory = new ConnectionTrajectoryaddGrpC { nodes = new NodeSetXY(), connectionID = connection.ConnectionID };
-            trajectory.nodes.NodeXY = ((NodeSetXY)connection.nodeList.Item).NodeXY.Select(n => (NodeXY)n.Clone()).ToArray();
-            lane.regional.SEQUENCE = new[] { new GenericLaneRegionalSEQUENCE { regExtValue = new GenericLaneRegionalSEQUENCERegExtValue { Item = trajectory } } };
-        }
-
-        private static NodeXY[] Nodes(GenericLane lane)
-        {
-            return ((NodeSetXY)lane.nodeList.Item).NodeXY;
         }
     }
 }
