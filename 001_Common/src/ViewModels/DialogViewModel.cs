@@ -47,6 +47,16 @@ namespace Common.ViewModels
         }
 
         /// <summary>
+        /// Each showing starts with no answer, so a dialog closed without OK or Cancel never
+        /// repeats an earlier answer.
+        /// </summary>
+        protected override void OnActivate()
+        {
+            base.OnActivate();
+            State = DialogState.INIT;
+        }
+
+        /// <summary>
         /// A closed dialog stops listening to its event aggregator.
         /// </summary>
         protected override void OnDeactivate(bool close)

@@ -25,9 +25,10 @@ namespace IntersectionEditor.Models
 
 
         /// <summary>
-        /// Has no JsonProperty, so it is matched by its own name. The value is read and written as
-        /// the enum member name, such as "highway".
+        /// The answer's "class" field. The value is read and written as the enum member name, such
+        /// as "highway".
         /// </summary>
+        [JsonProperty("class")]
         [JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
         public OSMClass OSMDataClass { get; set; }
 

@@ -3,6 +3,7 @@ using Caliburn.Micro;
 using Common.ViewModels;
 using System.ComponentModel.Composition;
 using System.Collections.Generic;
+using System.Windows.Input;
 using IntersectionEditor.Views;
 
 namespace IntersectionEditor.ViewModels
@@ -15,6 +16,11 @@ namespace IntersectionEditor.ViewModels
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CreateConnectionViewModel: DialogViewModel
     {
+        /// <summary>
+        /// The OK button: ExecuteOK, enabled by CanExecuteOK.
+        /// </summary>
+        public ICommand OKCommand { get; protected set; }
+
         /// <summary>
         /// OK needs a source lane. A remote connection also needs all three remote fields without
         /// validation errors; a local one needs a destination that differs from the source.

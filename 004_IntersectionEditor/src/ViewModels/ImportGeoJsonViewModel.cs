@@ -60,6 +60,11 @@ namespace IntersectionEditor.ViewModels
         public ICommand BrowseCommand { get; private set; }
 
         /// <summary>
+        /// OK button command (ExecuteOK, guarded by CanExecuteOK)
+        /// </summary>
+        public ICommand OKCommand { get; private set; }
+
+        /// <summary>
         /// Default value of IsReverseIngressNodeOrder
         /// </summary>
         private bool isReverseIngressNodeOrder = true;

@@ -360,6 +360,12 @@ namespace IntersectionEditor.ViewModels
             }
         }
 
+        /// <summary>
+        /// The navigation panel's lat/lon/street box.
+        /// </summary>
+        [Import]
+        public LocationNavigationViewModel LocationNavigationVM { get; set; }
+
         [Import]
         public ImportGeoJsonViewModel ImportGeoJsonVM {
             get {
@@ -380,7 +386,9 @@ namespace IntersectionEditor.ViewModels
             topologyCheck = new TopologyCheck();
             this.windowManager = windowManager;
             
-            actionManager = new ActionManager();
+            // The editor's manager replaces the drawing's own one (MapViewModel.Init), so it
+            // gets the aggregator that the drawing's manager had.
+            actionManager = new ActionManager { EventAggregator = events };
             
             UpdateWindowTitle();
         }
@@ -581,6 +589,11 @@ namespace IntersectionEditor.ViewModels
             // before the switch.
             actionManager.Clear();
             J2735.J2735Factory.ReinitializeTopology(tempTopology);
+            // The country code and the location plan are not part of the GeoJSON data either
+            // (set after the reinitialization, which gives a converted road segment its regional
+            // extension).
+            tempTopology.CountryCode = currentTopology.CountryCode;
+            tempTopology.LocationPlan = currentTopology.LocationPlan;
             currentTopology = tempTopology;
             TopologyVM = TopologyObjectViewModelFactory.CreateTopologyViewModel(currentTopology, TopologyFullPath);
             // The import is not saved here. It is marked modified so that closing asks to save.

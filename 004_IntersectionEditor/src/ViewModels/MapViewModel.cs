@@ -188,8 +188,6 @@ namespace IntersectionEditor.ViewModels
         public MapViewModel(IEventAggregator events )
             :base( events )
         {
-            // Sets the fallback behavior when this view model is constructed.
-            Behavior.Default = panZoomBehavior;
         }
 
         #endregion
@@ -205,6 +203,9 @@ namespace IntersectionEditor.ViewModels
         {
             Check.NotNull(canvas);
             Check.NotNull(mapControl);
+
+            // The fallback behavior of the new drawing; MEF has filled the imports by now.
+            Behavior.Default = panZoomBehavior;
 
             // A new drawing is created on each Init. Its status and undo history are cleared
             // before the shared action manager takes over.
@@ -700,6 +701,9 @@ namespace IntersectionEditor.ViewModels
         /// <param name="message">The message<see cref="LocationEventMessage"/>.</param>
         public void Handle(LocationEventMessage message)
         {
+            // A street-only message carries no location; nothing here resolves streets.
+            if (message.Location == null)
+                return;
             mapControl.CenterMap(new MapControl.Location(
                 message.Location.Latitude, message.Location.Longitude));
         }

@@ -22,6 +22,11 @@ namespace IntersectionEditor.ViewModels
 		public LocationPlanViewModel LocationPlanVM { get; private set; }
 
 		public ICommand BrowseCommand { get; protected set; }
+
+		/// <summary>
+		/// The OK button: ExecuteOK, enabled by CanExecuteOK.
+		/// </summary>
+		public ICommand OKCommand { get; protected set; }
 		
 		[ImportingConstructor]
 		public NewLocationPlanViewModel(IEventAggregator events)

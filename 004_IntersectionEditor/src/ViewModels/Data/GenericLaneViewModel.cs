@@ -150,11 +150,12 @@ namespace IntersectionEditor.ViewModels.Data
                 {
                     // A connection with no trajectory nodes gets a default one: a begin node,
                     // eight nodes all at the midpoint, and a terminal node, which makes ten nodes
-                    // in all. This needs both lanes to have at least one node.
+                    // in all. This needs both lanes to have at least one node. A remote connection
+                    // has no destination lane here and gets no trajectory.
                     NodeXY[] originNodeXY = (lane.nodeList.Item as NodeSetXY).NodeXY;
                     Connection connection = conVM.DataModel as Connection;
-                    NodeXY[] desNodeXY = (connection.DesLane.nodeList.Item as NodeSetXY).NodeXY;
-                    if (!(connection.nodeList.Item as NodeSetXY).NodeXY.Any())
+                    NodeXY[] desNodeXY = (connection.DesLane?.nodeList.Item as NodeSetXY)?.NodeXY;
+                    if (desNodeXY != null && !(connection.nodeList.Item as NodeSetXY).NodeXY.Any())
                     {
                         // A normal connection runs from the first node of this lane to the first
                         // node of the destination lane.

@@ -220,6 +220,15 @@ namespace DevExpress.Xpf.PropertyGrid
                 get { return owner.ReadOnly || Descriptor.IsReadOnly || !Descriptor.Converter.CanConvertFrom(typeof(string)); }
             }
 
+            /// <summary>
+            /// The property's value itself (a row template can hand it to a command, e.g. to edit
+            /// a list that has no text form).
+            /// </summary>
+            public object Value
+            {
+                get { return Descriptor.GetValue(owner.SelectedObject); }
+            }
+
             public string Text
             {
                 get { return text; }
