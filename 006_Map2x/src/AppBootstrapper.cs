@@ -94,9 +94,9 @@ namespace Map2x
 
                 try
                 {
-                    // A non-numeric value throws here and leaves ExpirationCheckTimespan at its
-                    // current value.
-                    ProjectManagerViewModel.ExpirationCheckTimespan = Convert.ToInt32(ConfigurationManager.AppSettings["ExpirationCheckTimespan"]);
+                    // A missing or non-numeric value throws here and leaves ExpirationCheckTimespan
+                    // at its current value.
+                    ProjectManagerViewModel.ExpirationCheckTimespan = int.Parse(ConfigurationManager.AppSettings["ExpirationCheckTimespan"]);
                 }
                 catch
                 {

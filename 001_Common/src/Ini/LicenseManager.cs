@@ -251,6 +251,11 @@ namespace Common.Ini
                 // "major.minor".
                 msg = string.Format(msg, $"{version.FileMajorPart}.{version.FileMinorPart}");
             }
+            else if (code == LicenseStatusCode.EXPIRED)
+            {
+                // The EXPIRED text names the expiry date of the licence last loaded.
+                msg = string.Format(msg, GetExpirationDate());
+            }
             return msg;
         }
         /// <summary>

@@ -250,9 +250,9 @@ namespace Map2x.ViewModels
             {
                 foreach (var error in errors)
                 {
-                    // Any issue whose type is not above Warning fails the check; only types ranked
-                    // above Warning are tolerated.
-                    if (!(error.IssueType > PlausibilityIssueType.WARNING))
+                    // An ERROR or FATAL issue fails the check; warnings and infos are tolerated, as
+                    // in ProjectViewModel.CheckMessage, which has already let the message through.
+                    if (!(error.IssueType > PlausibilityIssueType.ERROR))
                     {
                         everythingIsFine = false;
                         break;

@@ -183,7 +183,7 @@ namespace Map2x.ViewModels
                 }
                 else if (expiredIn <= 0)
                 {
-                    warning = Common.Properties.Resources.LicenseStatusCode_EXPIRED;
+                    warning = string.Format(Common.Properties.Resources.LicenseStatusCode_EXPIRED, LicenseManager.GetExpirationDate());
                 }
 
                 return warning;
@@ -319,13 +319,14 @@ namespace Map2x.ViewModels
                 return;
             }
 
+            // A file that cannot be read adds no message, so the imported ones are counted from here.
+            var firstImported = this.ProjectVM.MessageViewModels.Count;
             openDialog.Paths.ToList().ForEach(FilePath => this.ProjectVM.ImportMessageFromFile(FilePath));
             this.events?.PublishOnUIThread(new ProjectLoadedEventMessage(this.ProjectVM.ProjectFile) { Source = this });
 
             BindableCollection<IMapMessageModel> messages = new BindableCollection<IMapMessageModel>();
-            // Assumes the imported messages were appended at the end of MessageModels, one per
-            // selected path; with 3 models and 2 paths the loop copies indexes 1 and 2.
-            for (var i = this.ProjectVM.ProjectModel.MessageModels.Count() - openDialog.Paths.Count();
+            // The imported messages were appended at the end of MessageModels.
+            for (var i = firstImported;
                 i < this.ProjectVM.ProjectModel.MessageModels.Count(); i++)
             {
                 messages.Add(this.ProjectVM.ProjectModel.MessageModels[i]);
@@ -353,10 +354,9 @@ namespace Map2x.ViewModels
                 }
             }
 
-            // Collects the reference ids of every topology in the project, the newly imported ones
-            // included, before any renumbering happens.
+            // Collects the reference ids of every topology the project had before this import.
             var ids = new List<ushort>();
-            foreach (var messageModel in this.ProjectVM.ProjectModel.MessageModels)
+            foreach (var messageModel in this.ProjectVM.ProjectModel.MessageModels.Take(firstImported))
             {
                 foreach (var topology in messageModel.Topologies)
                 {
@@ -374,18 +374,17 @@ namespace Map2x.ViewModels
                 lastMessage.Name = name1;
             }
 
-            // Walks only the message view models added by this import, again assuming one per
-            // selected path at the end of the list.
-            for (var i = this.ProjectVM.MessageViewModels.Count() - openDialog.Paths.Count();
+            // Walks only the message view models added by this import, at the end of the list.
+            for (var i = firstImported;
                 i < this.ProjectVM.MessageViewModels.Count(); i++)
             {
                 MessageViewModel messageVm = this.ProjectVM.MessageViewModels.ElementAt(i);
 
                 foreach (var topo in messageVm.TopologyViewModels)
                 {
-                    // Increments the id until it is unused in the project; because the collected
-                    // list already holds this topology's own id, every imported topology is moved
-                    // off its original id. The id is a ushort, so the increment wraps past 65535.
+                    // Increments the id until it is unused in the project, so an imported topology
+                    // keeps its id unless another topology has it. The id is a ushort, so the
+                    // increment wraps past 65535.
                     while (ids.Contains(topo.Id))
                     {
                         topo.Id++;
@@ -511,11 +510,12 @@ namespace Map2x.ViewModels
             }
 
             ProjectVM.Location = ProjectPathUtility.CreateProjectLocationPathFromProjectFile(ProjectVM.ProjectFile);
-            ProjectVM.Read();
+            if (ProjectVM.Read())
+            {
+                events?.PublishOnUIThread(new ProjectLoadedEventMessage(ProjectVM.ProjectFile) { Source = this });
 
-            events?.PublishOnUIThread(new ProjectLoadedEventMessage(ProjectVM.ProjectFile) { Source = this });
-
-            UpdateRecentProjectLocation();
+                UpdateRecentProjectLocation();
+            }
             Mouse.OverrideCursor = null;
         }
 
@@ -605,7 +605,10 @@ namespace Map2x.ViewModels
                     ProjectVM.Reset();
                     ProjectVM.ProjectFile = projectFile;
                     ProjectVM.Location = ProjectPathUtility.CreateProjectLocationPathFromProjectFile(ProjectVM.ProjectFile);
-                    ProjectVM.Read();
+                    if (!ProjectVM.Read())
+                    {
+                        return;
+                    }
 
                     events?.PublishOnUIThread(new ProjectLoadedEventMessage(ProjectVM.ProjectFile) { Source = this });
 
@@ -655,6 +658,7 @@ namespace Map2x.ViewModels
             var generalConfig = ConfigurationSet.GetInstance().GeneralConfig;
 
             generalConfig.AddRecentLocation(this.ProjectVM.ProjectFile);
+            ProjectVM.RecentProjectLocationList = new BindableCollection<string>(generalConfig.RecentProjectLocations.Select(location => location.LocationPath));
         }
 
         public void Handle(SelectObjectEventMessage message)
@@ -664,9 +668,9 @@ namespace Map2x.ViewModels
 
         public void Handle(UpdateProjectModelEventMessage message)
         {
-            // Ignores updates this view model published itself; any other sender marks the project
-            // as edited.
-            if (message.Sender == this)
+            // Ignores the updates the project view model publishes itself (reset, read, import),
+            // which set the status on their own; any other sender marks the project as edited.
+            if (message.Sender == ProjectVM)
             {
                 return;
             }
@@ -962,7 +966,7 @@ namespace Map2x.ViewModels
                 if (GetDaysBeforeExipration() <= 0)
                 {
                     MessageBoxUtility.ShowInfo(
-                        Common.Properties.Resources.LicenseStatusCode_EXPIRED + " " +
+                        string.Format(Common.Properties.Resources.LicenseStatusCode_EXPIRED, LicenseManager.GetExpirationDate()) + " " +
                         string.Format(Common.Properties.Resources.Shutdown_Map2x, ExpirationCheckTimespan));
                     this.shutdown = true;
                 }

@@ -451,7 +451,8 @@ namespace Map2x.ViewModels
         /// <summary>
         /// This function will read the project file and all message files.
         /// </summary>
-        public void Read ()
+        /// <returns><c>false</c> when the project file could not be read.</returns>
+        public bool Read ()
         {
             string infoMessage = "Loading project: " + ProjectFile;
             Logger.GetLog ().Info (infoMessage);
@@ -468,7 +469,7 @@ namespace Map2x.ViewModels
             {
                 MessageBoxUtility.ShowError (e.Message);
                 this.ProjectStatus = ProjectStatusEnum.INITIAL;//Fail to Load Project file
-                return;
+                return false;
             }
 
             this.NotifyOfPropertyChange (() => ProjectName);
@@ -513,7 +514,7 @@ namespace Map2x.ViewModels
 
             //Trigger a Save project  
             Handle (new SaveProjectEventMessage ());
-
+            return true;
         }
         /// <summary>
         /// This function will read the map file and trigger a new map load.
@@ -668,11 +669,11 @@ namespace Map2x.ViewModels
             // for SPAT polyline export, we cant have the RLS in lane for export
 
             // prepare for export connectsTo with group of 4 RLS event per lane
+            var fullSequences = new Dictionary<GenericLaneRegional, GenericLaneRegionalSEQUENCE[]>();
             foreach (TopologyViewModel intersectionTopologyViewModel in messageVM.TopologyViewModels)
             {
-                IntersectionGeometry intersectionTopology = intersectionTopologyViewModel.Topology as IntersectionGeometry;
-                // The cast to IntersectionGeometry is not checked here, so every topology of an
-                // exported message is expected to be an IntersectionGeometry.
+                ITopology intersectionTopology = intersectionTopologyViewModel.Topology;
+                // Intersections and road segments alike hold their lanes in LaneSet.
                 foreach (var lane in intersectionTopology.LaneSet.BackArray)
                 {
                     if (lane.connectsTo != null)
@@ -691,8 +692,9 @@ namespace Map2x.ViewModels
                             }
                         }
                         // Keeps at most the first 4 regional SEQUENCE entries per lane, matching
-                        // the group of 4 RLS events per lane named above. This truncation is
-                        // permanent and is not undone in the finally block.
+                        // the group of 4 RLS events per lane named above, for the export only: the
+                        // finally block puts the full list back.
+                        fullSequences[lane.regional] = lane.regional.SEQUENCE;
                         lane.regional.SEQUENCE =
                             lane.regional.SEQUENCE.Take(4).ToArray();
                     }
@@ -706,7 +708,7 @@ namespace Map2x.ViewModels
             {
                 foreach (TopologyViewModel intersectionTopologyViewModel in messageVM.TopologyViewModels)
                 {
-                    IntersectionGeometry intersectionTopology = intersectionTopologyViewModel.Topology as IntersectionGeometry;
+                    ITopology intersectionTopology = intersectionTopologyViewModel.Topology;
                     foreach (var lane in intersectionTopology.LaneSet.BackArray)
                     {
                         lane.holderRegional = lane.regional;
@@ -743,7 +745,7 @@ namespace Map2x.ViewModels
                 {
                     foreach (TopologyViewModel intersectionTopologyViewModel in messageVM.TopologyViewModels)
                     {
-                        IntersectionGeometry intersectionTopology = intersectionTopologyViewModel.Topology as IntersectionGeometry;
+                        ITopology intersectionTopology = intersectionTopologyViewModel.Topology;
                         foreach (var lane in intersectionTopology.LaneSet.BackArray)
                         {
                             // Restores the regional data parked before export. This must run even
@@ -752,6 +754,10 @@ namespace Map2x.ViewModels
                             lane.regional = lane.holderRegional;
                         }
                     }
+                }
+                foreach (var fullSequence in fullSequences)
+                {
+                    fullSequence.Key.SEQUENCE = fullSequence.Value;
                 }
             }
 

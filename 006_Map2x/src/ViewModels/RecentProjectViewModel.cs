@@ -26,9 +26,8 @@ namespace Map2x.ViewModels
         {
             get
             {
-                // The getter ignores the backing field and always rereads the shared
-                // configuration, so assigning RecentProjects only raises a change notification.
-                var locations = ConfigurationSet.GetInstance().GeneralConfig.RecentProjectLocations;
+                // An assigned list is shown; until then the shared configuration's list is.
+                var locations = recentProjects ?? ConfigurationSet.GetInstance().GeneralConfig.RecentProjectLocations;
                 return UpdateIndex(locations);
             }
             set

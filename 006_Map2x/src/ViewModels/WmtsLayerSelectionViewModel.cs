@@ -135,7 +135,8 @@ namespace Map2x.ViewModels
             // in the dictionary throws KeyNotFoundException.
             _configurationVm.EditorConfig.WebMapTileServiceConfig.MinZoomLevel = WmtsCapabilitiesUtility.ScaleDenominatorToZoomLevelDictionary[(int) Math.Floor(minScaleDenominator)];
             _configurationVm.EditorConfig.WebMapTileServiceConfig.MaxZoomLevel = WmtsCapabilitiesUtility.ScaleDenominatorToZoomLevelDictionary[(int) Math.Floor(maxScaleDenominator)];
-            _configurationVm.WebMapTileServiceLayer = selectedLayerTitle;
+            // The setting holds the layer's identifier (WebMapTileServiceConfig.LayerIdentifier).
+            _configurationVm.WebMapTileServiceLayer = SelectedLayer.LayerType?.Identifier?.Value ?? selectedLayerTitle;
             _configurationVm.WebMapTileServiceLayerStyle = selectedLayerStyle;
             _configurationVm.WebMapTileServiceLayerTileMatrixSet = selectedLayerTileMatrixSet;
             _configurationVm.WebMapTileServiceLayerUrl = resourceUrlTemplate;

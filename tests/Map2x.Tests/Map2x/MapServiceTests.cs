@@ -18,9 +18,10 @@ namespace Map2x.Tests.Map2x
     /// Settings: choosing the WMS and the WMTS layer from a server's capabilities, through the layer
     /// dialogs' view models as their OK buttons call them.
     /// </summary>
+    [Collection(ConfigurationCollection.Name)]
     public class MapServiceTests
     {
-        private const string WmsCapabilities =
+        internal const string WmsCapabilities =
             @"<WMS_Capabilities version='1.3.0' xmlns='http://www.opengis.net/wms' xmlns:xlink='http://www.w3.org/1999/xlink'>
                 <Service><Name>WMS</Name><Title>Test map</Title><Abstract>For tests</Abstract></Service>
                 <Capability>
@@ -31,7 +32,7 @@ namespace Map2x.Tests.Map2x
                 </Capability>
               </WMS_Capabilities>";
 
-        private const string WmtsCapabilities =
+        internal const string WmtsCapabilities =
             @"<Capabilities version='1.0.0' xmlns='http://www.opengis.net/wmts/1.0' xmlns:ows='http://www.opengis.net/ows/1.1'>
                 <ows:ServiceIdentification><ows:Title>Test tiles</ows:Title><ows:Abstract>For tests</ows:Abstract></ows:ServiceIdentification>
                 <Contents>

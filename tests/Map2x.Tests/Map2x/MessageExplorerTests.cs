@@ -15,6 +15,7 @@ namespace Map2x.Tests.Map2x
     /// <summary>
     /// The message explorer's jobs, called as its buttons and the Ctrl+M/T/Y shortcuts call them.
     /// </summary>
+    [Collection(ConfigurationCollection.Name)]
     public class MessageExplorerTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "map2x-" + Guid.NewGuid().ToString("N"));

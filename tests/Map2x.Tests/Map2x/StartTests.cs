@@ -20,6 +20,7 @@ namespace Map2x.Tests.Map2x
     /// The start of the program as far as it runs without WPF: the first-run configuration and the
     /// view models of the program's container.
     /// </summary>
+    [Collection(ConfigurationCollection.Name)]
     public class StartTests
     {
         /// <summary>
