@@ -17,7 +17,9 @@ namespace Map2x.Tests.Map2x
     /// <summary>
     /// The program's tests share the configuration singleton, which other tests read from files,
     /// and those that run in a domain of their own (see <see cref="JobHelpers.InUserProfile"/>)
-    /// set USERPROFILE for the whole process; so they run apart from the other tests.
+    /// set USERPROFILE for the whole process; so they run apart from, and after, the other tests.
+    /// Running after them also matters under Mono: the program container's scan of every type
+    /// leaves the editor's WPF-bound types unusable for the rest of the run.
     /// </summary>
     [CollectionDefinition(Name, DisableParallelization = true)]
     public class ConfigurationCollection
