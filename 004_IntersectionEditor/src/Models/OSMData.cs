@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 
 namespace IntersectionEditor.Models
@@ -25,12 +26,16 @@ namespace IntersectionEditor.Models
 
 
         /// <summary>
-        /// The answer's "class" field. The value is read and written as the enum member name, such
-        /// as "highway".
+        /// The answer's "class" field, read as the enum member name, such as "highway". A class
+        /// that OSMClass does not name (the server knows many more) leaves it null.
         /// </summary>
+        public OSMClass? OSMDataClass { get; set; }
+
         [JsonProperty("class")]
-        [JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
-        public OSMClass OSMDataClass { get; set; }
+        private string ClassName
+        {
+            set { OSMDataClass = Enum.TryParse(value, out OSMClass osmClass) ? osmClass : (OSMClass?)null; }
+        }
 
         public enum OSMClass
         {

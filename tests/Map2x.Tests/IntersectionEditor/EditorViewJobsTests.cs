@@ -105,6 +105,7 @@ namespace Map2x.Tests.IntersectionEditor
         {
             const string answer = @"[
   { ""place_id"": 1, ""lat"": ""50.7753"", ""lon"": ""6.0839"", ""display_name"": ""Aachen"", ""class"": ""place"" },
+  { ""place_id"": 3, ""lat"": ""50.7700"", ""lon"": ""6.0800"", ""display_name"": ""Aachen"", ""class"": ""boundary"" },
   { ""place_id"": 2, ""lat"": ""50.7781"", ""lon"": ""6.0944"", ""display_name"": ""Pontstraße, Aachen"", ""class"": ""highway"" } ]";
 
             var streets = JsonConvert.DeserializeObject<List<OSMData>>(answer).FindAll(x => x.OSMDataClass == OSMData.OSMClass.highway);
