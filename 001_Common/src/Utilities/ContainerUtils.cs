@@ -11,18 +11,23 @@ namespace Common.Utilities
 {
     public static class ContainerUtils
     {
+        private static readonly Lazy<AggregateCatalog> ProgramParts = new Lazy<AggregateCatalog>(() =>
+        {
+            var folder = ApplicationPathUtility.GetApplicationFolder();
+            return new AggregateCatalog(Directory.GetFiles(folder, "*.exe").Concat(Directory.GetFiles(folder, "*.dll"))
+                .SelectMany(LoadableTypes).Select(type => new TypeCatalog(type)).Where(IsLoadablePart));
+        });
+
         /// <summary>
         /// Creates a MEF container over the parts of the program's folder (its .exe and .dll files)
         /// with its own event aggregator and a window manager, so that each container (the program,
         /// each editor, each new dialog) has its own message bus. Types that cannot be loaded (for
-        /// example views on a machine without WPF) are left out of the catalog.
+        /// example views on a machine without WPF) are left out of the catalog, which is built once
+        /// and shared by all containers.
         /// </summary>
         public static CompositionContainer CreateCompositionContainer()
         {
-            var folder = ApplicationPathUtility.GetApplicationFolder();
-            var parts = Directory.GetFiles(folder, "*.exe").Concat(Directory.GetFiles(folder, "*.dll"))
-                .SelectMany(LoadableTypes).Select(type => new TypeCatalog(type)).Where(IsLoadablePart);
-            var container = new CompositionContainer(new AggregateCatalog(parts));
+            var container = new CompositionContainer(ProgramParts.Value);
 
             var batch = new CompositionBatch();
             batch.AddExportedValue<IEventAggregator>(new EventAggregator());

@@ -183,7 +183,7 @@ namespace Map2x.ViewModels
                 }
                 else if (expiredIn <= 0)
                 {
-                    warning = string.Format(Common.Properties.Resources.LicenseStatusCode_EXPIRED, LicenseManager.GetExpirationDate());
+                    warning = LicenseManager.GetMessage(LicenseStatusCode.EXPIRED);
                 }
 
                 return warning;
@@ -966,7 +966,7 @@ namespace Map2x.ViewModels
                 if (GetDaysBeforeExipration() <= 0)
                 {
                     MessageBoxUtility.ShowInfo(
-                        string.Format(Common.Properties.Resources.LicenseStatusCode_EXPIRED, LicenseManager.GetExpirationDate()) + " " +
+                        LicenseManager.GetMessage(LicenseStatusCode.EXPIRED) + " " +
                         string.Format(Common.Properties.Resources.Shutdown_Map2x, ExpirationCheckTimespan));
                     this.shutdown = true;
                 }
