@@ -134,4 +134,54 @@ namespace J2735
             }
         }
     }
+
+    /// <remarks/>
+    [GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [SerializableAttribute()]
+    [DebuggerStepThroughAttribute()]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(AnonymousType = true)]
+    public class GeometricProjectionRegional
+    {
+        private XmlElement[] anyField;
+
+        /// <remarks/>
+        [XmlAnyElementAttribute()]
+        public XmlElement[] Any
+        {
+            get
+            {
+                return this.anyField;
+            }
+            set
+            {
+                this.anyField = value;
+            }
+        }
+    }
+
+    /// <remarks/>
+    [GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [SerializableAttribute()]
+    [DebuggerStepThroughAttribute()]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(AnonymousType = true)]
+    public class VerticalOffsetRegional
+    {
+        private XmlElement[] anyField;
+
+        /// <remarks/>
+        [XmlAnyElementAttribute()]
+        public XmlElement[] Any
+        {
+            get
+            {
+                return this.anyField;
+            }
+            set
+            {
+                this.anyField = value;
+            }
+        }
+    }
 }
