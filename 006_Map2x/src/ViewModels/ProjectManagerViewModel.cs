@@ -1080,7 +1080,11 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlNPressed()
         {
-            ToolBarVM.EventAggregator.PublishOnUIThread(new NewProjectEventMessage());
+            // Each project shortcut runs only when its toolbar button is enabled (licence and project state).
+            if (ToolBarVM.NewProjectCommand.CanExecute(null))
+            {
+                ToolBarVM.EventAggregator.PublishOnUIThread(new NewProjectEventMessage());
+            }
         }
 
         /// <summary>
@@ -1091,7 +1095,10 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlOPressed()
         {
-            ToolBarVM.EventAggregator.PublishOnUIThread(new OpenProjectEventMessage());
+            if (ToolBarVM.OpenProjectCommand.CanExecute(null))
+            {
+                ToolBarVM.EventAggregator.PublishOnUIThread(new OpenProjectEventMessage());
+            }
         }
 
         /// <summary>
@@ -1102,7 +1109,10 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlUPressed()
         {
-            this.events?.PublishOnUIThread(new ExtractArchiveEventMessage());
+            if (ToolBarVM.ExtractArchiveCommand.CanExecute(null))
+            {
+                this.events?.PublishOnUIThread(new ExtractArchiveEventMessage());
+            }
         }
 
         /// <summary>
@@ -1113,7 +1123,10 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlSPressed()
         {
-            ToolBarVM.EventAggregator.PublishOnUIThread(new SaveProjectEventMessage());
+            if (ToolBarVM.SaveProjectCommand.CanExecute(null))
+            {
+                ToolBarVM.EventAggregator.PublishOnUIThread(new SaveProjectEventMessage());
+            }
         }
 
         /// <summary>
@@ -1124,7 +1137,10 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlAPressed()
         {
-            this.events?.PublishOnUIThread(new ArchiveProjectEventMessage());
+            if (ToolBarVM.ArchiveProjectCommand.CanExecute(null))
+            {
+                this.events?.PublishOnUIThread(new ArchiveProjectEventMessage());
+            }
         }
 
         /// <summary>
@@ -1135,7 +1151,10 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlEPressed()
         {
-            ToolBarVM.EventAggregator.PublishOnUIThread(new ExportEventMessage());
+            if (ToolBarVM.ExportCommand.CanExecute(null))
+            {
+                ToolBarVM.EventAggregator.PublishOnUIThread(new ExportEventMessage());
+            }
         }
 
         /// <summary>
@@ -1146,7 +1165,10 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlIPressed()
         {
-            this.events?.PublishOnUIThread(new ImportXerEventMessage());
+            if (ToolBarVM.ImportXerCommand.CanExecute(null))
+            {
+                this.events?.PublishOnUIThread(new ImportXerEventMessage());
+            }
         }
 
         /// <summary>
@@ -1157,7 +1179,10 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlPPressed()
         {
-            this.events?.PublishOnUIThread(new CheckProjectEventMessage());
+            if (ToolBarVM.CheckCommand.CanExecute(null))
+            {
+                this.events?.PublishOnUIThread(new CheckProjectEventMessage());
+            }
         }
 
         /// <summary>

@@ -24,12 +24,14 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         }
 
         /// <summary>
-        /// The filter in the "Name (*.a;*.b)|*.a;*.b" form of Win32 and WinForms file dialogs.
+        /// The filter in the "Name (*.a;*.b)|*.a;*.b" form of Win32 and WinForms file dialogs. The
+        /// display name is only text, so a "|" in it becomes a space; the pattern is made of the
+        /// filter's own extensions.
         /// </summary>
         internal string ToFileDialogFilter()
         {
             string patterns = extensions.Count == 0 ? "*.*" : string.Join(";", extensions.Select(e => "*." + e));
-            return string.Format("{0} ({1})|{1}", displayName, patterns);
+            return string.Format("{0} ({1})|{1}", (displayName ?? string.Empty).Replace('|', ' '), patterns);
         }
     }
 }
