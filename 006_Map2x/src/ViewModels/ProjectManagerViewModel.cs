@@ -338,22 +338,6 @@ namespace Map2x.ViewModels
                                    where g.Count() > 1
                                    select g;
 
-            // Counts repeats per base name starting at 0, so the third model named "A" ends with
-            // count 2 and a duplicate is renamed "A (2)".
-            var count = new Dictionary<string, int>();
-
-            foreach (var message1 in this.ProjectVM.ProjectModel.MessageModels)
-            {
-                if (!count.ContainsKey(message1.NameWithoutSuffix))
-                {
-                    count.Add(message1.NameWithoutSuffix, 0);
-                }
-                else
-                {
-                    count[message1.NameWithoutSuffix]++;
-                }
-            }
-
             // Collects the reference ids of every topology the project had before this import.
             var ids = new List<ushort>();
             foreach (var messageModel in this.ProjectVM.ProjectModel.MessageModels.Take(firstImported))
@@ -364,14 +348,19 @@ namespace Map2x.ViewModels
                 }
             }
 
-            // Only the last model of each same-name group is renamed; when three or more share a
-            // name, the earlier duplicates keep the base name.
+            // Every imported model of a same-name group but its first model takes the first free
+            // "A (n)", so the models the project had keep their names and no two share one.
             foreach (var sameNameMessage in sameNameMessages)
             {
-                var lastMessage = sameNameMessage.Last();
-                var name = lastMessage.NameWithoutSuffix;
-                var name1 = $"{lastMessage.NameWithoutSuffix} ({count[name]})";
-                lastMessage.Name = name1;
+                foreach (var importedMessage in sameNameMessage.Skip(1).Where(messages.Contains))
+                {
+                    var n = 1;
+                    while (this.ProjectVM.ProjectModel.MessageModels.Any(m => m.Name == $"{importedMessage.NameWithoutSuffix} ({n})"))
+                    {
+                        n++;
+                    }
+                    importedMessage.Name = $"{importedMessage.NameWithoutSuffix} ({n})";
+                }
             }
 
             // Walks only the message view models added by this import, at the end of the list.
