@@ -7,6 +7,10 @@ namespace Map2x.Tests.Common
 {
     public class ConfigurationTests
     {
+        /// <summary>
+        /// Map2X.config is written into a folder that does not exist yet, as at the first start,
+        /// and the next start reads back what was chosen, the language of the settings included.
+        /// </summary>
         [Fact]
         public void ConfigurationIsWrittenIntoANewFolderAndReadBack()
         {
@@ -16,14 +20,17 @@ namespace Map2x.Tests.Common
             try
             {
                 config.GeneralConfig.DefaultCountryCode = "AT";
+                config.GeneralConfig.Language = "de-DE";
                 config.EditorConfig.WebMapServiceConfig.WebMapServiceUrl = "http://127.0.0.1/wms";
                 config.WriteConfigFile(path);
 
                 config.GeneralConfig.DefaultCountryCode = "FR";
+                config.GeneralConfig.Language = "en-US";
                 config.EditorConfig.WebMapServiceConfig.WebMapServiceUrl = null;
                 config.ReadConfigFile(path);
 
                 Assert.Equal("AT", config.GeneralConfig.DefaultCountryCode);
+                Assert.Equal("de-DE", config.GeneralConfig.Language);
                 Assert.Equal("http://127.0.0.1/wms", config.EditorConfig.WebMapServiceConfig.WebMapServiceUrl);
             }
             finally

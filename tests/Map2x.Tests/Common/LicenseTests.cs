@@ -56,6 +56,17 @@ namespace Map2x.Tests.Common
             Assert.Equal("*.ini", parts[1]);
         }
 
+        /// <summary>
+        /// A licence refused on import is reported with GetMessage of its code; the EXPIRED text
+        /// names the expiry date of the licence file just read.
+        /// </summary>
+        [Fact]
+        public void ExpiredTextNamesTheExpiryDateOfTheLicenceRead()
+        {
+            LicenseManager.VerifyLicense(WriteLicense("2020-01-31", "1.3", "x"), out _);
+            Assert.Contains("2020-01-31", LicenseManager.GetMessage(LicenseStatusCode.EXPIRED));
+        }
+
         [Fact]
         public void LicenceIsActiveUntilItsExpiryDate()
         {

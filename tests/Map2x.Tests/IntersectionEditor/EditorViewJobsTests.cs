@@ -96,21 +96,22 @@ namespace Map2x.Tests.IntersectionEditor
         }
 
         /// <summary>
-        /// Job 8: the street search keeps only the answers whose "class" is highway. The search
-        /// server is hidden, so the answer is parsed as OpenStreetMapService parses it and
-        /// filtered as SearchPositionViewModel filters it.
+        /// Job 8: the street search answer (hidden server; OpenStreetMapService reads it with
+        /// JsonConvert) gives each place the OSMData.OSMClass of its "class", by which the search
+        /// keeps the streets; a class that OSMClass does not name leaves none and does not fail the
+        /// whole answer.
         /// </summary>
         [Fact]
-        public void StreetSearchAnswerIsFilteredByItsClass()
+        public void StreetSearchAnswerGivesEachPlaceItsClass()
         {
             const string answer = @"[
   { ""place_id"": 1, ""lat"": ""50.7753"", ""lon"": ""6.0839"", ""display_name"": ""Aachen"", ""class"": ""place"" },
   { ""place_id"": 3, ""lat"": ""50.7700"", ""lon"": ""6.0800"", ""display_name"": ""Aachen"", ""class"": ""boundary"" },
   { ""place_id"": 2, ""lat"": ""50.7781"", ""lon"": ""6.0944"", ""display_name"": ""Pontstraße, Aachen"", ""class"": ""highway"" } ]";
 
-            var streets = JsonConvert.DeserializeObject<List<OSMData>>(answer).FindAll(x => x.OSMDataClass == OSMData.OSMClass.highway);
+            var places = JsonConvert.DeserializeObject<List<OSMData>>(answer);
 
-            Assert.Equal(2, Assert.Single(streets).PlaceId);
+            Assert.Equal(new OSMData.OSMClass?[] { OSMData.OSMClass.place, null, OSMData.OSMClass.highway }, places.Select(p => p.OSMDataClass));
         }
 
         /// <summary>

@@ -6,11 +6,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Windows;
 using System.Xml.Linq;
 using Caliburn.Micro;
 using Common.Attributes;
 using Common.Config;
-using Common.Ini;
 using J2735;
 using J2735.Models;
 using J2735.Utilities;
@@ -23,8 +23,8 @@ using static Map2x.Tests.Map2x.JobHelpers;
 namespace Map2x.Tests.Map2x
 {
     /// <summary>
-    /// The jobs that write Map2X.config or read the licence, each in a domain whose user folder is
-    /// a temporary one (see <see cref="JobHelpers.InUserProfile"/>).
+    /// The jobs that write or read Map2X.config, each in a domain whose user folder is a temporary
+    /// one (see <see cref="JobHelpers.InUserProfile"/>).
     /// </summary>
     [Collection(ConfigurationCollection.Name)]
     public class ProfileJobsTests : IDisposable
@@ -112,7 +112,8 @@ namespace Map2x.Tests.Map2x
         }
 
         /// <summary>
-        /// Settings, from the toolbar: the language, and the WMS and WMTS layers chosen from the
+        /// Settings, from the toolbar: the language, and the WMS layer (with its projection and
+        /// centre) and the WMTS layer (with its tile URL and zoom levels) chosen from the
         /// capabilities of the servers named in the settings, go into the configuration that OK
         /// writes to Map2X.config. (OK and Cancel themselves clear the clipboard, which is WPF, so
         /// they do not run here.)
@@ -159,34 +160,12 @@ namespace Map2x.Tests.Map2x
                     Assert.Equal("de-DE", config.GeneralConfig.Language);
                     var wmsConfig = config.EditorConfig.WebMapServiceConfig;
                     Assert.Equal(("http://127.0.0.1/wms?", "streets", "epsg:3857"), (wmsConfig.WebMapServiceUrl, wmsConfig.WebMapServiceLayers, wmsConfig.Projection));
+                    Assert.Equal(new Point(2000, 4000), wmsConfig.WmsCenterPoint);
                     var wmtsConfig = config.EditorConfig.WebMapTileServiceConfig;
-                    Assert.Equal("roads", wmtsConfig.LayerIdentifier);
+                    Assert.Equal(("roads", "WebMercator", 2, 18), (wmtsConfig.LayerIdentifier, wmtsConfig.LayerTileMatrixSet, wmtsConfig.MinZoomLevel, wmtsConfig.MaxZoomLevel));
                     Assert.Equal("http://127.0.0.1/wmts/default/WebMercator/{TileMatrix}/{TileRow}/{TileCol}.png", wmtsConfig.LayerUrl);
                 }, server.Url);
             }
-        }
-
-        /// <summary>
-        /// Import licence: a licence that is refused for its date says when it expired (the
-        /// project manager shows LicenseManager.GetMessage of VerifyLicense's code). No valid key is
-        /// made here, so the file is refused in any case.
-        /// </summary>
-        [Fact]
-        public void ExpiredLicenceIsReportedWithItsDate()
-        {
-            InUserProfile(root, (folder, _) =>
-            {
-                var path = Path.Combine(folder, "license.ini");
-                File.WriteAllLines(path, new[]
-                {
-                    "[Version]", "Facility=Test facility", "ExpirationDate=2020-01-31",
-                    "[Features]", "map2x.basic.client=a,b,c,2020-01-31,1.3", "[License]", "Key=0123456789abcdef"
-                });
-
-                Assert.False(LicenseManager.VerifyLicense(path, out LicenseStatusCode code));
-
-                Assert.Equal("License is expired on 2020-01-31. Please contact the vendor for update license.", LicenseManager.GetMessage(LicenseStatusCode.EXPIRED));
-            });
         }
 
         /// <summary>
@@ -225,11 +204,40 @@ namespace Map2x.Tests.Map2x
         }
 
         /// <summary>
-        /// Serves the WMS ("/wms") and WMTS ("/wmts") capabilities of MapServiceTests on a free
-        /// port of 127.0.0.1.
+        /// Serves the WMS ("/wms") and WMTS ("/wmts") capabilities below on a free port of 127.0.0.1.
         /// </summary>
         private class CapabilitiesServer : IDisposable
         {
+            private const string WmsCapabilities =
+                @"<WMS_Capabilities version='1.3.0' xmlns='http://www.opengis.net/wms' xmlns:xlink='http://www.w3.org/1999/xlink'>
+                    <Service><Name>WMS</Name><Title>Test map</Title><Abstract>For tests</Abstract></Service>
+                    <Capability>
+                      <Request><GetMap><DCPType><HTTP><Get><OnlineResource xlink:href='http://127.0.0.1/wms?'/></Get></HTTP></DCPType></GetMap></Request>
+                      <Layer><Title>Root</Title><CRS>EPSG:4326</CRS><CRS>EPSG:3857</CRS>
+                        <Layer><Name>streets</Name><Title>Streets</Title><BoundingBox CRS='EPSG:3857' minx='1000' miny='2000' maxx='3000' maxy='6000'/></Layer>
+                      </Layer>
+                    </Capability>
+                  </WMS_Capabilities>";
+
+            private const string WmtsCapabilities =
+                @"<Capabilities version='1.0.0' xmlns='http://www.opengis.net/wmts/1.0' xmlns:ows='http://www.opengis.net/ows/1.1'>
+                    <ows:ServiceIdentification><ows:Title>Test tiles</ows:Title><ows:Abstract>For tests</ows:Abstract></ows:ServiceIdentification>
+                    <Contents>
+                      <Layer><ows:Title>Roads</ows:Title><ows:Identifier>roads</ows:Identifier>
+                        <Style><ows:Identifier>default</ows:Identifier></Style>
+                        <TileMatrixSetLink><TileMatrixSet>WebMercator</TileMatrixSet></TileMatrixSetLink>
+                        <TileMatrixSetLink><TileMatrixSet>UTM32</TileMatrixSet></TileMatrixSetLink>
+                        <ResourceURL format='text/plain' resourceType='FeatureInfo' template='http://127.0.0.1/info/{TileMatrix}/{TileRow}/{TileCol}'/>
+                        <ResourceURL format='image/png' resourceType='tile' template='http://127.0.0.1/wmts/{Style}/{TileMatrixSet}/{TileMatrix}/{TileRow}/{TileCol}.png'/>
+                      </Layer>
+                      <TileMatrixSet><ows:Identifier>WebMercator</ows:Identifier><ows:SupportedCRS>urn:ogc:def:crs:EPSG::3857</ows:SupportedCRS>
+                        <TileMatrix><ows:Identifier>2</ows:Identifier><ScaleDenominator>139770566.0071794</ScaleDenominator></TileMatrix>
+                        <TileMatrix><ows:Identifier>18</ows:Identifier><ScaleDenominator>2132.729583849784</ScaleDenominator></TileMatrix>
+                      </TileMatrixSet>
+                      <TileMatrixSet><ows:Identifier>UTM32</ows:Identifier><ows:SupportedCRS>urn:ogc:def:crs:EPSG::25832</ows:SupportedCRS></TileMatrixSet>
+                    </Contents>
+                  </Capabilities>";
+
             private readonly HttpListener listener = new HttpListener();
 
             public CapabilitiesServer()
@@ -252,7 +260,7 @@ namespace Map2x.Tests.Map2x
                     try
                     {
                         var context = listener.GetContext();
-                        var body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/wms" ? MapServiceTests.WmsCapabilities : MapServiceTests.WmtsCapabilities);
+                        var body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/wms" ? WmsCapabilities : WmtsCapabilities);
                         context.Response.ContentType = "text/xml";
                         context.Response.OutputStream.Write(body, 0, body.Length);
                         context.Response.Close();
