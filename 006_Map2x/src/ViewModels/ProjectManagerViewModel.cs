@@ -1069,11 +1069,7 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlNPressed()
         {
-            // Each project shortcut runs only when its toolbar button is enabled (licence and project state).
-            if (ToolBarVM.NewProjectCommand.CanExecute(null))
-            {
-                ToolBarVM.EventAggregator.PublishOnUIThread(new NewProjectEventMessage());
-            }
+            RunToolBarCommand(ToolBarVM.NewProjectCommand);
         }
 
         /// <summary>
@@ -1084,10 +1080,7 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlOPressed()
         {
-            if (ToolBarVM.OpenProjectCommand.CanExecute(null))
-            {
-                ToolBarVM.EventAggregator.PublishOnUIThread(new OpenProjectEventMessage());
-            }
+            RunToolBarCommand(ToolBarVM.OpenProjectCommand);
         }
 
         /// <summary>
@@ -1098,10 +1091,7 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlUPressed()
         {
-            if (ToolBarVM.ExtractArchiveCommand.CanExecute(null))
-            {
-                this.events?.PublishOnUIThread(new ExtractArchiveEventMessage());
-            }
+            RunToolBarCommand(ToolBarVM.ExtractArchiveCommand);
         }
 
         /// <summary>
@@ -1112,10 +1102,7 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlSPressed()
         {
-            if (ToolBarVM.SaveProjectCommand.CanExecute(null))
-            {
-                ToolBarVM.EventAggregator.PublishOnUIThread(new SaveProjectEventMessage());
-            }
+            RunToolBarCommand(ToolBarVM.SaveProjectCommand);
         }
 
         /// <summary>
@@ -1126,10 +1113,7 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlAPressed()
         {
-            if (ToolBarVM.ArchiveProjectCommand.CanExecute(null))
-            {
-                this.events?.PublishOnUIThread(new ArchiveProjectEventMessage());
-            }
+            RunToolBarCommand(ToolBarVM.ArchiveProjectCommand);
         }
 
         /// <summary>
@@ -1140,10 +1124,7 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlEPressed()
         {
-            if (ToolBarVM.ExportCommand.CanExecute(null))
-            {
-                ToolBarVM.EventAggregator.PublishOnUIThread(new ExportEventMessage());
-            }
+            RunToolBarCommand(ToolBarVM.ExportCommand);
         }
 
         /// <summary>
@@ -1154,10 +1135,7 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlIPressed()
         {
-            if (ToolBarVM.ImportXerCommand.CanExecute(null))
-            {
-                this.events?.PublishOnUIThread(new ImportXerEventMessage());
-            }
+            RunToolBarCommand(ToolBarVM.ImportXerCommand);
         }
 
         /// <summary>
@@ -1168,9 +1146,18 @@ namespace Map2x.ViewModels
         /// </remarks>
         public void ControlPPressed()
         {
-            if (ToolBarVM.CheckCommand.CanExecute(null))
+            RunToolBarCommand(ToolBarVM.CheckCommand);
+        }
+
+        /// <summary>
+        /// A project shortcut does what its toolbar button does, and only when that button is
+        /// enabled (licence and project state).
+        /// </summary>
+        private static void RunToolBarCommand(ICommand command)
+        {
+            if (command.CanExecute(null))
             {
-                this.events?.PublishOnUIThread(new CheckProjectEventMessage());
+                command.Execute(null);
             }
         }
 
