@@ -17,22 +17,8 @@ namespace Map2x.Tests.J2735
     /// Data that the J2735 jobs must keep from the editor to the files and back: connection
     /// trajectories, the topology's country code, road segments.
     /// </summary>
-    public class J2735DataTests : IDisposable
+    public class J2735DataTests : ProjectFolderTests
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "j2735-" + Guid.NewGuid().ToString("N"));
-        private readonly string location;
-
-        public J2735DataTests()
-        {
-            location = Path.Combine(root, "Project");
-            Directory.CreateDirectory(location);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(root, true);
-        }
-
         [Fact]
         public void WriteAndReadProject_KeepsConnectionTrajectory()
         {

@@ -17,22 +17,8 @@ namespace Map2x.Tests.J2735
     /// The jobs of the J2735 part (005): export, import, project files, checks, GeoJSON import. Each
     /// test works on the model that J2735Model builds the way the editor does.
     /// </summary>
-    public class J2735JobsTests : IDisposable
+    public class J2735JobsTests : ProjectFolderTests
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "j2735-" + Guid.NewGuid().ToString("N"));
-        private readonly string location;
-
-        public J2735JobsTests()
-        {
-            location = Path.Combine(root, "Project");
-            Directory.CreateDirectory(location);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(root, true);
-        }
-
         [Fact]
         public void ExportMessageFrame_WritesMapDataAsXer()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using J2735;
@@ -7,6 +8,26 @@ using J2735.Utilities;
 
 namespace Map2x.Tests.J2735
 {
+    /// <summary>
+    /// The J2735 tests' project folder: a fresh temporary folder per test, removed afterwards.
+    /// </summary>
+    public abstract class ProjectFolderTests : IDisposable
+    {
+        protected readonly string root = Path.Combine(Path.GetTempPath(), "j2735-" + Guid.NewGuid().ToString("N"));
+        protected readonly string location;
+
+        protected ProjectFolderTests()
+        {
+            location = Path.Combine(root, "Project");
+            Directory.CreateDirectory(location);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(root, true);
+        }
+    }
+
     /// <summary>
     /// Builds models with J2735Factory the way the editor builds them: a reference point, an
     /// ingress lane with a connection (and its 10-node trajectory) to an egress lane.
