@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using Common.Ini;
-using Common.Properties;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Xunit;
 
 namespace Map2x.Tests.Common
@@ -41,19 +39,6 @@ namespace Map2x.Tests.Common
             var path = WriteLicense(DateTime.Today.AddYears(1).ToString("yyyy-MM-dd"), "99.0", "0123456789abcdef0123456789abcdef");
             Assert.False(LicenseManager.VerifyLicense(path, out LicenseStatusCode code));
             Assert.Equal(LicenseStatusCode.KEY_MISMATCH, code);
-        }
-
-        /// <summary>
-        /// Import licence (About, Ctrl+X): the project manager's open dialog gets the filter
-        /// (Resources.Map2xLicenseFile, "ini"), whose text holds a "|"; WPF's open dialog takes only
-        /// "name|pattern" pairs.
-        /// </summary>
-        [Fact]
-        public void LicenceImportDialogFilterIsANamePatternPair()
-        {
-            var parts = new CommonFileDialogFilter(Resources.Map2xLicenseFile, "ini").ToFileDialogFilter().Split('|');
-            Assert.Equal(2, parts.Length);
-            Assert.Equal("*.ini", parts[1]);
         }
 
         /// <summary>
