@@ -109,7 +109,7 @@ namespace Common.Actions
         public virtual bool TryToMerge(IAction followingAction)
         {
             ChangePropertyAction action = followingAction as ChangePropertyAction;
-            if (action != null && action.AllowToMergeWithPrevious
+            if (action != null && action.AllowToMergeWithPrevious && ReferenceEquals(action.target, target)
                 && action.propertyInfo != null && action.propertyInfo.Name.Equals(propertyInfo.Name))
             {
                 newValue = action.newValue;
