@@ -27,7 +27,7 @@ namespace Common.Cache
         {
             lock (padlock)
             {
-                cache.Add(key, value, DateTimeOffset.MaxValue);
+                cache.Set(key, value, DateTimeOffset.MaxValue);
             }
         }
 
