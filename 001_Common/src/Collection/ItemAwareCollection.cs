@@ -20,13 +20,32 @@ namespace Common.Collection
         {
             base.OnCollectionChanged(e);
 
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (INotifyPropertyChanged subscribed in subscriptions)
+                    subscribed.PropertyChanged -= OnItemPropertyChanged;
+                subscriptions.Clear();
+
+                foreach (T current in this)
+                {
+                    if (null != current)
+                    {
+                        current.PropertyChanged += OnItemPropertyChanged;
+                        subscriptions.Add(current);
+                    }
+                }
+            }
+
             if (e.OldItems != null)
             {
                 foreach (object oldItem in e.OldItems)
                 {
                     INotifyPropertyChanged old = oldItem as INotifyPropertyChanged;
                     if (null != old)
+                    {
                         old.PropertyChanged -= OnItemPropertyChanged;
+                        subscriptions.Remove(old);
+                    }
                 }
             }
 
@@ -36,7 +55,10 @@ namespace Common.Collection
                 {
                     INotifyPropertyChanged item = newItem as INotifyPropertyChanged;
                     if (null != item)
+                    {
                         item.PropertyChanged += OnItemPropertyChanged;
+                        subscriptions.Add(item);
+                    }
                 }
             }
         }
