@@ -194,7 +194,7 @@ namespace Common.Config
                 borderNoDirColor = graphicConfig.BorderNoDirColor;
             }
 
-            if (graphicConfig.BorderBotDirColor != null)
+            if (graphicConfig.borderBotDirColor != null)
             {
                 borderBotDirColor = graphicConfig.BorderBotDirColor;
             }
