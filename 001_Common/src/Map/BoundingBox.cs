@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 
 namespace Common.Map
@@ -17,10 +18,10 @@ namespace Common.Map
         /// </summary>
         public bool Contain(Point point)
         {
-            return Double.Parse(MinX) <= point.X &&
-                   Double.Parse(MaxX) >= point.X &&
-                   Double.Parse(MinY) <= point.Y &&
-                   Double.Parse(MaxY) >= point.Y;
+            return Double.Parse(MinX, CultureInfo.InvariantCulture) <= point.X &&
+                   Double.Parse(MaxX, CultureInfo.InvariantCulture) >= point.X &&
+                   Double.Parse(MinY, CultureInfo.InvariantCulture) <= point.Y &&
+                   Double.Parse(MaxY, CultureInfo.InvariantCulture) >= point.Y;
         }
     }
 }
