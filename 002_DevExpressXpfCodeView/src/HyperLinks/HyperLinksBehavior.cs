@@ -201,7 +201,9 @@ namespace DevExpress.Xpf.CodeView.HyperLinks {
         /// </summary>
         protected override void OnDetaching() {
             AssociatedObject.Painter = Painter.DecoratedPainter;
-            AssociatedObject.Model = Model.DecoratedModel;
+            var model = Model;
+            model.PropertyChanged -= Model_PropertyChanged;
+            AssociatedObject.Model = model.DecoratedModel;
             AssociatedObject.MouseUp -= AssociatedObject_MouseUp;
             AssociatedObject.MouseMove -= AssociatedObject_MouseMove;
             AssociatedObject.MouseLeave -= AssociatedObject_MouseLeave;
