@@ -141,7 +141,7 @@ namespace DevExpress.Xpf.CodeView {
 			}
 			// An empty group is dropped so that the last key is always a length some line still
 			// has.
-			if(list.Count == 0) {
+			if(list != null && list.Count == 0) {
 				sortedByLen.Remove(desc.Key);
 			}
 		}
