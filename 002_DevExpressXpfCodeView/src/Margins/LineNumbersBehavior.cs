@@ -16,11 +16,12 @@ namespace DevExpress.Xpf.CodeView.Margins {
                 , new FrameworkPropertyMetadata(true, EnabledPropertyChangedCallback));
 
         /// <summary>
-        /// This reads the margin property, so the margin is created here if it does not exist yet.
+        /// The margin is only updated if it already exists; a margin created later takes its Visible flag from Enabled.
         /// </summary>
         internal static void EnabledPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             var behavior = (LineNumbersBehavior)d;
-            behavior.LineNumbersMargin.Visible = (bool)e.NewValue;
+            if (behavior.lineNumbersMargin != null)
+                behavior.LineNumbersMargin.Visible = (bool)e.NewValue;
         }
 
         IDocumentOptions savedOptions;
