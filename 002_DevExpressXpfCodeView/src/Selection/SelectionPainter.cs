@@ -50,7 +50,7 @@ namespace DevExpress.Xpf.CodeView.Selection
 				var cursorBrush = GetCursorBrush(View.Options.FormatMap.DefaultForeground);
 				Context.DrawLine(new Pen(cursorBrush, 1), new Point(phisicalX, y), new Point(phisicalX, y + line.Height));
 			}
-			else if(Model.CursorKind == Selection.CursorKind.Bar)
+			else if(Model.CursorKind == Selection.CursorKind.Bar && SelectionMap != null)
 			{
 				// The bar spans exactly one character: the offset of the next position minus the
 				// cursor's offset.
