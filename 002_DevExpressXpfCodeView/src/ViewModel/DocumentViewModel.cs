@@ -63,9 +63,8 @@ namespace DevExpress.Xpf.CodeView.ViewModel
                 if(this.shouldRaiseContentChanged)
                     this.RaisePropertiesChanged(nameofContent);
             } else if(e.PropertyName == nameofOptionsProvider) {
-                // Assumes OptionsProvider is not null when it changes; setting it to null would
-                // throw here.
-                this.Options = this.OptionsProvider.Options;
+                // Clearing OptionsProvider clears Options, so Options falls back to DefaultOptions.
+                this.Options = this.OptionsProvider != null ? this.OptionsProvider.Options : null;
             } else if(e.PropertyName == nameofOptions || e.PropertyName == nameofFormatters) {
                 try {
                     // Options or formatter changes reformat the current content; the finally
