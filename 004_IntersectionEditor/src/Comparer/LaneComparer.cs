@@ -90,8 +90,10 @@ namespace IntersectionEditor.Comparer
             }
 
             // This runs once for every matched lane, so the shared add and remove lists are
-            // applied again on each call.
+            // emptied once applied.
             CompareConnectionCollectionAndApplyChange();
+            connectionToAddCollection.Clear();
+            connectionToRemoveCollection.Clear();
         }
 
         /// <summary>
