@@ -43,7 +43,7 @@ namespace DynamicGeometry
             }
         }
 
-        private Color bgColor = Colors.Black;
+        private Color bgColor = Colors.Transparent;
         /// <summary>
         /// A background color of the text. This property is appliable to labels only.
         /// </summary>
