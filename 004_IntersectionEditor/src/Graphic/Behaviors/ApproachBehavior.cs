@@ -153,9 +153,8 @@ namespace IntersectionEditor.Graphic.Behaviors
                 startedMoving = true;
             }
 
-            // This assumes a press reached PrepareToMoveFigure first, because that is where moving
-            // is built.
-            if (!moving.IsEmpty())
+            // moving is built in PrepareToMoveFigure and stays null when no press reached it.
+            if (moving != null && !moving.IsEmpty())
             {
                 var diff = c.Minus(oldCoordinates);
 
