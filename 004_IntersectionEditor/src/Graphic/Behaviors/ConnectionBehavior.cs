@@ -144,9 +144,9 @@ namespace IntersectionEditor.Graphic.Behaviors
                 startedMoving = true;
             }
 
-            // This relies on a press having built moving first. MouseUp clears it, and so does a
-            // click on a curve.
-            if (!moving.IsEmpty())
+            // Only a press on a control figure builds moving, so it may be null here. MouseUp
+            // clears it, and so does a click on a curve.
+            if (moving != null && !moving.IsEmpty())
             {
                 var diff = c.Minus(oldCoordinates);
                 MoveFigureAction action = new Actions.MoveFigureAction(Drawing, moving, diff);
