@@ -309,7 +309,7 @@ namespace IntersectionEditor.Graphic.Behaviors
         }
 
         /// <summary>
-        /// A move needs both points to exist, be visible and be placed. They must not both have a
+        /// A move needs both points to exist, be visible and be placed. Neither may have a
         /// latitude and longitude of 0, because all zeros counts as "no coordinates entered".
         /// </summary>
         private bool CheckMoveState()
@@ -321,8 +321,8 @@ namespace IntersectionEditor.Graphic.Behaviors
                 && LocationPlanFigure.movePoint1Coordinate != null
                 && LocationPlanFigure.movePoint2Coordinate != null
                 && !(LocationPlanFigure.MovePoint1.Latitude == 0
-            && LocationPlanFigure.MovePoint1.Longitude == 0
-            && LocationPlanFigure.MovePoint2.Latitude == 0
+            && LocationPlanFigure.MovePoint1.Longitude == 0)
+            && !(LocationPlanFigure.MovePoint2.Latitude == 0
             && LocationPlanFigure.MovePoint2.Longitude == 0);
         }
 
