@@ -176,7 +176,7 @@ namespace IntersectionEditor.Graphic.Behaviors
             }
             // moving is set only when a reference point was pressed; a move with no earlier press
             // on one reads it as null.
-            if (!moving.IsEmpty())
+            if (moving != null && !moving.IsEmpty())
             {
                 // Movement is the step since the last mouse event, not since the press, because
                 // each MoveFigureAction is applied in turn.
