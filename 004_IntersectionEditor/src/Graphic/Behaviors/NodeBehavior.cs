@@ -351,9 +351,9 @@ namespace IntersectionEditor.Graphic.Behaviors
             // add up to the whole drag.
             var delta = newCoordinates.Minus(oldCoordinates);
 
-            // This assumes moving is not null. MouseDown sets it only for node, lane and text
+            // moving stays null unless MouseDown sets it for node, lane and text
             // figures, and MouseUp and focus loss reset it to null.
-            if (!moving.IsEmpty())
+            if (moving != null && !moving.IsEmpty())
             {
                 foreach (IMovable movable in moving)
                 {
@@ -545,7 +545,9 @@ namespace IntersectionEditor.Graphic.Behaviors
             Drawing.RaiseConstructionStepComplete(new Drawing.ConstructionStepCompleteEventArgs { ConstructionComplete = true });
             StopTransaction();
             startedMoving = false;
+            startedResizing = false;
             moving = null;
+            resizing = null;
         }
 
         private void UpdateFigureSelection(bool isMouseDown)
