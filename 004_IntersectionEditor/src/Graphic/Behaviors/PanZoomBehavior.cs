@@ -121,7 +121,7 @@ namespace IntersectionEditor.Graphic.Behaviors
 
             }
 
-            if (!moving.IsEmpty())
+            if (moving != null && !moving.IsEmpty())
             {
                 Point offset = mouseCoordinates.Minus(oldCoordinates);
 
