@@ -98,7 +98,7 @@ namespace IntersectionEditor.Graphic.Behaviors
             {
                 // The first event that leaves the press point only marks the drag as started;
                 // movement is applied from the next event on.
-                if (!moving.IsEmpty())
+                if (moving != null && !moving.IsEmpty())
                 {
                     Point offset = mouseCoordinates.Minus(oldCoordinates);
                     Drawing.ActionManager.ExecuteImmediatelyWithoutRecording = true;
