@@ -93,9 +93,12 @@ namespace IntersectionEditor.Graphic.Figures
             else
             {
                 // Stretches the laid-out image to the figure size, e.g. Width 200 with ActualWidth
-                // 100 gives ScaleX 2. Before layout ActualWidth is 0 and the scale is not finite.
-                this.scaleTransform.ScaleX = this.shape.Width / this.shape.ActualWidth;
-                this.scaleTransform.ScaleY = this.shape.Height / this.shape.ActualHeight;
+                // 100 gives ScaleX 2. Before layout ActualWidth is 0 and the scale is left as it is.
+                if (this.shape.ActualWidth > 0 && this.shape.ActualHeight > 0)
+                {
+                    this.scaleTransform.ScaleX = this.shape.Width / this.shape.ActualWidth;
+                    this.scaleTransform.ScaleY = this.shape.Height / this.shape.ActualHeight;
+                }
             }
         }
     }
