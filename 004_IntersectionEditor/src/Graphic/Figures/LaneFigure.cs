@@ -87,9 +87,11 @@ namespace IntersectionEditor.Graphic.Figures
             IsHitTestVisible = bIsVisible;
             var toBeChanged = new List<IFigure>();
             toBeChanged.AddRange(MiddlePointList);
-            toBeChanged.Add(Border);
+            if (Border != null)
+                toBeChanged.Add(Border);
             toBeChanged.AddRange(Dependencies);
-            toBeChanged.Add(VisualizedLaneID);
+            if (VisualizedLaneID != null)
+                toBeChanged.Add(VisualizedLaneID);
             // Hiding always hides the border point pairs; showing brings them back only if the
             // lane is selected, matching the Selected setter.
             if (!bIsVisible)
