@@ -312,13 +312,13 @@ namespace IntersectionEditor.Graphic
                 {
                     if (propName.Equals("X"))
                     {
-                        // For example, with this figure at X 4, a member at X 1 and an offset of
-                        // 2, the member's action value is 4 - 1 + 2 = 5.
-                        deltaToAction = nodeFigure.X - f.X + deltaCoor;
+                        // For example, with this figure moving from X 4 to X 6 and a member at X 1,
+                        // the member's action value is 1 + 6 - 4 = 3.
+                        deltaToAction = f.X + newValue - nodeFigure.X;
                     }
                     else
                     {
-                        deltaToAction = nodeFigure.Y - f.Y + deltaCoor;
+                        deltaToAction = f.Y + newValue - nodeFigure.Y;
                     }
                     result.Add(new ChangeFigurePropertyAction(f, propName, deltaToAction));
                 }
