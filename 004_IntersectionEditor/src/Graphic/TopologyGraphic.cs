@@ -547,11 +547,11 @@ namespace IntersectionEditor.Graphic
             using (var transc = Drawing.ActionManager.CreateTransaction())
             {
                 RemoveChildByAction(LocationPlanGraphic);
-                foreach (var lane in LaneGraphics.Values)
+                foreach (var lane in LaneGraphics.Values.ToList())
                 {
                     RemoveChildByAction(lane);
                 }
-                foreach (var appr in ApproachGraphics.Values)
+                foreach (var appr in ApproachGraphics.Values.ToList())
                 {
                     RemoveChildByAction(appr);
                 }
