@@ -143,6 +143,7 @@ namespace IntersectionEditor.ViewModels
                 foreach (var item in e.OldItems)
                 {
                     laneList.Remove(item as GenericLaneViewModel);
+                    ConnectionVMs.RemoveRange((item as GenericLaneViewModel).ConnectionVMs);
                     (item as GenericLaneViewModel).PropertyChanged -= new PropertyChangedEventHandler(OnSubscribeSubObjectChanged);
                 }
             }
