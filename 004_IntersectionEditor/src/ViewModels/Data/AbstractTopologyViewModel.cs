@@ -33,6 +33,7 @@ namespace IntersectionEditor.ViewModels.Data
 				foreach (var laneVM in LaneVMs) laneVM.EventAggregator = eventAggregator;
 				if (LocationPlanVM != null) LocationPlanVM.EventAggregator = eventAggregator;
 				foreach (var approachVM in ApproachVMs) approachVM.EventAggregator = eventAggregator;
+				foreach (var spdLmtVM in SpeedLimitVMs) spdLmtVM.EventAggregator = eventAggregator;
 			}
 		}
 
@@ -339,7 +340,7 @@ namespace IntersectionEditor.ViewModels.Data
 		}
 
 		/// <summary>
-		/// Approaches are not cleared here, so their own flags can stay set after a save.
+		/// Clears this object's flag and the flags of all its children, approaches included.
 		/// </summary>
 		public override void ClearModified()
 		{
@@ -347,6 +348,7 @@ namespace IntersectionEditor.ViewModels.Data
 			RefPointVM?.ClearModified();
 			foreach(var laneVM in LaneVMs) laneVM.ClearModified();
 			foreach(var speedLmtVM in SpeedLimitVMs) speedLmtVM.ClearModified();
+			foreach(var approachVM in ApproachVMs) approachVM.ClearModified();
 			LocationPlanVM?.ClearModified();
 		}
 
