@@ -138,14 +138,30 @@ namespace IntersectionEditor.ViewModels.Data
 
         public override void RemoveChild(ITopologyObjectViewModel childVM)
         {
-            // The model removal happens first and for any child. Only restrictions are removed
-            // from the view-model list, so a NodeXY child leaves the data model but stays in
-            // NodeVMs and keeps its links.
+            // The model removal happens first and for any child. Restrictions and NodeXY children
+            // are then removed from their view-model lists; a NodeXY child is also unlinked from
+            // its neighbours.
             connection.RemoveChild(childVM.DataModel as ITopologyObject);
 
             if (childVM is RestrictionUserTypeViewModel viewModel)
             {
                 RestrictionVMs.Remove(viewModel);
+            }
+            else if (childVM is NodeXYViewModel nodeXYViewModel)
+            {
+                var prevNodeXYViewModel = nodeXYViewModel.PrevNodeXYViewModel;
+                var nextNodeXYViewModel = nodeXYViewModel.NextNodeXYViewModel;
+                if (prevNodeXYViewModel != null)
+                {
+                    prevNodeXYViewModel.NextNodeXYViewModel = nextNodeXYViewModel;
+                }
+                if (nextNodeXYViewModel != null)
+                {
+                    nextNodeXYViewModel.PrevNodeXYViewModel = prevNodeXYViewModel;
+                }
+                nodeXYViewModel.PrevNodeXYViewModel = null;
+                nodeXYViewModel.NextNodeXYViewModel = null;
+                NodeVMs.Remove(nodeXYViewModel);
             }
             else
             {
