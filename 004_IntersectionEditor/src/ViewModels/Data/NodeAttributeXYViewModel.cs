@@ -8,7 +8,7 @@ namespace IntersectionEditor.ViewModels.Data
     {
         public override object DataModel => nodeAttributeXY;
 
-        private readonly NodeAttributeXY nodeAttributeXY;
+        private NodeAttributeXY nodeAttributeXY;
 
         [LocalizedDisplayName("Type")]
         public NodeAttributeXYName TypeName
@@ -61,12 +61,14 @@ namespace IntersectionEditor.ViewModels.Data
 
 
         /// <summary>
-        /// MemberwiseClone is shallow: the copy shares the same NodeAttributeXY instance, so
-        /// changing TypeName on either view model changes both.
+        /// The copy gets its own clone of the NodeAttributeXY instance, so
+        /// changing TypeName on one view model does not change the other.
         /// </summary>
         public object Clone()
         {
-            return this.MemberwiseClone();
+            var clone = (NodeAttributeXYViewModel)this.MemberwiseClone();
+            clone.nodeAttributeXY = (NodeAttributeXY)nodeAttributeXY.Clone();
+            return clone;
         }
     }
 }
