@@ -33,6 +33,7 @@ namespace IntersectionEditor.ViewModels.Data
                 // Convert.ToUInt16 throws when the result exceeds 65535 (about 4718 km/h).
                 speedLimit.speed = Convert.ToUInt16(Math.Round(KmphToMps002(value)));
                 NotifyOfPropertyChange("Speed");
+                MarkModified();
             }
         }
 
