@@ -38,10 +38,10 @@ namespace IntersectionEditor.ViewModels
 			foreach (var val in values)
 			{
 				var bitStringVM = new BitStringViewModel(Resources.ResourceManager.GetString(val.ToString()));
-				// Each enum value's numeric value is used as the character index, so the bit
-				// string must be at least as long as the largest value; a '1' at that position
+				// Each enum value's numeric value is used as the character index; positions past
+				// the end of the bit string leave the box unticked, and a '1' at that position
 				// ticks the box.
-				bitStringVM.BitValue = bitStringAsChars != null && bitStringAsChars[(int)val].Equals('1') ? true : false;
+				bitStringVM.BitValue = bitStringAsChars != null && (int)val < bitStringAsChars.Length && bitStringAsChars[(int)val].Equals('1') ? true : false;
 				BitStringVMs.Add(bitStringVM);
 			}
 		}
