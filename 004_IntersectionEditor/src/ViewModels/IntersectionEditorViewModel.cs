@@ -399,7 +399,7 @@ namespace IntersectionEditor.ViewModels
         /// </summary>
         public override void CanClose(System.Action<bool> callback) {
             bool result = true;
-            if (TopologyVM.Modified) {
+            if (TopologyVM != null && TopologyVM.Modified) {
                 MessageBoxResult msgBoxResult = MessageBoxUtility.ShowConfirmYesNoCancel(Resources.AskToSave);
                 if (msgBoxResult == MessageBoxResult.Yes) {
                     SaveObjects();
@@ -630,7 +630,7 @@ namespace IntersectionEditor.ViewModels
 
 
             AbstractTopology currentTopology;
-            currentTopology = TopologyVM.DataModel as IntersectionGeometry;
+            currentTopology = TopologyVM.DataModel as AbstractTopology;
                         
             // The comparer keeps static state, so it is reset before each comparison.
             TopologyComparer.ResetData();
@@ -737,6 +737,8 @@ namespace IntersectionEditor.ViewModels
         protected override void OnViewLoaded(object view) {
             base.OnViewLoaded(view);
             LoadTopologyFile();
+            if (TopologyVM == null)
+                return;
             // Selects the first entry of the first group as the initial browser (the same entry as
             // Ctrl+1).
             objectTypeGroupListVM.ObjectTypeGroupList[0].ObjectTypeVMList[0].SelectObjectType();
