@@ -201,7 +201,7 @@ namespace IntersectionEditor.ViewModels
 
         private bool ValidatePlace(string Street)
         {
-            String pattern1 = @"^(\d*.\d*,\s\d*.\d*)";
+            String pattern1 = @"^(\d*.\d*\s*,\s*\d*.\d*)";
             return Regex.IsMatch(Street, pattern1);
         }
 
