@@ -117,6 +117,9 @@ namespace IntersectionEditor.ViewModels
         private void ExecuteOk()
         {
 
+            double previousLatitude = movePoint.Latitude;
+            double previousLongitude = movePoint.Longitude;
+
             //set MovePoint 
             movePoint.Latitude = latitude;
             movePoint.Longitude = longitude;
@@ -129,6 +132,8 @@ namespace IntersectionEditor.ViewModels
                 // failed check shows an error and leaves the dialog open.
                 if (!locationPlanLongLatBehavior.CheckDistance(GeoReferentPoint1, 1))
                 {
+                    movePoint.Latitude = previousLatitude;
+                    movePoint.Longitude = previousLongitude;
                     MessageBoxUtility.ShowError(Common.Properties.Resources.MessageCannotSetPointTooClose);
                     return;
                 }
@@ -143,6 +148,8 @@ namespace IntersectionEditor.ViewModels
                 Point GeoReferentPoint2 = new Point(latitude, longitude);
                 if (!locationPlanLongLatBehavior.CheckDistance(GeoReferentPoint2, 2))
                 {
+                    movePoint.Latitude = previousLatitude;
+                    movePoint.Longitude = previousLongitude;
                     MessageBoxUtility.ShowError(Common.Properties.Resources.MessageCannotSetPointTooClose);
                     return;
                 }
