@@ -434,7 +434,7 @@ namespace J2735
         {
             // RefPoint has no collection position, so -1 means "not indexed" rather than "not
             // found". When RefPoint is null, a null childObject also returns -1.
-            if (childObject == RefPoint)
+            if (childObject == RefPoint || (childObject != null && childObject == LocationPlan))
             {
                 return -1;
             }
@@ -454,7 +454,7 @@ namespace J2735
                 modelIndex = ApproachSet.Index(app);
 
 
-            // LocationPlan is not looked up, so asking for its index always throws.
+            // LocationPlan, like RefPoint, is a single slot and returns -1 above.
             if (modelIndex < 0)
                 throw new InvalidChildObjectException(string.Format("Child object {0} does not belong to this parent", childObject));
 
