@@ -55,7 +55,7 @@ namespace J2735
 
         public object Clone()
         {
-            var approach = new Approach { ApproachID = ApproachID, Name = Name, PolygonPoints = PolygonPoints };
+            var approach = new Approach { ApproachID = ApproachID, Name = Name, PolygonPoints = PolygonPoints == null ? null : new List<Point>(PolygonPoints) };
             return approach;
         }
     }
