@@ -102,9 +102,9 @@ namespace J2735.Checks
         private void CheckDivergeAndMergePoint(List<NodeListXY> nodeListXies, ISet<PlausibilityIssue> message, string path)
         {
             var listAllNodeXY = new List<NodeXY>();
-            nodeListXies.Select(a =>
+            nodeListXies.Where(a => a.Item is NodeSetXY).Select(a =>
             {
-                // Direct cast: a node list that does not hold a NodeSetXY makes this throw.
+                // Only node lists that hold a NodeSetXY reach this cast.
                 var res = (NodeSetXY)a.Item;
                 return res.BackArray;
             }).ToList().ForEach(i => i.ToList().ForEach(j => listAllNodeXY.Add(j)));
@@ -117,9 +117,8 @@ namespace J2735.Checks
                 for (var i = 0; i < groupNodesByGroupID.Count; i++)
                 {
                     var localNodeAttributsXy = groupNodesByGroupID[i].attributes.localNode?.BackArray;
-                    // Overwritten on each iteration, so only the last node in the group decides
-                    // the outcome.
-                    found = localNodeAttributsXy?.FirstOrDefault(a =>
+                    // Any node in the group carrying the attribute marks the group as found.
+                    found |= localNodeAttributsXy?.FirstOrDefault(a =>
                         a.ItemElementName == NodeAttributeXYName.divergePoint ||
                         a.ItemElementName == NodeAttributeXYName.mergePoint) != null;
                 }
