@@ -73,6 +73,8 @@ namespace J2735
                 desLane = value;
                 if (desLane != null)
                 {
+                    if (this.connectingLane == null)
+                        this.connectingLane = new ConnectingLane();
                     this.connectingLane.lane = desLane.laneID;
                 }
             }
@@ -153,6 +155,8 @@ namespace J2735
             var userType = childObject as RestrictionUserType;
             if (userType != null)
             {
+                if (Restrictions == null)
+                    Restrictions = new CloneableList<RestrictionUserType>();
                 if (Restrictions.Contains(userType))
                     return;
 
@@ -254,10 +258,10 @@ namespace J2735
                 userClassFieldSpecified = userClassFieldSpecified,
                 ConnectionID = connectionIDField,
                 connectionIDFieldSpecified = connectionIDFieldSpecified,
-                Restrictions = Restrictions.Clone() as CloneableList<RestrictionUserType>,
+                Restrictions = Restrictions?.Clone() as CloneableList<RestrictionUserType>,
                 SecondarySignalGroup = SecondarySignalGroup,
                 SecondarySignalGroupSpecified = SecondarySignalGroupSpecified,
-                StaticRegulations = StaticRegulations.Clone() as TrafficStreamStaticRegulations
+                StaticRegulations = StaticRegulations?.Clone() as TrafficStreamStaticRegulations
             };
             return connection;
         }
