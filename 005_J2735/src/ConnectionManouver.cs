@@ -138,6 +138,7 @@ namespace J2735
         public void ReadXml(System.Xml.XmlReader reader)
         {     
             var tmpList = new List<RestrictionUserType>();
+            if (reader.IsEmptyElement) { reader.Read(); return; }
 
             while (reader.Read() && reader.NodeType != System.Xml.XmlNodeType.EndElement)
             {
@@ -154,6 +155,11 @@ namespace J2735
                 }
                 else if (REGIONAL_ELEMENT.Equals(reader.Name))
                 {
+                    if (!reader.IsEmptyElement)
+                    {
+                        var depth = reader.Depth;
+                        while (reader.Read() && !(reader.NodeType == System.Xml.XmlNodeType.EndElement && reader.Depth == depth)) ;
+                    }
                     continue;
                 }
                 tmpList.Add(tmp);
@@ -752,6 +758,7 @@ namespace J2735
             set
             {
                 if (value == null) return;
+                if (id == null) id = new RoadSegmentReferenceID();
                 id.Region = value.Region;
                 id.Id = value.Id;
             }
@@ -1129,6 +1136,7 @@ namespace J2735
             get => id;
             set {
                 if (value == null) return;
+                if (id == null) id = new IntersectionReferenceID();
                 id.Region = value.Region;
                 id.Id = value.Id;
             }
