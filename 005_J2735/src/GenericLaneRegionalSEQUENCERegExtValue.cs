@@ -24,9 +24,9 @@ namespace J2735
 
         public object Clone()
         {
-            string[] text = ((string[])(textField.Clone()));
+            string[] text = textField == null ? null : ((string[])(textField.Clone()));
 
-            GenericLaneRegionalSEQUENCERegExtValue regExtValue = new GenericLaneRegionalSEQUENCERegExtValue { itemField = itemField.Clone() as ConnectionTrajectoryaddGrpC, textField = text };
+            GenericLaneRegionalSEQUENCERegExtValue regExtValue = new GenericLaneRegionalSEQUENCERegExtValue { itemField = itemField == null ? null : itemField.Clone() as ConnectionTrajectoryaddGrpC, textField = text };
             return regExtValue;
         }
 
