@@ -171,6 +171,7 @@ namespace J2735
             lane.regional = new GenericLaneRegional();
 
             lane.connectsTo = new ConnectsToList();
+            lane.connectsTo.Connection = new Connection[0];
 
             return lane;
         }
@@ -249,7 +250,8 @@ namespace J2735
         public static Connection CreateConnection(GenericLane desLane)
         {
             // DesLane is the in-memory link to the downstream lane. After loading,
-            // RestoreConnections rebuilds it from connectingLane.lane, which stays unset here.
+            // RestoreConnections rebuilds it from connectingLane.lane, which the DesLane setter
+            // sets to the downstream lane's id here.
             return new Connection
             {
                 connectingLane = new ConnectingLane(),
@@ -592,7 +594,8 @@ namespace J2735
                 {
                     foreach (var centralLane in laneArr)
                     {
-                        if (centralLane.laneID == conn.connectingLane.lane)
+                        // A remote connection's lane id belongs to the other intersection.
+                        if (conn.remoteIntersection == null && centralLane.laneID == conn.connectingLane.lane)
                         {
                             conn.DesLane = centralLane;
                             break;
