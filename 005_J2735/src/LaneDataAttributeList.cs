@@ -1,6 +1,7 @@
 namespace J2735
 {
 	using System;
+	using System.Linq;
 	using System.Diagnostics;
 	using System.Xml.Serialization;
 	using System.ComponentModel;
@@ -12,7 +13,7 @@ namespace J2735
 	[DebuggerStepThrough()]
 	[DesignerCategory("code")]
 	[XmlType(AnonymousType = false)]
-	public class LaneDataAttributeList
+	public class LaneDataAttributeList : ICloneable
 	{
 		private object[] laneDataAttributeField;
 
@@ -76,6 +77,22 @@ namespace J2735
 		public bool ShouldSerializeLaneDataAttribute()
 		{
 			return (LaneDataAttribute != null) && (LaneDataAttribute.Length > 0);
+		}
+
+		/// <summary>
+		/// The speed limits are cloned one by one, so the copy's list can change without the original's.
+		/// </summary>
+		public object Clone()
+		{
+			return new LaneDataAttributeList
+			{
+				laneDataAttributeField = laneDataAttributeField?.Clone() as object[],
+				itemsElementNameField = itemsElementNameField?.Clone() as ItemChoiceType1[],
+				speedLimitList = speedLimitList == null ? null : new SpeedLimitList
+				{
+					RegulatorySpeedLimit = speedLimitList.RegulatorySpeedLimit?.Select(s => s.Clone() as RegulatorySpeedLimit).ToArray()
+				}
+			};
 		}
 	}
 }

@@ -211,7 +211,10 @@ namespace J2735
                 dWidthField = dWidthField,
                 dWidthFieldSpecified = dWidthFieldSpecified,
                 dElevationField = dElevationField,
-                dElevationFieldSpecified = dElevationFieldSpecified
+                dElevationFieldSpecified = dElevationFieldSpecified,
+                dataField = dataField?.Clone() as LaneDataAttributeList,
+                regionalField = regionalField,
+                anyField = anyField?.CloneNode(true) as System.Xml.XmlElement
             };
 
             return nodeAttributeSetXY;
