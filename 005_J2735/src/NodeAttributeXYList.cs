@@ -72,6 +72,11 @@ namespace J2735
         public void ReadXml(XmlReader reader)
         {
             var attributes = new List<NodeAttributeXY>();
+            if (reader.IsEmptyElement)
+            {
+                reader.Read(); // consume '<NodeAttributeXYList/>'
+                return;
+            }
             while (reader.Read() && reader.NodeType != XmlNodeType.EndElement)
             {
                 var attribute = new NodeAttributeXY();
