@@ -305,6 +305,7 @@ namespace J2735
             }
             set
             {
+                if (attributes == null) attributes = new NodeAttributeSetXY();
                 attributes.dWidth = Convert.ToInt16(value);
                 attributes.dWidthSpecified = (attributes.dWidth == 0) ? false : true;
             }
@@ -319,6 +320,7 @@ namespace J2735
             }
             set
             {
+                if (attributes == null) attributes = new NodeAttributeSetXY();
                 attributes.dElevation = Convert.ToInt16(value);
                 attributes.dElevationSpecified = (attributes.dElevation == 0) ? false : true;
             }
@@ -329,8 +331,8 @@ namespace J2735
         {
             var result = Math.Abs(Coordinates.X - nodeXYToMerge.Coordinates.X) <= MAX_COORDINATE_OFFSET_TO_MERGE_NODES
                          && Math.Abs(Coordinates.Y - nodeXYToMerge.Coordinates.Y) <= MAX_COORDINATE_OFFSET_TO_MERGE_NODES
-                         && attributes.localNode != null
-                         && nodeXYToMerge.attributes.localNode != null
+                         && attributes?.localNode != null
+                         && nodeXYToMerge.attributes?.localNode != null
                          && attributes.localNode.NodeAttributeXY.Any(attributeXY => attributeXY.ItemElementName == NodeAttributeXYName.mergePoint)
                          && nodeXYToMerge.attributes.localNode.NodeAttributeXY.Any(attributeXY => attributeXY.ItemElementName == NodeAttributeXYName.mergePoint);
             if (result)
