@@ -72,6 +72,11 @@ namespace J2735
         public void ReadXml(XmlReader reader)
         {
             var attributes = new List<SegmentAttributeXY>();
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
             while (reader.Read() && reader.NodeType != XmlNodeType.EndElement)
             {
                 var attribute = new SegmentAttributeXY();
