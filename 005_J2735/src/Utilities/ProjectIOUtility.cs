@@ -153,24 +153,30 @@ namespace J2735.Utilities
                 }
             );
 
-            using (FileStream fs = File.Create(messageFramePath))
+            try
             {
-                // This must run after the substitution, because the MAPEM is built from the
-                // current SignalGroup values.
-                MAPEM mapemMsg = ModelFactory.CreateMAPEM(msgModel);
-                WriteXer(mapemMsg, fs);
+                using (FileStream fs = File.Create(messageFramePath))
+                {
+                    // This must run after the substitution, because the MAPEM is built from the
+                    // current SignalGroup values.
+                    MAPEM mapemMsg = ModelFactory.CreateMAPEM(msgModel);
+                    WriteXer(mapemMsg, fs);
+                }
+            }
+            finally
+            {
                 // Sets to revert the changes after exporting 
                 IterateOverConnectionsOfMsgModel(msgModel, connection =>
-                {
-                    // Example: primary 0, secondary 5 is exported as 5 and set back to 0 here,
-                    // leaving the model as it was before export.
-                    if(connection.toRevertSignalGroup)
                     {
-                        connection.SignalGroup = 0;
-                        connection.toRevertSignalGroup = false;
+                        // Example: primary 0, secondary 5 is exported as 5 and set back to 0 here,
+                        // leaving the model as it was before export.
+                        if(connection.toRevertSignalGroup)
+                        {
+                            connection.SignalGroup = 0;
+                            connection.toRevertSignalGroup = false;
+                        }
                     }
-                }
-            );
+                );
             }
         }
         # endregion
