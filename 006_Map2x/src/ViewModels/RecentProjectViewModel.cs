@@ -84,7 +84,8 @@ namespace Map2x.ViewModels
             // The dialog is closed before the open request is published so the project opens with
             // this dialog already gone.
             ExecuteClose();
-            EventAggregator?.PublishOnUIThread(new OpenProjectEventMessage {Source = this, location = selectedProject.LocationPath});
+            if (selectedProject != null)
+                EventAggregator?.PublishOnUIThread(new OpenProjectEventMessage {Source = this, location = selectedProject.LocationPath});
         }
 
         public void OpenSelectedProject()
