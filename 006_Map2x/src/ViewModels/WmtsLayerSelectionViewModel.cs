@@ -120,7 +120,7 @@ namespace Map2x.ViewModels
             // Looks up the tile matrix set whose identifier matches the selected layer's one
             // exactly, case included.
             var tileMatrixSet = _wmtsCapabilities?.Contents?.TileMatrixSet?.FirstOrDefault(tms => string.Equals(tms.Identifier?.Value, selectedLayerTileMatrixSet));
-            if (!WmtsCapabilitiesValidator.IsValidSupportedCrs(tileMatrixSet.SupportedCRS))
+            if (tileMatrixSet == null || !WmtsCapabilitiesValidator.IsValidSupportedCrs(tileMatrixSet.SupportedCRS))
             {
                 MessageBoxUtility.ShowExclamation(Resources.InvalidWmtsCapabilities_TileMatrixSetDoesNotSupportRequiredProjection);
                 return;
