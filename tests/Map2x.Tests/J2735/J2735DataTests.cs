@@ -82,6 +82,52 @@ namespace Map2x.Tests.J2735
         }
 
         [Fact]
+        public void RemoteConnection_IsNotBoundToTheLocalLaneWithItsLaneId()
+        {
+            var project = CreateProject(location);
+            // Lane 2 of intersection 99 has the id of the local egress lane.
+            project.MessageModels[0].Topologies[0].LaneSet.BackArray[0].AddChild(J2735Factory.CreateRemoteConnection(2, 3, 99, 2));
+            project.Write();
+            var read = new ProjectModel();
+            read.ReadProjectFile(location, project.ProjectFile);
+            var connections = read.MessageModels.Single().Topologies.Single().LaneSet.BackArray[0].connectsTo.Connection;
+            Assert.NotNull(connections[0].DesLane);
+            Assert.Null(connections[1].DesLane);
+        }
+
+        [Fact]
+        public void WriteAndReadProject_KeepsWhatFollowsAnEmptyAttributeList()
+        {
+            var project = CreateProject(location);
+            var attributes = Nodes(project.MessageModels[0].Topologies[0].LaneSet.BackArray[0])[0].attributes;
+            // Empty lists, as the editor creates them before its attribute dialogs open.
+            attributes.localNode = new NodeAttributeXYList();
+            attributes.enabled = new SegmentAttributeXYList();
+            attributes.dElevation = 12;
+            attributes.dElevationSpecified = true;
+
+            project.Write();
+            var read = new ProjectModel();
+            read.ReadProjectFile(location, project.ProjectFile);
+            var readAttributes = Nodes(read.MessageModels.Single().Topologies.Single().LaneSet.BackArray[0])[0].attributes;
+            Assert.Equal(12, readAttributes.dElevation);
+        }
+
+        [Fact]
+        public void CopiedLane_KeepsItsOwnNodeSpeedLimits()
+        {
+            var lane = CreateProject(location).MessageModels[0].Topologies[0].LaneSet.BackArray[0];
+            var node = Nodes(lane)[0];
+            node.AddChildToSpeedLimitList(J2735Factory.CreateRegulatorySpeedLimit(), -1);
+
+            var copiedNode = Nodes((GenericLane)lane.Clone())[0];
+            Assert.Single(copiedNode.attributes.data.speedLimits.BackArray);
+
+            copiedNode.AddChildToSpeedLimitList(J2735Factory.CreateRegulatorySpeedLimit(), -1);
+            Assert.Single(node.attributes.data.speedLimits.BackArray);
+        }
+
+        [Fact]
         public void RemovedConnection_TakesItsTrajectoryAlong()
         {
             var project = CreateProject(location);

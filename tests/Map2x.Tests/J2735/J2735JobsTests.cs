@@ -115,6 +115,22 @@ namespace Map2x.Tests.J2735
         }
 
         [Fact]
+        public void Checks_AcceptAMergePointOnAnyNodeOfItsGroup()
+        {
+            var project = CreateProject(location);
+            var lanes = project.MessageModels[0].Topologies[0].LaneSet.BackArray;
+            // The first nodes of both lanes are bound into group 1; the ingress lane's node marks it.
+            Nodes(lanes[0])[0].GroupID = 1;
+            Nodes(lanes[1])[0].GroupID = 1;
+            Nodes(lanes[0])[0].attributes.localNode = new NodeAttributeXYList
+            {
+                BackArray = new[] { new NodeAttributeXY { ItemElementName = NodeAttributeXYName.mergePoint, Item = new object() } }
+            };
+
+            Assert.Empty(new ProjectModelCheck().Check(project, ""));
+        }
+
+        [Fact]
         public void ImportGeoJson_BuildsLanesApproachAndSignalledConnection()
         {
             string file = Path.Combine(root, "crossing.geojson");
