@@ -41,7 +41,7 @@ namespace Map2x.Tests.IntersectionEditor
         }
 
         /// <summary>
-        /// Job 2: a tool of the lane toolbar switches the drawing tool and stays checked. The
+        /// A tool of the lane toolbar switches the drawing tool and stays checked. The
         /// editor shows the lane toolbar when the lane type is selected
         /// (ToolBarViewModel.Handle(ObjectTypeSelectionEventMessage)); Mono cannot read that
         /// message's type, which goes through the type list's WPF brush, so the test shows it.
@@ -62,7 +62,7 @@ namespace Map2x.Tests.IntersectionEditor
         }
 
         /// <summary>
-        /// Job 2: the connection browser's Add with a remote lane chosen in the dialog. The lane's
+        /// The connection browser's Add with a remote lane chosen in the dialog. The lane's
         /// add delegate comes from its LaneGraphic (WPF), which ends by adding the connection to
         /// the lane's view model; the test hands it on the same way.
         /// </summary>
@@ -96,7 +96,7 @@ namespace Map2x.Tests.IntersectionEditor
         }
 
         /// <summary>
-        /// Job 8: the street search answer (hidden server; OpenStreetMapService reads it with
+        /// The street search answer (hidden server; OpenStreetMapService reads it with
         /// JsonConvert) gives each place the OSMData.OSMClass of its "class", by which the search
         /// keeps the streets; a class that OSMClass does not name leaves none and does not fail the
         /// whole answer.
@@ -115,7 +115,7 @@ namespace Map2x.Tests.IntersectionEditor
         }
 
         /// <summary>
-        /// Job 9: the map chosen in the search bar is sent to the map, and a failed WMS set-up
+        /// The map chosen in the search bar is sent to the map, and a failed WMS set-up
         /// turns the choice back; Ctrl+H and the ruler button of the toolbar.
         /// </summary>
         [Fact]
@@ -139,7 +139,7 @@ namespace Map2x.Tests.IntersectionEditor
         }
 
         /// <summary>
-        /// Job 10: the property grid's edit button on the speed limits opens the speed limit
+        /// The property grid's edit button on the speed limits opens the speed limit
         /// dialog, whose Add and Remove change the topology.
         /// </summary>
         [Fact]
@@ -166,7 +166,7 @@ namespace Map2x.Tests.IntersectionEditor
         }
 
         /// <summary>
-        /// Job 11: the navigation panel's Go sends its coordinates to the map.
+        /// The navigation panel's Go sends its coordinates to the map.
         /// </summary>
         [Fact]
         public void LocationNavigationGoesToTheTypedPosition()
