@@ -187,7 +187,7 @@ namespace IntersectionEditor.Graphic.Behaviors
                 else
                     startedMoving = true;
             }
-            else if (!moving.IsEmpty())
+            else if (moving != null && !moving.IsEmpty())
             {
                 var delta = coordinates.Minus(oldCoordinates);
                 if (moving[0] is LocationPlanFigure lpFigure)

@@ -187,7 +187,7 @@ namespace IntersectionEditor.Graphic.Behaviors
                 startedMoving = true;
             }
 
-            if (!moving.IsEmpty())
+            if (moving != null && !moving.IsEmpty())
             {
                 Point offset = mouseCoordinates.Minus(oldCoordinates);
 
