@@ -61,7 +61,7 @@ namespace APIMapControl {
 
         void ReleaseMouse();
 
-        void MoveMouse(Point tmpMouse);
+        void MoveMouse(Point newMousePosition);
 
         void MovePanning(Point startPoint, Point endPoint);
     }

@@ -374,16 +374,16 @@ namespace APIMapControl
             ReleaseMouseCapture();
         }
 
-        public void MoveMouse(Point tmpMouse) {
+        public void MoveMouse(Point newMousePosition) {
             // Moves before CaptureMouse or after ReleaseMouse are ignored.
             if (!mousePosition.HasValue) return;
 
-            TranslateMap((tmpMouse - mousePosition.Value));
+            TranslateMap((newMousePosition - mousePosition.Value));
 
             // The anchor advances so each call pans only by the change since the last call. For
             // example, moves from (100,100) to (110,100) and then to (115,100) pan by 10 and then
             // by 5.
-            mousePosition = tmpMouse;
+            mousePosition = newMousePosition;
         }
 
         public void MovePanning(Point startPoint, Point endPoint) {
@@ -395,8 +395,7 @@ namespace APIMapControl
 
         public void MovePanning(Point offset) {
             // The point is taken as an offset, not as a position.
-            Vector vector = new Vector(offset.X, offset.Y);
-            TranslateMap(vector);
+            TranslateMap(new Vector(offset.X, offset.Y));
         }
 
         protected HttpClient GetProxyClient(string proxyUrl) {
@@ -417,8 +416,7 @@ namespace APIMapControl
 
             // A new client is created on every call and handed to the caller. This method keeps no
             // reference to it.
-            var httpClient = new HttpClient(httpClientHandler);
-            return httpClient;
+            return new HttpClient(httpClientHandler);
         }
 
         public void SetZoomLevel() {

@@ -10,9 +10,9 @@ namespace Common.Extensions
         public static string GetDisplayName(this Enum e)
         {
             ResourceManager rm = new ResourceManager(typeof(Resources)); // get the object of ResourceManager
-            string pathC = Thread.CurrentThread.CurrentCulture.TextInfo.ToTitleCase(e.ToString().ToLower().Replace("_", " ")).Replace(" ", "");
-            string enumName = "ErrorType_" + pathC;
-            string res = rm.GetString(enumName);
+            string pascalCaseName = Thread.CurrentThread.CurrentCulture.TextInfo.ToTitleCase(e.ToString().ToLower().Replace("_", " ")).Replace(" ", "");
+            string resourceKey = "ErrorType_" + pascalCaseName;
+            string res = rm.GetString(resourceKey);
             return string.IsNullOrWhiteSpace(res) ? string.Format("[[{0}]]", e) : res;
         }
     }

@@ -8,10 +8,10 @@ namespace Common.Utilities
    {
       public static bool IsValidPath(string path)
       {
-         char[] invalidFileNameChars = Path.GetInvalidPathChars();
+         char[] invalidPathChars = Path.GetInvalidPathChars();
          // Checks only the characters the OS forbids anywhere in a path, so wildcards and colons
          // can still pass here.
-         return !string.IsNullOrEmpty(path) && path.IndexOfAny(invalidFileNameChars) < 0;
+         return !string.IsNullOrEmpty(path) && path.IndexOfAny(invalidPathChars) < 0;
       }
 
       public static bool IsValidPathWithValidDirectoryNames(string path)
