@@ -54,10 +54,9 @@ namespace Map2x.ViewModels
             get { return (Color)ColorConverter.ConvertFromString(GraphicConfig.IngressColor); }
             set
             {
-                var color = value;
                 // Color.ToString gives #AARRGGBB, e.g. opaque red becomes "#FFFF0000", which the
                 // getter parses back.
-                GraphicConfig.IngressColor = color.ToString();
+                GraphicConfig.IngressColor = value.ToString();
             }
         }
         
@@ -69,8 +68,7 @@ namespace Map2x.ViewModels
             get { return (Color)ColorConverter.ConvertFromString(GraphicConfig.EgressColor); }
             set
             {
-                var color = value;
-                GraphicConfig.EgressColor = color.ToString();
+                GraphicConfig.EgressColor = value.ToString();
             }
         }
         
@@ -82,8 +80,7 @@ namespace Map2x.ViewModels
             get { return (Color)ColorConverter.ConvertFromString(GraphicConfig.BorderBotDirColor); }
             set
             {
-                var color = value;
-                GraphicConfig.BorderBotDirColor = color.ToString();
+                GraphicConfig.BorderBotDirColor = value.ToString();
             }
         }
         
@@ -95,8 +92,7 @@ namespace Map2x.ViewModels
             get { return (Color)ColorConverter.ConvertFromString(GraphicConfig.BorderNoDirColor); }
             set
             {
-                var color = value;
-                GraphicConfig.BorderNoDirColor = color.ToString();
+                GraphicConfig.BorderNoDirColor = value.ToString();
             }
         }
 

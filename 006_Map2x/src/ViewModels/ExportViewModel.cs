@@ -155,8 +155,7 @@ namespace Map2x.ViewModels
                 {
                     if (msgVM.ExportingMAPEM)
                     {
-                        BindableCollection<TopologyViewModel> topologyVMList = msgVM.TopologyViewModels;
-                        foreach (TopologyViewModel topologyVM in topologyVMList)
+                        foreach (TopologyViewModel topologyVM in msgVM.TopologyViewModels)
                         {
                             topologyList.Add(topologyVM.Topology);
                         }

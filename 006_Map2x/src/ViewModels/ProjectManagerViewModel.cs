@@ -986,12 +986,12 @@ namespace Map2x.ViewModels
         {
             try
             {
-                var projectFileEditor = (GetView() as ProjectManagerView).RegionField;
-                if (!string.IsNullOrEmpty(projectFileEditor.Text))
+                var regionEditor = (GetView() as ProjectManagerView).RegionField;
+                if (!string.IsNullOrEmpty(regionEditor.Text))
                 {
                     // The parse exists only to throw on text that is not a ushort, for example
                     // "70000" or "abc", which resets region and country code to the defaults.
-                    var x = Convert.ToUInt16(projectFileEditor.Text);
+                    var x = Convert.ToUInt16(regionEditor.Text);
                 }
             }
             catch (Exception)
@@ -1019,7 +1019,7 @@ namespace Map2x.ViewModels
                         var messagePath = location + Path.DirectorySeparatorChar.ToString() + name;
                         // The reported maximum assumes a 200-character path limit: with a
                         // 50-character location, a name can be 200 - 50 - 1 = 149 characters.
-                        var maxNameLength = 200 - location.Length - Path.DirectorySeparatorChar.ToString().Length;
+                        var maxNameLength = ProjectPathUtility.MAXIMUM_PATH_LENGTH - location.Length - Path.DirectorySeparatorChar.ToString().Length;
                         args.IsValid = ProjectPathUtility.ValidatePathLength(messagePath);
                         // The too-long text replaces the character error whenever the name
                         // characters are valid; it is shown only if the path check fails.

@@ -603,8 +603,8 @@ namespace Map2x.ViewModels
         /// </summary>
         private void AddMessage (IMapMessageModel messageModel)
         {
-            string messageName = ProjectPathUtility.CreateMessageFilePath (Location, messageModel);
-            MessageViewModel messageVM = new MessageViewModel (messageModel, Location, messageName);
+            string filePath = ProjectPathUtility.CreateMessageFilePath (Location, messageModel);
+            MessageViewModel messageVM = new MessageViewModel (messageModel, Location, filePath);
             MessageViewModels.Add (messageVM);
 
 

@@ -158,7 +158,7 @@ namespace Map2x.ViewModels
         /// </summary>
         public static bool ValidateRegion(ushort? newValue)
         {
-            return newValue == null || (0 <= newValue && newValue <= 65535);
+            return newValue == null || (AbstractTopology.MIN_REGION <= newValue && newValue <= AbstractTopology.MAX_REGION);
         }
 
         public static bool ValidateName(string name)
@@ -171,7 +171,7 @@ namespace Map2x.ViewModels
         /// </summary>
         public static bool ValidateID(ushort newValue)
         {
-            return 0 <= newValue && newValue <= 65535;
+            return AbstractTopology.MIN_ID <= newValue && newValue <= AbstractTopology.MAX_ID;
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace Map2x.ViewModels
         /// </summary>
         public static bool ValidateCountryCode(string newValue)
         {
-            return string.IsNullOrWhiteSpace(newValue) || (newValue.Length == 2 && !newValue.Any(char.IsDigit));
+            return string.IsNullOrWhiteSpace(newValue) || (newValue.Length == AbstractTopology.COUNTRY_CODE_IN_LETTER_CHAR_LENGTH && !newValue.Any(char.IsDigit));
         }
         #endregion "Helper"
 

@@ -39,12 +39,11 @@ namespace Map2x.ViewModels
 
         public void ExtractBasicDataFromWmtsCapabilities(Capabilities wmtsCapabilities)
         {
-            var info = new MapServiceInfo
+            MapServiceInfo = new MapServiceInfo
                        {
                 Title = wmtsCapabilities.ServiceIdentification?.Title?.FirstOrDefault()?.Value ?? string.Empty,
                 Abstract = wmtsCapabilities.ServiceIdentification?.Abstract?.FirstOrDefault()?.Value ?? string.Empty
             };
-            MapServiceInfo = info;
 
             // The layer list is built once from the capabilities passed to the constructor.
             AvailableLayers = wmtsCapabilities.GetWmtsMapLayers().ToList();

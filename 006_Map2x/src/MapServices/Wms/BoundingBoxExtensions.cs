@@ -56,13 +56,13 @@ namespace Map2x.MapServices.Wms
 
             // Min corner maps to new Min and max corner to new Max, so an axis-flipping projection
             // would give Min greater than Max.
-            var nePoint = projectionTransform.ToTarget(new Point(minLongitude, minLatitude));
-            var swPoint = projectionTransform.ToTarget(new Point(maxLongitude, maxLatitude));
+            var minCornerPoint = projectionTransform.ToTarget(new Point(minLongitude, minLatitude));
+            var maxCornerPoint = projectionTransform.ToTarget(new Point(maxLongitude, maxLatitude));
 
-            bb.MinX = nePoint.X.ToString(cultureInfo.NumberFormat) ?? "";
-            bb.MinY = nePoint.Y.ToString(cultureInfo.NumberFormat) ?? "";
-            bb.MaxX = swPoint.X.ToString(cultureInfo.NumberFormat) ?? "";
-            bb.MaxY = swPoint.Y.ToString(cultureInfo.NumberFormat) ?? "";
+            bb.MinX = minCornerPoint.X.ToString(cultureInfo.NumberFormat) ?? "";
+            bb.MinY = minCornerPoint.Y.ToString(cultureInfo.NumberFormat) ?? "";
+            bb.MaxX = maxCornerPoint.X.ToString(cultureInfo.NumberFormat) ?? "";
+            bb.MaxY = maxCornerPoint.Y.ToString(cultureInfo.NumberFormat) ?? "";
             bb.Projection = epsg;
             return bb;
         }
