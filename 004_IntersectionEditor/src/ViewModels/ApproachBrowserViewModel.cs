@@ -84,10 +84,10 @@ namespace IntersectionEditor.ViewModels
       {
         return;
       }
-      ITopologyObjectViewModel selected_object = SelectedItem.Parent;
+      ITopologyObjectViewModel parent = SelectedItem.Parent;
       // Removal goes through the parent's delegate, then the selection falls back to the first
       // remaining approach.
-      selected_object.RemoveChildDelegate.Invoke(SelectedItem);
+      parent.RemoveChildDelegate.Invoke(SelectedItem);
       ResetSelectedItem();
     }
 

@@ -41,7 +41,7 @@ namespace IntersectionEditor.ViewModels
         /// </summary>
         private bool CanExecuteAddItem()
         {
-            return NodeAttributeXYVMs.Count < 8;
+            return NodeAttributeXYVMs.Count < NodeAttributeXYList.MAX_NUMBER_OF_NODE_ATTRIBUTE;
         }
 
         private void ExecuteRemoveItem(object row) 

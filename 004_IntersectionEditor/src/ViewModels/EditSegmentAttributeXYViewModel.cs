@@ -29,7 +29,7 @@ namespace IntersectionEditor.ViewModels
         /// </summary>
         protected bool CanExecuteAddItem()
         {
-            return SegmentAttributeXYVMs.Count < 8;
+            return SegmentAttributeXYVMs.Count < J2735.SegmentAttributeXYList.MAX_NUMBER_OF_SEGMENT_ATTRIBUTE;
         }
         protected virtual void ExecuteRemoveItem(object row) { }
     }

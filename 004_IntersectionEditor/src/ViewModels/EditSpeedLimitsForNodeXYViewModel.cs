@@ -27,7 +27,7 @@ namespace IntersectionEditor.ViewModels
         /// <summary>
         /// The event aggregator is passed as null, so this dialog publishes no events of its own.
         /// </summary>
-        public EditSpeedLimitsForNodeXYViewModel(NodeXYViewModel nodeXYViewModel) : base((IEventAggregator)null)
+        public EditSpeedLimitsForNodeXYViewModel(NodeXYViewModel nodeXYViewModel) : base(null)
         {
             this.nodeXYViewModel = nodeXYViewModel;
         }    
@@ -48,7 +48,7 @@ namespace IntersectionEditor.ViewModels
         private bool CanExecuteAddItem()
         {
             // A tenth entry is refused, so the list stays at nine speed limits or fewer.
-            return SpeedLimitVMs.Count < 9;// Max 9 speed data frames allowed per MAP message
+            return SpeedLimitVMs.Count < SpeedLimitList.MAX_SIZE;// Max 9 speed data frames allowed per MAP message
         }
 
         private void ExecuteRemoveItem(object row)

@@ -41,7 +41,7 @@ namespace IntersectionEditor.ViewModels
         private bool CanExecuteAddItem()
         {
             // At most 9 speed limits are allowed. For example, with 9 entries Add is disabled.
-            return SpeedLimitVMs.Count < 9;
+            return SpeedLimitVMs.Count < SpeedLimitList.MAX_SIZE;
         }
 
         private void ExecuteRemoveItem(object row)

@@ -150,7 +150,7 @@ namespace IntersectionEditor.ViewModels
                 // by the empty catch below.
                 if (ingress_collection.Features.Count > 0)
                 {
-                    var gsd = ingress_collection.Features[0].Geometry;
+                    var firstGeometry = ingress_collection.Features[0].Geometry;
                                        
                 }
             }
@@ -173,10 +173,10 @@ namespace IntersectionEditor.ViewModels
 
         private string OpenFile()
         {
-            var audit = new OpenDialog();
-            audit.AddFilter("Geo files", "*.geojson");
+            var openDialog = new OpenDialog();
+            openDialog.AddFilter("Geo files", "*.geojson");
             // Returns null when the user cancels, otherwise the chosen path.
-            return !audit.ShowDialog(GetView() as Window) ? null : audit.Path;
+            return !openDialog.ShowDialog(GetView() as Window) ? null : openDialog.Path;
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace IntersectionEditor.ViewModels
 		protected override bool CanExecuteAdd()
 		{
 			// A reference point is required first, and the lane count is capped at 255.
-			return (TopologyVM.RefPointVM != null && TopologyVM.LaneVMs.Count < 255);
+			return (TopologyVM.RefPointVM != null && TopologyVM.LaneVMs.Count < LaneList.MAX_SIZE);
 		}
 
 		protected override void ExecuteAdd()

@@ -584,7 +584,7 @@ namespace IntersectionEditor.ViewModels
             }      
             else
             {
-                mapControl.TargetZoomLevel = 19;
+                mapControl.TargetZoomLevel = InitZoomLevel;
             }
         }
 

@@ -32,8 +32,7 @@ namespace IntersectionEditor.ViewModels
 		public NewLocationPlanViewModel(IEventAggregator events)
 			: base(events)
 		{
-			var LocationPlan = new global::J2735.LocationPlan();
-			LocationPlanVM = new LocationPlanViewModel(LocationPlan);
+			LocationPlanVM = new LocationPlanViewModel(new global::J2735.LocationPlan());
 			InitLocationPlanData();
 		}
 

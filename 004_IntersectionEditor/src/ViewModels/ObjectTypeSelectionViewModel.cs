@@ -162,10 +162,10 @@ namespace IntersectionEditor.ViewModels
         //update group's display state it object of its child type changed
         public void RefreshVisibleState()
         {
-            // This counts hidden children despite the variable's name. The group shows as hidden
-            // only when all children are hidden, and an empty group counts as hidden too (0 == 0).
-            int visibleCount = ObjectTypeVMList.Count(x => !x.IsVisible);
-            if (visibleCount == ObjectTypeVMList.Count)
+            // The group shows as hidden only when all children are hidden, and an empty group
+            // counts as hidden too (0 == 0).
+            int hiddenCount = ObjectTypeVMList.Count(x => !x.IsVisible);
+            if (hiddenCount == ObjectTypeVMList.Count)
             {
                 UpdateVisibleState(false);
             }

@@ -86,55 +86,55 @@ namespace IntersectionEditor.ViewModels.Data
                     {
                         // When appending, the current last node gets the new node as its Next, and
                         // the new node becomes the tail with no Next.
-                        NodeXYViewModel nodeXYViewModel0 = null;
+                        NodeXYViewModel prevNodeXYViewModel = null;
                         if (NodeVMs.Count > 0)
                           {
-                            nodeXYViewModel0 = NodeVMs[NodeVMs.Count - 1];
+                            prevNodeXYViewModel = NodeVMs[NodeVMs.Count - 1];
                         }
-                        if (nodeXYViewModel0 != null)
+                        if (prevNodeXYViewModel != null)
                         {
-                            nodeXYViewModel0.NextNodeXYViewModel = nodeVM;
+                            prevNodeXYViewModel.NextNodeXYViewModel = nodeVM;
                         }
 
-                        nodeVM.PrevNodeXYViewModel = nodeXYViewModel0;
+                        nodeVM.PrevNodeXYViewModel = prevNodeXYViewModel;
                         nodeVM.NextNodeXYViewModel = null;
                         NodeVMs.Add(nodeVM);
                     }
                     else
                     {
-                        NodeXYViewModel nodeXYViewModel0;
-                        NodeXYViewModel nodeXYViewModel1;
+                        NodeXYViewModel prevNodeXYViewModel;
+                        NodeXYViewModel nextNodeXYViewModel;
                         // An out-of-range index, such as index 0 having no predecessor, throws and
                         // is caught, leaving that neighbour null. The new node is then linked as
                         // the head or the tail.
                         try
                         {
-                            nodeXYViewModel0 = NodeVMs[index - 1];
+                            prevNodeXYViewModel = NodeVMs[index - 1];
                         }
                         catch
                         {
-                            nodeXYViewModel0 = null;
+                            prevNodeXYViewModel = null;
                         }
                         try
                         {
-                            nodeXYViewModel1 = NodeVMs[index];
+                            nextNodeXYViewModel = NodeVMs[index];
                         }
                         catch
                         {
-                            nodeXYViewModel1 = null;
+                            nextNodeXYViewModel = null;
                         }
 
-                        if (nodeXYViewModel0 != null)
+                        if (prevNodeXYViewModel != null)
                         {
-                            nodeXYViewModel0.NextNodeXYViewModel = nodeVM;
+                            prevNodeXYViewModel.NextNodeXYViewModel = nodeVM;
                         }
-                        nodeVM.PrevNodeXYViewModel = nodeXYViewModel0;
-                        if (nodeXYViewModel1 != null)
+                        nodeVM.PrevNodeXYViewModel = prevNodeXYViewModel;
+                        if (nextNodeXYViewModel != null)
                         {
-                            nodeXYViewModel1.PrevNodeXYViewModel = nodeVM;
+                            nextNodeXYViewModel.PrevNodeXYViewModel = nodeVM;
                         }
 
-                        nodeVM.NextNodeXYViewModel = nodeXYViewModel1;
+                        nodeVM.NextNodeXYViewModel = nextNodeXYViewModel;
                         NodeVMs.Insert(index, nodeVM);
                     }
                 }
@@ -252,32 +252,32 @@ namespace IntersectionEditor.ViewModels.Data
                 // The neighbours on each side are linked to each other, closing the gap. A missing
                 // neighbour, at either end, stays null.
                 int index = NodeVMs.IndexOf(nodeVM);
-                NodeXYViewModel nodeXYViewModel0;
-                NodeXYViewModel nodeXYViewModel1;
+                NodeXYViewModel prevNodeXYViewModel;
+                NodeXYViewModel nextNodeXYViewModel;
                 try
                 {
-                    nodeXYViewModel0 = NodeVMs[index - 1];
+                    prevNodeXYViewModel = NodeVMs[index - 1];
                 }
                 catch
                 {
-                    nodeXYViewModel0 = null;
+                    prevNodeXYViewModel = null;
                 }
                 try
                 {
-                    nodeXYViewModel1 = NodeVMs[index + 1];
+                    nextNodeXYViewModel = NodeVMs[index + 1];
                 }
                 catch
                 {
-                    nodeXYViewModel1 = null;
+                    nextNodeXYViewModel = null;
                 }
 
-                if (nodeXYViewModel0 != null)
+                if (prevNodeXYViewModel != null)
                 {
-                    nodeXYViewModel0.NextNodeXYViewModel = nodeXYViewModel1;
+                    prevNodeXYViewModel.NextNodeXYViewModel = nextNodeXYViewModel;
                 }
-                if (nodeXYViewModel1 != null)
+                if (nextNodeXYViewModel != null)
                 {
-                    nodeXYViewModel1.PrevNodeXYViewModel = nodeXYViewModel0;
+                    nextNodeXYViewModel.PrevNodeXYViewModel = prevNodeXYViewModel;
                 }
                 nodeVM.NextNodeXYViewModel = null;
                 nodeVM.PrevNodeXYViewModel = null;

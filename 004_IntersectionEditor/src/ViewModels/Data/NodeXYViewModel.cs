@@ -271,8 +271,7 @@ namespace IntersectionEditor.ViewModels.Data
                 {
                     node.attributes.enabled = new SegmentAttributeXYList();
                 }
-                EditSegmentAttributeXYViewModel vm = editEnabledSegmentAttributeXYVM;
-                windowManager.ShowDialog(vm, typeof(EditSegmentAttributeXYView).Name);
+                windowManager.ShowDialog(editEnabledSegmentAttributeXYVM, typeof(EditSegmentAttributeXYView).Name);
                 if (EnabledSegmentAttributeXYVMs.Count <= 0)
                 {
                     node.attributes.enabled = null;
@@ -284,8 +283,7 @@ namespace IntersectionEditor.ViewModels.Data
                 {
                     node.attributes.disabled = new SegmentAttributeXYList();
                 }
-                EditSegmentAttributeXYViewModel vm = editDisabledSegmentAttributeXYVM;
-                windowManager.ShowDialog(vm, typeof(EditSegmentAttributeXYView).Name);
+                windowManager.ShowDialog(editDisabledSegmentAttributeXYVM, typeof(EditSegmentAttributeXYView).Name);
                 if (DisabledSegmentAttributeXYVMs.Count <= 0)
                 {
                     node.attributes.disabled = null;
@@ -544,7 +542,7 @@ namespace IntersectionEditor.ViewModels.Data
         /// </summary>
         public List<double> CalNodeLatLon(double refPointLat, double refPointLon)
         {
-            double metresPerDegreeLat = 111320;
+            double metresPerDegreeLat = Common.GeoConstants.LENGTH_OF_1_DECIMAL_DEGREE_LAT_IN_METER;
             double latRef = refPointLat * Math.PI / 180;
             double metresPerDegreeLon = Math.Cos(latRef) * metresPerDegreeLat;
             double y_degree = Y / metresPerDegreeLat;

@@ -97,12 +97,12 @@ namespace IntersectionEditor.ViewModels.Data
         
         private double Mps002ToKmph(double mps002Value)
         {
-            return (mps002Value * 0.02) * 3.6;
+            return (mps002Value * RegulatorySpeedLimit.METER_PER_SEC_0_02) * RegulatorySpeedLimit.METER_PER_SEC_OVER_KM_PER_H;
         }
 
         private double KmphToMps002(double kmphValue)
         {
-            return (kmphValue / 3.6) / 0.02;
+            return (kmphValue / RegulatorySpeedLimit.METER_PER_SEC_OVER_KM_PER_H) / RegulatorySpeedLimit.METER_PER_SEC_0_02;
         }
     }
 }
