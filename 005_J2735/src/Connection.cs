@@ -169,16 +169,16 @@ namespace J2735
             }
             else
             {
-                var nodeSetXY = childObject as NodeXY;
-                if (nodeSetXY != null)
+                var nodeXY = childObject as NodeXY;
+                if (nodeXY != null)
                 {
                     var nodeXYs = this.nodeList.Item as NodeSetXY;
-                    if (nodeXYs.Contains(nodeSetXY))
+                    if (nodeXYs.Contains(nodeXY))
                         return;
 
-                    nodeSetXY.Parent = this;
-                    nodeXYs.Insert(nodeSetXY, index);
-                    Logger.GetLog().Debug(string.Format("New ConnectionTrajectory NodeXY is added ({0})", nodeSetXY));
+                    nodeXY.Parent = this;
+                    nodeXYs.Insert(nodeXY, index);
+                    Logger.GetLog().Debug(string.Format("New ConnectionTrajectory NodeXY is added ({0})", nodeXY));
                     return;
                 }
                 throw new InvalidChildObjectException(string.Format("Invalid child object {0}", childObject));

@@ -48,8 +48,7 @@ namespace J2735
             {
                 if (value is RestrictionAppliesTo)
                 {
-                    RestrictionAppliesTo temp = (RestrictionAppliesTo)value;
-                    ItemElementName = temp;
+                    ItemElementName = (RestrictionAppliesTo)value;
                     this.itemField = ItemElementName;
                 }
             }

@@ -207,23 +207,23 @@ namespace J2735
         public static INodeXYDelta CreateOptimizedNodeXYDelta(int x, int y)
         {
             INodeXYDelta coded = null;
-            if (x >= -511 && x <= 511 && y >= -511 && y <= 511)
+            if (x >= NodeXY20b.MIN && x <= NodeXY20b.MAX && y >= NodeXY20b.MIN && y <= NodeXY20b.MAX)
             {
                 coded = new NodeXY20b();
             }
-            else if (x >= -1023 && x <= 1023 && y >= -1023 && y <= 1023)
+            else if (x >= NodeXY22b.MIN && x <= NodeXY22b.MAX && y >= NodeXY22b.MIN && y <= NodeXY22b.MAX)
             {
                 coded = new NodeXY22b();
             }
-            else if (x >= -2047 && x <= 2047 && y >= -2047 && y <= 2047)
+            else if (x >= NodeXY24b.MIN && x <= NodeXY24b.MAX && y >= NodeXY24b.MIN && y <= NodeXY24b.MAX)
             {
                 coded = new NodeXY24b();
             }
-            else if (x >= -4095 && x <= 4095 && y >= -4095 && y <= 4095)
+            else if (x >= NodeXY26b.MIN && x <= NodeXY26b.MAX && y >= NodeXY26b.MIN && y <= NodeXY26b.MAX)
             {
                 coded = new NodeXY26b();
             }
-            else if (x >= -8191 && x <= 8191 && y >= -8191 && y <= 8191)
+            else if (x >= NodeXY28b.MIN && x <= NodeXY28b.MAX && y >= NodeXY28b.MIN && y <= NodeXY28b.MAX)
             {
                 coded = new NodeXY28b();
             }

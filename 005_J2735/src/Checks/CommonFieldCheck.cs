@@ -31,7 +31,7 @@ namespace J2735.Checks
         public ICollection<ValidationResult> IsLaneWidthValid(ushort laneWidth)
         {
             // Zero is rejected, so the valid range is 1..32767.
-            if (laneWidth > 0 && laneWidth <= 32767)
+            if (laneWidth > 0 && laneWidth <= AbstractTopology.MAX_LANE_WIDTH)
             {
                 var list = new List<ValidationResult>();
                 list.Add(ValidationResult.Success);

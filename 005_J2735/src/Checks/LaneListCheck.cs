@@ -28,7 +28,7 @@ namespace J2735.Checks
             var unitParentPath = parentPath;
             int length = candidate.BackArray.Length;
             // More than 255 lanes is reported, but the lanes are still checked.
-            if (length > 255)
+            if (length > LaneList.MAX_SIZE)
             {
                 list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                     PlausibilityCode.INVALID_SEQUENCE_SIZE, path,
@@ -63,9 +63,8 @@ namespace J2735.Checks
                     for (var j = 0; j < connections.Length; j++)
                     {
                         list.AddRange(connectionCheck.Check(connections[j], path));
-                        // The key is the pair (source lane, destination lane). The destination is
-                        // cast to byte, so values above 255 wrap and may collide.
-                        var key = (lane.laneID, (byte)connections[j].connectingLane.lane);
+                        // The key is the pair (source lane, destination lane).
+                        var key = (lane.laneID, connections[j].connectingLane.lane);
                         if (connectionLaneKeyValue.TryGetValue(key, out var value))
                         {
                             var connectionPath = Path.Combine(unitParentPath, lane.ToString(),
@@ -105,8 +104,7 @@ namespace J2735.Checks
             nodeListXies.Where(a => a.Item is NodeSetXY).Select(a =>
             {
                 // Only node lists that hold a NodeSetXY reach this cast.
-                var res = (NodeSetXY)a.Item;
-                return res.BackArray;
+                return ((NodeSetXY)a.Item).BackArray;
             }).ToList().ForEach(i => i.ToList().ForEach(j => listAllNodeXY.Add(j)));
 
             var groupByNode = listAllNodeXY.GroupBy(l => l.GroupID).Where(i => i.Key != 0).ToList();

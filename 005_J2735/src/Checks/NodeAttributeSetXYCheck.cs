@@ -18,22 +18,22 @@ namespace J2735.Checks
             {
                 var dWidth = candidate.dWidth;
                 // Each delta must lie within -511..511. Anything outside is an error.
-                if (dWidth < -511 || dWidth > 511)
+                if (dWidth < NodeAttributeSetXY.MIN_DWIDTH || dWidth > NodeAttributeSetXY.MAX_DWIDTH)
                 {
                     list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                         PlausibilityCode.INVALID_DELTA,
-                        path, string.Format(Resources.Plausi_DeltaWidthIsInvalid, (short)-511, (short)511), Common.EventMessages.InfoTypeEnum.DELTA_WIDTH_INVALID));
+                        path, string.Format(Resources.Plausi_DeltaWidthIsInvalid, NodeAttributeSetXY.MIN_DWIDTH, NodeAttributeSetXY.MAX_DWIDTH), Common.EventMessages.InfoTypeEnum.DELTA_WIDTH_INVALID));
                 }
             }
 
             if (candidate.dElevationSpecified)
             {
                 var dElevation = candidate.dElevation;
-                if (dElevation < -511 || dElevation > 511)
+                if (dElevation < NodeAttributeSetXY.MIN_DELEVATION || dElevation > NodeAttributeSetXY.MAX_DELEVATION)
                 {
                     list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                         PlausibilityCode.INVALID_DELTA,
-                        path, string.Format(Resources.Plausi_DeltaElevationIsInvalid, (short)-511, (short)511), Common.EventMessages.InfoTypeEnum.DELTA_ELEVATION_INVALID));
+                        path, string.Format(Resources.Plausi_DeltaElevationIsInvalid, NodeAttributeSetXY.MIN_DELEVATION, NodeAttributeSetXY.MAX_DELEVATION), Common.EventMessages.InfoTypeEnum.DELTA_ELEVATION_INVALID));
                 }
             }
 

@@ -21,11 +21,11 @@ namespace J2735.Checks
             {
                 case INodeXYDelta model:
                     // Both X and Y must be within -32767..32767.
-                    if (model.X < -32767 || model.X > 32767 || model.Y < -32767 || model.Y > 32767)
+                    if (model.X < NodeOffsetPointXY.MIN_OFFSET || model.X > NodeOffsetPointXY.MAX_OFFSET || model.Y < NodeOffsetPointXY.MIN_OFFSET || model.Y > NodeOffsetPointXY.MAX_OFFSET)
                     {
                         list.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR,
                             PlausibilityCode.INVALID_OFFSET,
-                            unitParentPath, string.Format(Resources.Plausi_OffsetsAreInvalid, -32767, 32767), Common.EventMessages.InfoTypeEnum.OFFSETS_INVALID));
+                            unitParentPath, string.Format(Resources.Plausi_OffsetsAreInvalid, NodeOffsetPointXY.MIN_OFFSET, NodeOffsetPointXY.MAX_OFFSET), Common.EventMessages.InfoTypeEnum.OFFSETS_INVALID));
                     }
 
                     break;

@@ -20,7 +20,7 @@ namespace J2735.Checks
             var issues = new HashSet<PlausibilityIssue>();
             string path = Path.Combine(parentPath ?? "", candidate.ToString());
             // Both bounds are inclusive and counted in 0.02 m/s steps, so 8190 allows 163.8 m/s.
-            if (candidate.speed < 0 || candidate.speed > 8_190)
+            if (candidate.speed < RegulatorySpeedLimit.MIN_VELOCITY || candidate.speed > RegulatorySpeedLimit.MAX_VELOCITY)
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR, PlausibilityCode.INVALID_SPEED_VALUE, path,
                     $"Invalid speed value {candidate.speed} (0.02 m/s)",

@@ -30,7 +30,7 @@ namespace J2735.Checks
             string path = Path.Combine(parentPath ?? "", candidate.ToString());
             int size = candidate.BackArray.Length;
             // At most 9 entries are allowed. A longer list is still checked entry by entry.
-            if (size > 9)
+            if (size > SpeedLimitList.MAX_SIZE)
             {
                 issues.Add(new PlausibilityIssue(PlausibilityIssueType.ERROR, PlausibilityCode.INVALID_SEQUENCE_SIZE, path,
                 $"SpeedLimitList size {size} is invalid",

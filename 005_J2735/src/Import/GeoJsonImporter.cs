@@ -45,7 +45,7 @@ namespace J2735.Import
         private const string GEO_REF_POINT_TYPE_NAME = "GeoReferencePoint";
         private const string LEG_TYPE_NAME = "leg";  // 'leg' is the attribute name of geoJSON file
         /// <summary>
-        /// Only EARTH_RADIUS, DISTANCE_PER_LAT and CENTIMETER feed the coordinate math;
+        /// Only EARTH_RADIUS, DISTANCE_PER_LAT and CENTIMETER feed the coordinate conversions;
         /// CIRCUMFERENCE / 360 gives the value of DISTANCE_PER_LAT.
         /// </summary>
         private const double EARTH_RADIUS = 6378137.0;
@@ -53,8 +53,8 @@ namespace J2735.Import
         private const double DISTANCE_PER_LAT = 111319.49;      //CIRCUMFERENCE / 360
         private const double CENTIMETER = 100.0;
         /// <summary>
-        /// DEFAULT_WAIT_AREA_LENGTH is 100 cm; CreateWaitingArea uses the literal 100 for the same
-        /// length.
+        /// DEFAULT_WAIT_AREA_LENGTH is 100 cm, the length that CreateWaitingArea extends a crosswalk
+        /// by.
         /// </summary>
         private const double DEFAULT_WAIT_AREA_LENGTH = 100.0;
         /// <summary>
@@ -107,7 +107,7 @@ namespace J2735.Import
             Dictionary<string, Feature> crosswalkFeatures = new Dictionary<string, Feature>();
             Dictionary<string, Feature> refLineFeatures = new Dictionary<string, Feature>();
             Dictionary<string, Feature> signalGroupFeatures = new Dictionary<string, Feature>();
-            Dictionary<string, Feature> isLegFeatures = new Dictionary<string, Feature>();
+            Dictionary<string, Feature> legFeatures = new Dictionary<string, Feature>();
             foreach (Feature feature in featureCollection.Features)
             {
                 IDictionary <string, object> properties = feature.Properties;
@@ -124,19 +124,19 @@ namespace J2735.Import
                 else if (properties[PROPERTY_TYPE_KEY].Equals(GEO_REF_POINT_TYPE_NAME))
                     ImportGeoReferencePoint(feature, intersection);
                 else if (properties[PROPERTY_TYPE_KEY].Equals(LEG_TYPE_NAME))
-                    isLegFeatures.Add(feature.Id, feature);
+                    legFeatures.Add(feature.Id, feature);
             }
             // Lanes must all be imported before ImportConnections, which looks destination lanes
             // up by feature id in the lanes map.
             foreach (KeyValuePair<string, Feature> entry in laneFeatures)
             {
-                ImportLane(entry.Value.Id, entry.Value.Properties, entry.Value.Geometry, intersection, isLegFeatures, reverseIngressNodeOrder);
+                ImportLane(entry.Value.Id, entry.Value.Properties, entry.Value.Geometry, intersection, legFeatures, reverseIngressNodeOrder);
             }
             foreach (KeyValuePair<string, Feature> entry in crosswalkFeatures)
             {
                 ImportCrosswalk(entry.Value.Properties, entry.Value.Geometry, signalGroupFeatures, intersection);
             }
-            foreach (KeyValuePair<string, Feature> entry in isLegFeatures)
+            foreach (KeyValuePair<string, Feature> entry in legFeatures)
             {
                 ImportApproach(intersection, entry.Value.Geometry, entry.Value.Properties);
             }
@@ -299,9 +299,9 @@ namespace J2735.Import
                 // crossWalk2 and con_2 the reverse, each taking the target's lane id as its
                 // connection id.
                 Connection con_1 = J2735Factory.CreateConnection(crossWalk2);
-                con_1.ConnectionID = Convert.ToByte(crossWalk2.laneID);
+                con_1.ConnectionID = crossWalk2.laneID;
                 Connection con_2 = J2735Factory.CreateConnection(crosswalk1);
-                con_2.ConnectionID = Convert.ToByte(crosswalk1.laneID);
+                con_2.ConnectionID = crosswalk1.laneID;
                 if (maneuverObject != null) // set maneuver
                 {
                     string maneuverStr = Convert.ToString(maneuverObject);
@@ -421,7 +421,7 @@ namespace J2735.Import
                                 List<byte> sgNumberCollection = new List<byte>();
                                 // A ReferenceLine without signalization produces no connection for
                                 // this lane.
-                                if (signalization as JArray is JArray && (signalization as JArray).Count > 0)
+                                if (signalization is JArray && (signalization as JArray).Count > 0)
                                 {
                                     for (int k = 0; k < (signalization as JArray).Count; k++) // get the signalGroup ID in string type
                                     {
@@ -447,7 +447,7 @@ namespace J2735.Import
                                     // copies are added.
                                     if (coords.Count >= 4)
                                     {
-                                        int remainingNodeNum = 10 - coords.Count + 1; // reserve 1 node space for the last node
+                                        int remainingNodeNum = ConnectionTrajectoryaddGrpC.MAX_NODES - coords.Count + 1; // reserve 1 node space for the last node
                                         for (int l = 0; l < coords.Count - 1; l++)
                                         {
                                             Point calculatedXY = CalcXYCoord(coords[l]);
@@ -467,7 +467,7 @@ namespace J2735.Import
                                         // The control point is taken from nodes 0, 3, 6 and the
                                         // last node, which exist only because of the padding to
                                         // 10.
-                                        con.ControlPoint = BezierCalculationUtility.PointFromIntersection(nodeSet.NodeXY[0].Coordinates, nodeSet.NodeXY[3].Coordinates, nodeSet.NodeXY[6].Coordinates, nodeSet.NodeXY.Last().Coordinates);
+                                        con.ControlPoint = BezierCalculationUtility.PointFromIntersection(nodeSet.NodeXY[0].Coordinates, nodeSet.NodeXY[ConnectionTrajectoryaddGrpC.FIRST_MIDDLE_NODE_INDEX].Coordinates, nodeSet.NodeXY[ConnectionTrajectoryaddGrpC.SECOND_MIDDLE_NODE_INDEX].Coordinates, nodeSet.NodeXY.Last().Coordinates);
                                     }
                                     // set maneuver
                                     string convertObjectToString = JsonConvert.SerializeObject(maneuver);
@@ -505,13 +505,13 @@ namespace J2735.Import
             // Extends the first point 100 cm away from the second point, outward along the
             // segment, e.g. first at (0,0) and second at (0,300) gives (0,-100). Two equal points
             // give length 0 and NaN coordinates.
-            Point thirdPoint = new Point((firstPoint.X - secondPoint.X) * 100 / length + firstPoint.X, (firstPoint.Y - secondPoint.Y) * 100 / length + firstPoint.Y);
+            Point thirdPoint = new Point((firstPoint.X - secondPoint.X) * DEFAULT_WAIT_AREA_LENGTH / length + firstPoint.X, (firstPoint.Y - secondPoint.Y) * DEFAULT_WAIT_AREA_LENGTH / length + firstPoint.Y);
 
             // Both connection flags are set to true without checking any actual connection.
-            GenericLane nodeXYList = J2735Factory.CreateGenericLane(laneID, name, true, true, ItemChoiceType.crosswalk, shareWith);
-            nodeXYList.AddChild(J2735Factory.CreateNodeXY(firstPoint.X, firstPoint.Y, laneWidth));
-            nodeXYList.AddChild(J2735Factory.CreateNodeXY(thirdPoint.X, thirdPoint.Y, laneWidth));
-            return nodeXYList;
+            GenericLane waitingArea = J2735Factory.CreateGenericLane(laneID, name, true, true, ItemChoiceType.crosswalk, shareWith);
+            waitingArea.AddChild(J2735Factory.CreateNodeXY(firstPoint.X, firstPoint.Y, laneWidth));
+            waitingArea.AddChild(J2735Factory.CreateNodeXY(thirdPoint.X, thirdPoint.Y, laneWidth));
+            return waitingArea;
         }
         /// <summary>
         /// Create a connection with the necessary information from a GeoJSON ReferenceLine
@@ -569,11 +569,11 @@ namespace J2735.Import
                 ImportRefPoint(coords[0], intersection);
             properties.TryGetValue(PROPERTY_NR_KEY, out object nr);
             Approach approach = J2735Factory.CreateApproach(Convert.ToByte(nr));
-            // Dividing by 100 turns the polygon corners from cm into metres.
-            approach.PolygonPoints.Add(new Point(thirdPointInXY.X / 100, thirdPointInXY.Y / 100));
-            approach.PolygonPoints.Add(new Point(fourthPointInXY.X / 100, fourthPointInXY.Y / 100));
-            approach.PolygonPoints.Add(new Point(firstPointInXY.X / 100, firstPointInXY.Y / 100));
-            approach.PolygonPoints.Add(new Point(secondPointInXY.X / 100, secondPointInXY.Y / 100));
+            // Dividing by CENTIMETER turns the polygon corners from cm into metres.
+            approach.PolygonPoints.Add(new Point(thirdPointInXY.X / CENTIMETER, thirdPointInXY.Y / CENTIMETER));
+            approach.PolygonPoints.Add(new Point(fourthPointInXY.X / CENTIMETER, fourthPointInXY.Y / CENTIMETER));
+            approach.PolygonPoints.Add(new Point(firstPointInXY.X / CENTIMETER, firstPointInXY.Y / CENTIMETER));
+            approach.PolygonPoints.Add(new Point(secondPointInXY.X / CENTIMETER, secondPointInXY.Y / CENTIMETER));
             intersection.AddChild(approach);
         }
         
@@ -624,14 +624,14 @@ namespace J2735.Import
             double lonDistance = EARTH_RADIUS * Math.Cos(DegreeToRadian(lat)) * 2 * Math.PI;
             // The whole circle of latitude is scaled per degree and returned in cm; at latitude 0
             // one degree is about 11,131,949 cm. The % 180 keeps the span below 180 degrees.
-            return lonDistance / 360 * (Math.Abs(lon2 - lon1) % 180) * 100;
+            return lonDistance / 360 * (Math.Abs(lon2 - lon1) % 180) * CENTIMETER;
         }
 
         private static double GetDistanceBetweenLats(double lat1, double lat2)
         {
             // A fixed metres-per-degree value, ignoring the Earth's flattening; result is in cm,
             // so 0.001 degree gives about 11,132 cm.
-            return DISTANCE_PER_LAT * Math.Abs(lat2 - lat1) * 100;
+            return DISTANCE_PER_LAT * Math.Abs(lat2 - lat1) * CENTIMETER;
         }
 
         /// <summary>

@@ -229,8 +229,7 @@ namespace J2735.Models
             // models already read stay in MessageModels.
             foreach (string msgFile in this.MessageFiles)
             {
-                var projectPathDir = Path.Combine(location, msgFile);
-                ReadMessageFile(projectPathDir);
+                ReadMessageFile(Path.Combine(location, msgFile));
             }
 
             this.ProjectStatus = ProjectStatusEnum.SAVED;
@@ -538,8 +537,8 @@ namespace J2735.Models
                                     // coordinates computed in the node pass.
                                     var intersectionPoint = Utilities.BezierCalculationUtility.PointFromIntersection(
                                             new System.Windows.Point(nodes[0].Coordinates.X, nodes[0].Coordinates.Y),
-                                            new System.Windows.Point(nodes[3].Coordinates.X, nodes[3].Coordinates.Y),
-                                            new System.Windows.Point(nodes[6].Coordinates.X, nodes[6].Coordinates.Y),
+                                            new System.Windows.Point(nodes[ConnectionTrajectoryaddGrpC.FIRST_MIDDLE_NODE_INDEX].Coordinates.X, nodes[ConnectionTrajectoryaddGrpC.FIRST_MIDDLE_NODE_INDEX].Coordinates.Y),
+                                            new System.Windows.Point(nodes[ConnectionTrajectoryaddGrpC.SECOND_MIDDLE_NODE_INDEX].Coordinates.X, nodes[ConnectionTrajectoryaddGrpC.SECOND_MIDDLE_NODE_INDEX].Coordinates.Y),
                                             new System.Windows.Point(nodes[9].Coordinates.X, nodes[9].Coordinates.Y));
                                     connection.ControlPoint = new System.Windows.Point(intersectionPoint.X, intersectionPoint.Y);
                                 }

@@ -137,8 +137,8 @@ namespace J2735.Utilities
         /// <param name="location">export location</param>
         public static void ExportMapemFile(MapMessageModel msgModel, string location)
         {
-            string messageFramePath = ProjectPathUtility.CreateMapemXerFilePath(location, msgModel);
-            Logger.GetLog().Info("Exporting message file: " + messageFramePath);
+            string mapemPath = ProjectPathUtility.CreateMapemXerFilePath(location, msgModel);
+            Logger.GetLog().Info("Exporting message file: " + mapemPath);
             // Connections with primary group 0 and a non-zero secondary group take the secondary
             // as SignalGroup and are flagged; all other connections keep their value.
             IterateOverConnectionsOfMsgModel(msgModel, connection =>
@@ -155,7 +155,7 @@ namespace J2735.Utilities
 
             try
             {
-                using (FileStream fs = File.Create(messageFramePath))
+                using (FileStream fs = File.Create(mapemPath))
                 {
                     // This must run after the substitution, because the MAPEM is built from the
                     // current SignalGroup values.

@@ -296,11 +296,11 @@ namespace J2735.Utilities
         {
             try
             {
-                string fileToCheck = "Text holder";
+                string probeText = "Text holder";
                 // A probe file WriteText.txt is written and then deleted, so an existing file with
                 // that name is removed. Only UnauthorizedAccessException gives false; other IO
                 // exceptions propagate.
-                File.WriteAllText(path + Path.DirectorySeparatorChar + "WriteText.txt", fileToCheck);
+                File.WriteAllText(path + Path.DirectorySeparatorChar + "WriteText.txt", probeText);
                 File.Delete(path + Path.DirectorySeparatorChar + "WriteText.txt");
                 return true;
             }
