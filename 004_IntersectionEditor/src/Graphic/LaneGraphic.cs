@@ -301,7 +301,7 @@ namespace IntersectionEditor.Graphic
 
             // The lane's first point (Dependencies[0]) decides which approach the lane belongs to.
             // Whichever approach polygon contains that point supplies the new approach number.
-            NodeFigure lastNodeFigure = laneFigure.Dependencies[0] as NodeFigure;
+            NodeFigure firstNodeFigure = laneFigure.Dependencies[0] as NodeFigure;
             if (propertyName.Equals(PropertyUtility.GetPropertyName(() => (this.DataContext as GenericLaneViewModel).IngressPath)))
             {
                 // The border style depends on both directions. The new value is used for ingress
@@ -320,7 +320,7 @@ namespace IntersectionEditor.Graphic
                 // figure collection.
                 foreach (ApproachFigure approachFigure in Drawing.Figures.OfType<ApproachFigure>().ToList())
                 {
-                    if (DynamicGeometry.Math.IsPointInPolygon(approachFigure.VertexCoordinates, new Point(lastNodeFigure.X, lastNodeFigure.Y)))
+                    if (DynamicGeometry.Math.IsPointInPolygon(approachFigure.VertexCoordinates, new Point(firstNodeFigure.X, firstNodeFigure.Y)))
                     {
                         ApproachViewModel approachVM = approachFigure.TopoGraphic.DataContext as ApproachViewModel;
                         newIngressApproachID = Convert.ToBoolean(newValue) ? approachVM.ApproachID : Convert.ToByte(0);
@@ -339,7 +339,7 @@ namespace IntersectionEditor.Graphic
                 recordActionList.Add(new ChangePropertyAction(pathLaneVM, pathLaneVM.GetType().GetProperty("EgressApproach"), newEgressApproachID));
                 foreach (ApproachFigure approachFigure in Drawing.Figures.OfType<ApproachFigure>().ToList())
                 {
-                    if (DynamicGeometry.Math.IsPointInPolygon(approachFigure.VertexCoordinates, new Point(lastNodeFigure.X, lastNodeFigure.Y)))
+                    if (DynamicGeometry.Math.IsPointInPolygon(approachFigure.VertexCoordinates, new Point(firstNodeFigure.X, firstNodeFigure.Y)))
                     {
                         ApproachViewModel approachVM = approachFigure.TopoGraphic.DataContext as ApproachViewModel;
                         newEgressApproachID = Convert.ToBoolean(newValue) ? approachVM.ApproachID : Convert.ToByte(0);

@@ -51,10 +51,10 @@ namespace IntersectionEditor.Graphic
                     dataContext.ChangePropertyDelegate -= ChangeViewModelProperty;
                     dataContext.SetSelectedDelegate -= ((ITopoObjectGraphic)this).SetSelected;
 
-                    NodeXYViewModel temp = dataContext as NodeXYViewModel;
-                    if (temp != null)
+                    NodeXYViewModel nodeXYVM = dataContext as NodeXYViewModel;
+                    if (nodeXYVM != null)
                     {
-                        temp.UpdateWidthDelegate -= UpdateNodeFigureWidth;
+                        nodeXYVM.UpdateWidthDelegate -= UpdateNodeFigureWidth;
                     }
                 }
                 dataContext = value;
@@ -63,10 +63,10 @@ namespace IntersectionEditor.Graphic
                     dataContext.ChangePropertyDelegate += ChangeViewModelProperty;
                     dataContext.SetSelectedDelegate += ((ITopoObjectGraphic)this).SetSelected;
 
-                    NodeXYViewModel temp = dataContext as NodeXYViewModel;
-                    if (temp != null)
+                    NodeXYViewModel nodeXYVM = dataContext as NodeXYViewModel;
+                    if (nodeXYVM != null)
                     {
-                        temp.UpdateWidthDelegate += UpdateNodeFigureWidth;
+                        nodeXYVM.UpdateWidthDelegate += UpdateNodeFigureWidth;
                     }
                 }
             }
@@ -117,7 +117,7 @@ namespace IntersectionEditor.Graphic
                 throw new InvalidPropertyException("Property " + propertyName + " is not writable");
             ChangePropertyAction changePropertyAction = null;
             ChangeFigurePropertyAction figurePropertyAction = null;
-            List<ChangeFigurePropertyAction> deltaElevFigureActions = null;
+            List<ChangeFigurePropertyAction> offsetFigureActions = null;
 
             NodeXYViewModel nodeVM = DataContext as NodeXYViewModel;
             NodeFigure nodeFigure = Figures[0] as NodeFigure;
@@ -202,11 +202,11 @@ namespace IntersectionEditor.Graphic
                 {
                     // Offset edits move the figure relative to the previous node and also move any
                     // grouped figures.
-                    deltaElevFigureActions = CreateFigureActions(nodeFigure, "X", tempPropValue);
+                    offsetFigureActions = CreateFigureActions(nodeFigure, "X", tempPropValue);
                 }
                 else if (propertyName.Equals(PropertyUtility.GetPropertyName(() => nodeVM.YOffset)))
                 {
-                    deltaElevFigureActions = CreateFigureActions(nodeFigure, "Y", tempPropValue);
+                    offsetFigureActions = CreateFigureActions(nodeFigure, "Y", tempPropValue);
                 }
                 else if (propertyName.Equals(PropertyUtility.GetPropertyName(()=>nodeVM.X)) ||
                          propertyName.Equals(PropertyUtility.GetPropertyName(()=>nodeVM.Y)))
@@ -245,9 +245,9 @@ namespace IntersectionEditor.Graphic
                     Drawing.ActionManager.RecordAction(figurePropertyAction);
                 }
 
-                if (deltaElevFigureActions != null && deltaElevFigureActions.Count>0)
+                if (offsetFigureActions != null && offsetFigureActions.Count>0)
                 {
-                    foreach (ChangeFigurePropertyAction figurePropertyAction2 in deltaElevFigureActions)
+                    foreach (ChangeFigurePropertyAction figurePropertyAction2 in offsetFigureActions)
                     {
                         Drawing.ActionManager.RecordAction(figurePropertyAction2);
                     }

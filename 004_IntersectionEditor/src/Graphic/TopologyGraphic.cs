@@ -585,7 +585,7 @@ namespace IntersectionEditor.Graphic
             byte laneID = (laneGraphicToRemove.DataContext as GenericLaneViewModel).LaneID;
 
             List<ConnectionGraphic> connGraphicsToRemove = new List<ConnectionGraphic>();
-            var singleFigures2 = new List<NodeFigure>();
+            var nodesLeftAloneInGroup = new List<NodeFigure>();
             List<DynamicGeometry.IFigure> removedFigures = new List<DynamicGeometry.IFigure>();
 
             LaneFigure laneFigure = laneGraphicToRemove.Figures[0] as LaneFigure;
@@ -615,7 +615,7 @@ namespace IntersectionEditor.Graphic
                 }
                 if (figuresOfGroup.Count == 1)
                 {
-                    singleFigures2.AddRange(figuresOfGroup);
+                    nodesLeftAloneInGroup.AddRange(figuresOfGroup);
                 }
             }
 
@@ -647,7 +647,7 @@ namespace IntersectionEditor.Graphic
                     gc.Parent.RemoveChildByAction(gc);
                 }
                 RemoveChildByAction(laneGraphicToRemove);
-                foreach (var figure in singleFigures2)
+                foreach (var figure in nodesLeftAloneInGroup)
                 {
                     var action = new ChangeFigurePropertyAction(figure, "GroupID", 0);
                     Drawing.ActionManager.RecordAction(action);

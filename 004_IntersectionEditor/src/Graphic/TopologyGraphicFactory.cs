@@ -443,7 +443,7 @@ namespace IntersectionEditor.Graphic
 
             // Stays null if the image cannot be read; the figure is still created without an image
             // and the error is only logged.
-            BitmapImage bi3 = null;
+            BitmapImage locationPlanImage = null;
 
             try
             {
@@ -454,13 +454,13 @@ namespace IntersectionEditor.Graphic
 
                 using (System.IO.FileStream fs = System.IO.File.OpenRead(fullFilePath))
                 {
-                    bi3 = new BitmapImage();
-                    bi3.BeginInit();
+                    locationPlanImage = new BitmapImage();
+                    locationPlanImage.BeginInit();
                     // OnLoad reads the whole image before the stream is disposed at the end of the
                     // using block; without it the bitmap would read from a closed file.
-                    bi3.CacheOption = BitmapCacheOption.OnLoad;
-                    bi3.StreamSource = fs;
-                    bi3.EndInit();
+                    locationPlanImage.CacheOption = BitmapCacheOption.OnLoad;
+                    locationPlanImage.StreamSource = fs;
+                    locationPlanImage.EndInit();
                 }
             }
             catch (Exception ex)
@@ -468,7 +468,7 @@ namespace IntersectionEditor.Graphic
                 Common.Logger.GetLog().Error(ex.Message, ex);
             }
 
-            LocationPlanFigure figure = TopologyFigureFactory.CreateLocationPlanFigure(drawing, bi3, new Point(context.X,context.Y), context.Width, context.Height, context.Rotation, context.KeepImageRatio);
+            LocationPlanFigure figure = TopologyFigureFactory.CreateLocationPlanFigure(drawing, locationPlanImage, new Point(context.X,context.Y), context.Width, context.Height, context.Rotation, context.KeepImageRatio);
 
             figure.TopoGraphic = locationPlanGraphic;
             locationPlanGraphic.Figures.Add(figure);

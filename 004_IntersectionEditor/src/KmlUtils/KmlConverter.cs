@@ -75,13 +75,13 @@ namespace IntersectionEditor.KmlUtils
             // At 40 degrees the distance is 85 km (53 miles). 
 
             double refPointLatitudeInRadian = refPoint.Coordinate.Latitude * (Math.PI / 180);
-            double degreeLatitude = Math.Cos(refPointLatitudeInRadian) * 111320;
+            double metresPerDegreeLongitude = Math.Cos(refPointLatitudeInRadian) * Common.GeoConstants.LENGTH_OF_1_DECIMAL_DEGREE_LAT_IN_METER;
 
-            double degreeLongitude = (node.Coordinates.Y / 100.0) / 111320;
-            double longitude = (node.Coordinates.X / 100.0) / degreeLatitude;
+            double latitude = (node.Coordinates.Y / 100.0) / Common.GeoConstants.LENGTH_OF_1_DECIMAL_DEGREE_LAT_IN_METER;
+            double longitude = (node.Coordinates.X / 100.0) / metresPerDegreeLongitude;
 
             Vector vector = new Vector();
-            vector.Latitude = refPoint.Coordinate.Latitude + degreeLongitude;
+            vector.Latitude = refPoint.Coordinate.Latitude + latitude;
             vector.Longitude = refPoint.Coordinate.Longitude + longitude;
             // Altitude comes only from the node's own elevation, divided by 10, not from the
             // reference point.

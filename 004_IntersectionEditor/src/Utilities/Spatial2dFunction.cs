@@ -88,8 +88,8 @@ namespace IntersectionEditor.Utilities
             var h = Math.Abs(OA * Math.Sin(angle));
             var w1 = 2 * h / Math.Abs(aCoordinate[0]);
 
-            var kkk = OA * Math.Cos(angle);
-            var w2 = 2 * kkk / Math.Abs(aCoordinate[1]);
+            var adjacentLeg = OA * Math.Cos(angle);
+            var w2 = 2 * adjacentLeg / Math.Abs(aCoordinate[1]);
 
             return new Point(w2, w1);
         }
@@ -114,10 +114,9 @@ namespace IntersectionEditor.Utilities
 
         public static double CalculateSegmentLength(Point firstPoint, Point lastPoint)
         {
-            var num0 = lastPoint.X - firstPoint.X;
-            var num1 = lastPoint.Y - firstPoint.Y;
-            var num2 = num0 * num0 + num1 * num1;
-            return Math.Sqrt(num2);
+            var deltaX = lastPoint.X - firstPoint.X;
+            var deltaY = lastPoint.Y - firstPoint.Y;
+            return Math.Sqrt(deltaX * deltaX + deltaY * deltaY);
         }
 
         public static double GetAngleOfTwoVector(Vector a, Vector b)

@@ -65,14 +65,13 @@ namespace IntersectionEditor.Graphic.Actions
 
         private void Move()
         {
-            // The variable names are swapped: originRatio is the target span and prevRatio is the
-            // current span between the move points.
-            Vector originRatio = nextMovePoint2 - nextMovePoint1;
-            Vector prevRatio = figure.MovePoint2.Coordinates - figure.MovePoint1.Coordinates;
+            // targetSpan lies between the new move points, currentSpan between the current ones.
+            Vector targetSpan = nextMovePoint2 - nextMovePoint1;
+            Vector currentSpan = figure.MovePoint2.Coordinates - figure.MovePoint1.Coordinates;
 
             // Width and height are scaled by the same factor, which keeps the aspect ratio of the
             // image.
-            double ratio = GetRatioOfRect(prevRatio, originRatio);
+            double ratio = GetRatioOfRect(currentSpan, targetSpan);
             newWidth = figure.Width * ratio;
             newHeight = figure.Height * ratio;
 
@@ -90,7 +89,7 @@ namespace IntersectionEditor.Graphic.Actions
             // Rotation is corrected by the angle between the current span and the target span.
             // From 90 degrees upward the correction is written as 360 minus the angle; below 90 it
             // is the negated angle. Either way the result is added to the current rotation.
-            double angle = Spatial2dFunction.GetAngleOfTwoVector(newMoveVector, originRatio);
+            double angle = Spatial2dFunction.GetAngleOfTwoVector(newMoveVector, targetSpan);
             if (angle >= 90)
             {
                 newRotation = 360 - Math.Abs(angle) + figure.Rotation;

@@ -396,8 +396,8 @@ namespace IntersectionEditor.Graphic.Behaviors
                 // pair. CalculateDeltaLaneWidth reads lanePair without a check.
                 BorderPointPair lanePair = resizing.BorderPointPairList
                     .FirstOrDefault(p => p.LaneBorderPoint1 == figureUnderMouse || p.LaneBorderPoint2 == figureUnderMouse);
-                double delta2 = CalculateDeltaLaneWidth(lanePair, newCoordinates);
-                var action = new ResizeAction(Drawing, lanePair, delta2);
+                double laneWidthDelta = CalculateDeltaLaneWidth(lanePair, newCoordinates);
+                var action = new ResizeAction(Drawing, lanePair, laneWidthDelta);
                 Drawing.ActionManager.RecordAction(action);
             }
 

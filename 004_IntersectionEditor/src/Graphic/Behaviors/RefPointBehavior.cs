@@ -232,10 +232,10 @@ namespace IntersectionEditor.Graphic.Behaviors
                 {
                     // The property name comes from an expression, so renaming the property keeps
                     // this in step.
-                    var innerNormalizationAction1 = new ChangePropertyAction(dataContext, PropertyUtility.GetPropertyName(() => dataContext.Latitude), result.Latitude, false);
-                    var innerNormalizationAction2 = new ChangePropertyAction(dataContext, PropertyUtility.GetPropertyName(() => dataContext.Longitude), result.Longitude, false);
-                    Drawing.ActionManager.RecordAction(innerNormalizationAction1);
-                    Drawing.ActionManager.RecordAction(innerNormalizationAction2);
+                    var latitudeAction = new ChangePropertyAction(dataContext, PropertyUtility.GetPropertyName(() => dataContext.Latitude), result.Latitude, false);
+                    var longitudeAction = new ChangePropertyAction(dataContext, PropertyUtility.GetPropertyName(() => dataContext.Longitude), result.Longitude, false);
+                    Drawing.ActionManager.RecordAction(latitudeAction);
+                    Drawing.ActionManager.RecordAction(longitudeAction);
                 }
 
                 (figureUnderMouse as RefPointFigure).MoveTo(new Point(0, 0));

@@ -266,9 +266,9 @@ namespace IntersectionEditor.Graphic.Figures
 
         public static BorderPointPair CreateBorderPointPair(Drawing drawing, IList<IFigure> dependencies)
         {
-            var figureDependencies = new BorderPointPair { Drawing = drawing, Dependencies = dependencies };
-            figureDependencies.Style = Map2xStyleManager.Instance.GetStyle(Map2xFigureType.BorderPoint);
-            return figureDependencies;
+            var borderPointPair = new BorderPointPair { Drawing = drawing, Dependencies = dependencies };
+            borderPointPair.Style = Map2xStyleManager.Instance.GetStyle(Map2xFigureType.BorderPoint);
+            return borderPointPair;
         }
 
         public static LaneBorderFigure CreateLaneBorderFigure(Drawing drawing, IList<IFigure> dependencies, bool bIngress, bool bEgress)

@@ -158,8 +158,8 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
             RemoveTempResultsIfNecessary();
             // Without a topology view model on the parent there is nowhere to attach the approach,
             // so the drawing stays open.
-            var approachViewModel = ParentGraphic.DataContext as AbstractTopologyViewModel;
-            if (approachViewModel == null)
+            var topologyViewModel = ParentGraphic.DataContext as AbstractTopologyViewModel;
+            if (topologyViewModel == null)
                 return;
 
             var newApproachFigure = TopologyFigureFactory.CreateApproachFigure(Drawing, FoundDependencies);

@@ -151,8 +151,8 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
             {
                 if (GetExpectedDependencyType() != null)
                 {
-                    var laneViewModel = ParentGraphic.DataContext as AbstractTopologyViewModel;
-                    double laneWidth = laneViewModel.LaneWidth;
+                    var topologyViewModel = ParentGraphic.DataContext as AbstractTopologyViewModel;
+                    double laneWidth = topologyViewModel.LaneWidth;
                     // Nodes take the lane width of the parent view model so they are drawn at that
                     // width.
                     underMouse = TopologyFigureFactory.CreateNodeFigure(Drawing, coordinates, laneWidth);
