@@ -50,7 +50,7 @@ namespace IntersectionEditor.Graphic
             // The graphic is registered and the view model child is added before the lane figure
             // is rebuilt, so data and drawing both contain the new point.
             NodeGraphics.Add(nodeGraphic.DataContext, nodeGraphic);
-            (this.DataContext as ITopologyObjectViewModel).AddChild(nodeGraphic.DataContext, index);
+            this.DataContext.AddChild(nodeGraphic.DataContext, index);
 
             // A node graphic's first figure is expected to be its NodeFigure.
             NodeFigure nodeFigure = (nodeGraphic.Figures[0] as NodeFigure);
@@ -71,7 +71,7 @@ namespace IntersectionEditor.Graphic
 
             nodeGraphic.RemoveFromDrawing();
 
-            (this.DataContext as ITopologyObjectViewModel).RemoveChild(nodeGraphic.DataContext);
+            this.DataContext.RemoveChild(nodeGraphic.DataContext);
 
             NodeGraphics.Remove(nodeGraphic.DataContext);
         }
@@ -177,7 +177,7 @@ namespace IntersectionEditor.Graphic
 
             connGraphic.AddToDrawing();
 
-            (this.DataContext as ITopologyObjectViewModel).AddChild(connGraphic.DataContext, index);
+            this.DataContext.AddChild(connGraphic.DataContext, index);
         }
 
         private void RemoveConnectionGraphic(ConnectionGraphic connGraphic)
@@ -188,7 +188,7 @@ namespace IntersectionEditor.Graphic
             // model child, then dictionary entry.
             connGraphic.RemoveFromDrawing();
             connGraphic.Parent = null;
-            (this.DataContext as ITopologyObjectViewModel).RemoveChild(connGraphic.DataContext);
+            this.DataContext.RemoveChild(connGraphic.DataContext);
             ConnectionGraphics.Remove(connGraphic.DataContext);
         }
 

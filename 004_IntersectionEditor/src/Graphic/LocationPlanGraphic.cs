@@ -47,13 +47,13 @@ namespace IntersectionEditor.Graphic
                 if (LocationPlanVm != null)
                 {
                     LocationPlanVm.ChangePropertyDelegate -= ChangeViewModelProperty;
-                    LocationPlanVm.SetSelectedDelegate -= ((ITopoObjectGraphic)this).SetSelected;
+                    LocationPlanVm.SetSelectedDelegate -= this.SetSelected;
                 }
                 LocationPlanVm = value as LocationPlanViewModel;
                 if (LocationPlanVm != null)
                 {
                     LocationPlanVm.ChangePropertyDelegate += ChangeViewModelProperty;
-                    LocationPlanVm.SetSelectedDelegate += ((ITopoObjectGraphic)this).SetSelected;
+                    LocationPlanVm.SetSelectedDelegate += this.SetSelected;
                 }
                 
             }

@@ -49,7 +49,7 @@ namespace IntersectionEditor.Graphic
                 if (dataContext != null)
                 {
                     dataContext.ChangePropertyDelegate -= ChangeViewModelProperty;
-                    dataContext.SetSelectedDelegate -= ((ITopoObjectGraphic)this).SetSelected;
+                    dataContext.SetSelectedDelegate -= this.SetSelected;
 
                     NodeXYViewModel nodeXYVM = dataContext as NodeXYViewModel;
                     if (nodeXYVM != null)
@@ -61,7 +61,7 @@ namespace IntersectionEditor.Graphic
                 if (dataContext != null)
                 {
                     dataContext.ChangePropertyDelegate += ChangeViewModelProperty;
-                    dataContext.SetSelectedDelegate += ((ITopoObjectGraphic)this).SetSelected;
+                    dataContext.SetSelectedDelegate += this.SetSelected;
 
                     NodeXYViewModel nodeXYVM = dataContext as NodeXYViewModel;
                     if (nodeXYVM != null)

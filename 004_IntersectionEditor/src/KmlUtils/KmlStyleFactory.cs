@@ -70,9 +70,7 @@ namespace IntersectionEditor.KmlUtils
         {
             var iconStyle = CreateIconStyle(iconAbgrColorCode, iconScale, iconUri);
             var labeStyle = CreateLabelStyle(labeScale);
-            var pointShapeStyle = CreateStyle(id, labeStyle, iconStyle, null);
-
-            return pointShapeStyle;
+            return CreateStyle(id, labeStyle, iconStyle, null);
         }
 
         /// <summary>
@@ -81,9 +79,7 @@ namespace IntersectionEditor.KmlUtils
         public static Style CreateLineShapeStyle(string id, string lineAbgrColorCode, double lineWidth)
         {
             var lineStyle = CreateLineStyle(lineAbgrColorCode, lineWidth);
-            var lineShapeStyle = CreateStyle(id, null, null, lineStyle);
-
-            return lineShapeStyle;
+            return CreateStyle(id, null, null, lineStyle);
         }
 
         public static Style CreateLineShapeStyle(string id, string lineAbgrColorCode, double lineWidth, bool lineLabelVisible, double labelScale)
@@ -93,9 +89,7 @@ namespace IntersectionEditor.KmlUtils
             // LabelVisibility takes a nullable bool, so passing true or false writes the value out
             // explicitly rather than leaving it unset.
             lineStyle.LabelVisibility = new Nullable<bool>(lineLabelVisible);
-            var lineShapeStyle = CreateStyle(id, labelStyle, null, lineStyle);
-
-            return lineShapeStyle;
+            return CreateStyle(id, labelStyle, null, lineStyle);
         }
 
         public static Pair CreatePair(StyleState state, Uri styleUri)
@@ -141,8 +135,7 @@ namespace IntersectionEditor.KmlUtils
                 highlightPair
             };
 
-            var styleMap = CreateStyleMap(id, generalNodePairs);
-            return styleMap;
+            return CreateStyleMap(id, generalNodePairs);
         }
 
         /// <summary>

@@ -195,8 +195,7 @@ namespace IntersectionEditor.Utilities
         public static double DistanceOfAPointToLine(Point a, Point b, Point c)
         {
             LineFunction function = new LineFunction(a, b);
-            var bc = CalculateSegmentLength(function.FindProjectionOfAPoint(c), c);
-            return bc;
+            return CalculateSegmentLength(function.FindProjectionOfAPoint(c), c);
         }
 
         /// <summary>

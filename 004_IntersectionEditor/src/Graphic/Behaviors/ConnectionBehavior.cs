@@ -195,7 +195,7 @@ namespace IntersectionEditor.Graphic.Behaviors
                 // The flag wraps the selection calls, so that the messages they publish are not
                 // handled here a second time.
                 isTriggeredByThis = true;
-                ((ITopologyFigure)figure).TopoGraphic.SetSelected(!figureUnderMouse.Selected, true);
+                figure.TopoGraphic.SetSelected(!figureUnderMouse.Selected, true);
                 List<IFigure> selectedFigureList = Drawing.GetSelectedFigures().ToList();
                 if (selectedFigureList.Count >= 1) (selectedFigureList[selectedFigureList.Count - 1] as ITopologyFigure).TopoGraphic.SetSelected(true, true);
                 isTriggeredByThis = false;

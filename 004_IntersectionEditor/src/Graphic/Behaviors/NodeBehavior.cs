@@ -78,7 +78,7 @@ namespace IntersectionEditor.Graphic.Behaviors
         {
             // The hit test uses raw coordinates, not snapped ones.
             coordinatesOnMouseDown = Coordinates(e, false, false, false);
-            figureUnderMouse = (Drawing.Figures as FigureList).HitTest(coordinatesOnMouseDown);
+            figureUnderMouse = Drawing.Figures.HitTest(coordinatesOnMouseDown);
             BehaviorType behaviorType = BehaviorType.NodeBehavior;
             // Figures that map to a different behavior hand the event over through the aggregator.
             // No transaction is started for them.
@@ -448,8 +448,7 @@ namespace IntersectionEditor.Graphic.Behaviors
 
             var newWidth = distanceBetweenProjectPointAndFixedLaneBorderPoint * ratio;
 
-            var deltaLaneWidth = newWidth - currentLaneWidth;
-            return deltaLaneWidth;
+            return newWidth - currentLaneWidth;
         }
 
         /// <summary>
@@ -1019,7 +1018,7 @@ namespace IntersectionEditor.Graphic.Behaviors
                 Transaction = null;
             }
             Drawing.RaiseConstructionStepComplete(new Drawing.ConstructionStepCompleteEventArgs { ConstructionComplete = true });
-            ((FigureList)Drawing.Figures).EnableAll();
+            Drawing.Figures.EnableAll();
         }
     }
 }

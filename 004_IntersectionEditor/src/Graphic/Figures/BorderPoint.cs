@@ -75,8 +75,7 @@ namespace IntersectionEditor.Graphic.Figures
         {
             Point pointA = this.Point(0);
             Point pointB = this.Point(1);
-            double segmentLength = CalculateSegmentLength(pointA, pointB);
-            return segmentLength;
+            return CalculateSegmentLength(pointA, pointB);
         }
 
         /// <summary>

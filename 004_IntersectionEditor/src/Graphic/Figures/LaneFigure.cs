@@ -151,9 +151,7 @@ namespace IntersectionEditor.Graphic.Figures
         /// </summary>
         public double GetHeight()
         {
-            BorderPointPair bpp0 = BorderPointPairList[0];
-            var length = bpp0.Distance();
-            return length;
+            return BorderPointPairList[0].Distance();
         }
 
         public void SetHeight(double value)

@@ -198,8 +198,7 @@ namespace IntersectionEditor.Graphic.Figures
 
         public override double[] ConvertToFigureCoordinate(Point position)
         {
-            double[] coordinates = Spatial2dFunction.ConvertToRectangleCoordinate(this.corners[0], this.corners[1], this.corners[2], this.corners[3], this.Coordinates, position, this.height, this.width);
-            return coordinates;
+            return Spatial2dFunction.ConvertToRectangleCoordinate(this.corners[0], this.corners[1], this.corners[2], this.corners[3], this.Coordinates, position, this.height, this.width);
         }
 
         public override void SetVisible(bool bIsVisible)

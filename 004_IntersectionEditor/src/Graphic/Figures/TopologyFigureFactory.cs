@@ -29,8 +29,7 @@ namespace IntersectionEditor.Graphic.Figures
             {
                 figureList.Add(CreateApproachControlPoint(drawing, p));
             }
-            ApproachFigure figure = CreateApproachFigure(drawing, figureList);
-            return figure;
+            return CreateApproachFigure(drawing, figureList);
         }
 
         public static RectangleFigure CreateRectangleFigure(Drawing drawing, Point center, double width, double height)

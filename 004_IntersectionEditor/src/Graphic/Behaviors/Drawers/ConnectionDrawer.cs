@@ -121,7 +121,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
         public override void MouseWheel(object sender, MouseWheelEventArgs e)
         {
             base.MouseWheel(sender, e);
-            Point coordinates = e.GetPosition((IInputElement)ParentCanvas);
+            Point coordinates = e.GetPosition(ParentCanvas);
             // Passes the inverse of the unit length as the zoom scale, so a unit length of 2 sends
             // 0.5.
             EventAggregator.PublishOnUIThread(new ZoomEventMessage(coordinates, 1 / Drawing.CoordinateSystem.UnitLength));

@@ -78,7 +78,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
         public override void MouseWheel(object sender, MouseWheelEventArgs e)
         {
             base.MouseWheel(sender, e);
-            Point coordinates = e.GetPosition((IInputElement)ParentCanvas);
+            Point coordinates = e.GetPosition(ParentCanvas);
             EventAggregator.PublishOnUIThread(new ZoomEventMessage(coordinates, 1 / Drawing.CoordinateSystem.UnitLength));
         }
 

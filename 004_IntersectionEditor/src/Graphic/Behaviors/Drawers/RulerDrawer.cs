@@ -80,8 +80,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
 
         protected override IEnumerable<IFigure> CreateFigures()
         {
-            var rulerLine = TopologyFigureFactory.CreateRulerLine(Drawing, FoundDependencies);
-            yield return rulerLine;
+            yield return TopologyFigureFactory.CreateRulerLine(Drawing, FoundDependencies);
         }
 
         #region event handling
@@ -312,7 +311,7 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
                 // pointer.
                 location.X = location.X + 3;
                 location.Y = location.Y + 3;
-                ((RulerText)TempRulerText).Text = TopologyFigureFactory.RecalculateMeasuredDistance(FoundDependencies) + "m";
+                TempRulerText.Text = TopologyFigureFactory.RecalculateMeasuredDistance(FoundDependencies) + "m";
                 TempRulerText.MoveTo(location);
                 Drawing.Recalculate();
             }
