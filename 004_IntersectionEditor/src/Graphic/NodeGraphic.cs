@@ -129,7 +129,7 @@ namespace IntersectionEditor.Graphic
             double lat = refPtLat * Math.PI / 180.0;
             // The longitude factor shrinks with the reference latitude. At 60 degrees, cos is 0.5,
             // giving 55660.
-            double factor = Math.Cos(lat) * 111320;
+            double factor = Math.Cos(lat) * Common.GeoConstants.LENGTH_OF_1_DECIMAL_DEGREE_LAT_IN_METER;
             bool newValueIsValid = true;
             // Uses the en-US format so a decimal point is parsed the same way whatever the user's
             // culture is.
@@ -169,7 +169,7 @@ namespace IntersectionEditor.Graphic
                     double deltaLat = tempPropValue - refPtLat;
                     // For example, a latitude 0.001 above the reference gives 0.001 * 111320 =
                     // 111.32, stored as Y.
-                    tempPropValue = deltaLat * 111320;
+                    tempPropValue = deltaLat * Common.GeoConstants.LENGTH_OF_1_DECIMAL_DEGREE_LAT_IN_METER;
                     //set new prop name and value to compute y coordinate
                     propertyName = PropertyUtility.GetPropertyName(() => nodeVM.Y);
                 }

@@ -160,7 +160,7 @@ namespace IntersectionEditor.Utilities
             var degrees2Radian = refpointLat * (Math.PI / 180);
             // Metres per degree of longitude at the reference latitude. At 60° this is 111320 ×
             // 0.5 = 55660, so 0.001° of longitude is about 55.7 m.
-            var delX_RefpointAngle = Math.Cos(degrees2Radian) * 111320;
+            var delX_RefpointAngle = Math.Cos(degrees2Radian) * Common.GeoConstants.LENGTH_OF_1_DECIMAL_DEGREE_LAT_IN_METER;
 
             // convert point Latitude to Cartesian Coordinate axis
             CultureInfo inv = new CultureInfo("en-US", false);
@@ -169,7 +169,7 @@ namespace IntersectionEditor.Utilities
             Y = Convert.ToDouble(location.X, inv.NumberFormat);
             valid = refpoint.LatitudeIsValid(Y);
             double deltaLatitude = Y - refpointLat;
-            Y = deltaLatitude * 111320; //delta with ref Point
+            Y = deltaLatitude * Common.GeoConstants.LENGTH_OF_1_DECIMAL_DEGREE_LAT_IN_METER; //delta with ref Point
             // Longitude is only read when the latitude passed; an invalid value of either kind
             // ends in InvalidOperationException.
             if (valid)

@@ -1,5 +1,6 @@
 using DynamicGeometry;
 using J2735.Models;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -15,7 +16,7 @@ namespace IntersectionEditor.Graphic.Figures
         public ApproachFigure()
         {
             this.ObjectType = ObjectType.Approach;
-            ZIndex = 400;
+            ZIndex = IntersectionEditorConstants.APPROACH_FIGURE_ZINDEX;
         }
 
         /// <summary>

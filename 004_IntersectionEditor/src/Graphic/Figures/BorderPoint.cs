@@ -4,6 +4,7 @@ using DynamicGeometry;
 using IntersectionEditor.Graphic.Styles;
 using IntersectionEditor.ViewModels.Data;
 using Math = System.Math;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -22,7 +23,7 @@ namespace IntersectionEditor.Graphic.Figures
             this.LaneBorderPoint1 = new LaneBorderPoint();
             this.LaneBorderPoint2 = new LaneBorderPoint();
             this.Children.Add(this.LaneBorderPoint1, this.LaneBorderPoint2);
-            this.ZIndex = 900;
+            this.ZIndex = IntersectionEditorConstants.LANE_POINT_ZINDEX;
             this.Visible = false;
         }
 

@@ -3,6 +3,7 @@ using IntersectionEditor.ViewModels.Data;
 using J2735.Models;
 using System.Windows;
 using System.Windows.Media;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -21,7 +22,7 @@ namespace IntersectionEditor.Graphic.Figures
         public ConnectionControlFigure()
         {
             ObjectType = ObjectType.CurveControl;
-            ZIndex = 950;
+            ZIndex = IntersectionEditorConstants.CONNECTION_CONTROL_FIGURE_ZINDEX;
         }
         /// <summary>
         /// This constructor leaves ZIndex at its default, unlike the parameterless one.

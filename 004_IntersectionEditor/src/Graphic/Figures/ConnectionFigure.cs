@@ -3,6 +3,7 @@ using IntersectionEditor.ViewModels.Data;
 using J2735.Models;
 using System.Collections.Generic;
 using System.Linq;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -41,7 +42,7 @@ namespace IntersectionEditor.Graphic.Figures
             this.ObjectType = ObjectType.Connection;
             this.ConnectionControlPointPair = new ConnectionControlPointPair();
             this.ConnectionControlFigure = new ConnectionControlFigure();
-            this.ZIndex = 850;
+            this.ZIndex = IntersectionEditorConstants.CONNECTION_FIGURE_ZINDEX;
         }
 
         public void SetVisible(bool bIsVisible)

@@ -1,4 +1,5 @@
 using DynamicGeometry;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -9,7 +10,7 @@ namespace IntersectionEditor.Graphic.Figures
     {
         public LaneBorderFigure() : base()
         {
-            ZIndex = 800;
+            ZIndex = IntersectionEditorConstants.LANE_BORDER_ZINDEX;
         }
     }
 }

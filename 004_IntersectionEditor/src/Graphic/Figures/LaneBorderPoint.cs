@@ -1,5 +1,6 @@
 using System.Windows;
 using DynamicGeometry;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -10,7 +11,7 @@ namespace IntersectionEditor.Graphic.Figures
     {
         public LaneBorderPoint()
         {
-            ZIndex = 900;
+            ZIndex = IntersectionEditorConstants.LANE_POINT_ZINDEX;
         }
         /// <summary>
         /// Only recentres the marker, skipping the base visual update.

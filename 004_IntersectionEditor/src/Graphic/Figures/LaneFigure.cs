@@ -5,6 +5,7 @@ using IntersectionEditor.Graphic.Figures;
 using J2735.Models;
 using System.Windows.Input;
 using System.Linq;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -78,7 +79,7 @@ namespace IntersectionEditor.Graphic.Figures
             Border = null;
             ObjectType = ObjectType.Lane;
             // Above the border (800), so the lane line draws over its outline.
-            ZIndex = 825;
+            ZIndex = IntersectionEditorConstants.LANE_LINE_ZINDEX;
         }
 
         public void SetVisible(bool bIsVisible)

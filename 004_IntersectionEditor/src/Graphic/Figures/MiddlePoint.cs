@@ -1,6 +1,7 @@
 using DynamicGeometry;
 using IntersectionEditor.Graphic.Styles;
 using System.Windows;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -11,7 +12,7 @@ namespace IntersectionEditor.Graphic.Figures
     {
         public MiddlePoint()
         {
-            this.ZIndex = 900;
+            this.ZIndex = IntersectionEditorConstants.LANE_POINT_ZINDEX;
         }
 
         public override void UpdateVisual()

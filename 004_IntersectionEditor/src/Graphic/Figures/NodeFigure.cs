@@ -12,6 +12,7 @@ using DynamicGeometry;
 using GuiLabs.Undo;
 
 using J2735.Models;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -109,7 +110,7 @@ namespace IntersectionEditor.Graphic.Figures
             {
                 this.shape.MouseEnter += this.OnMouseEnter;
             }
-            this.ZIndex = 900;
+            this.ZIndex = IntersectionEditorConstants.LANE_POINT_ZINDEX;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using J2735.Models;
 using System.Collections.Generic;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -17,7 +18,7 @@ namespace IntersectionEditor.Graphic.Figures
         public RefPointFigure(BitmapImage bitmapImage, bool drawResizePoint) : base(bitmapImage, drawResizePoint)
         {
             ObjectType = ObjectType.ReferencePoint;
-            ZIndex = 500;
+            ZIndex = IntersectionEditorConstants.REF_POINT_FIGURE_ZINDEX;
             // The handler is attached only if the base constructor already made the shape.
             if (Shape != null)
             {

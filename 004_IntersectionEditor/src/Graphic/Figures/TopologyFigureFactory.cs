@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using IntersectionEditor.Graphic.Styles;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Figures
 {
@@ -378,8 +379,8 @@ namespace IntersectionEditor.Graphic.Figures
             // The distance label sits 3 units right of and below the last ruler point.
             // Dependencies must be non-empty, and the last one a FreePoint.
             Point coordinates = (dependencies.Last() as FreePoint).Coordinates;
-            coordinates.X += 3;
-            coordinates.Y += 3;
+            coordinates.X += IntersectionEditorConstants.RULER_TEXT_COORDINATE_OFFSET_FROM_CURSOR;
+            coordinates.Y += IntersectionEditorConstants.RULER_TEXT_COORDINATE_OFFSET_FROM_CURSOR;
             // Shows the truncated distance with an "m" suffix; double.ToString follows the current
             // culture's decimal separator.
             var figure = new RulerText() { Drawing = drawing, Text = dMeasuredDistance.ToString()+"m",  Coordinates = coordinates};            

@@ -10,6 +10,7 @@ using Caliburn.Micro;
 using DynamicGeometry;
 using System.ComponentModel.Composition;
 using IntersectionEditor.Graphic.Figures;
+using IntersectionEditor.Constants;
 
 namespace IntersectionEditor.Graphic.Behaviors.Drawers
 {
@@ -309,8 +310,8 @@ namespace IntersectionEditor.Graphic.Behaviors.Drawers
                 location = AdjustCurrentCoordinates(location);
                 // The label is offset by 3 units from the cursor so it does not sit under the
                 // pointer.
-                location.X = location.X + 3;
-                location.Y = location.Y + 3;
+                location.X = location.X + IntersectionEditorConstants.RULER_TEXT_COORDINATE_OFFSET_FROM_CURSOR;
+                location.Y = location.Y + IntersectionEditorConstants.RULER_TEXT_COORDINATE_OFFSET_FROM_CURSOR;
                 TempRulerText.Text = TopologyFigureFactory.RecalculateMeasuredDistance(FoundDependencies) + "m";
                 TempRulerText.MoveTo(location);
                 Drawing.Recalculate();
