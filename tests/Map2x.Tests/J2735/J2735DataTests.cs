@@ -64,12 +64,16 @@ namespace Map2x.Tests.J2735
         public void ConnectionWithoutTrajectory_IsSavedExportedAndImportedWithoutOne()
         {
             var project = CreateProject(location);
-            project.MessageModels[0].Topologies[0].LaneSet.BackArray[0].AddChild(J2735Factory.CreateRemoteConnection(2, 3, 99, 4));
+            // Lane 2 of intersection 99 has the id of the local egress lane.
+            project.MessageModels[0].Topologies[0].LaneSet.BackArray[0].AddChild(J2735Factory.CreateRemoteConnection(2, 3, 99, 2));
             project.Write();
             var read = new ProjectModel();
             read.ReadProjectFile(location, project.ProjectFile);
             var connections = read.MessageModels.Single().Topologies.Single().LaneSet.BackArray[0].connectsTo.Connection;
             Assert.Equal(new[] { 10, 0 }, connections.Select(c => Nodes(c).Length));
+            // The remote connection is not bound to the local lane that has its lane id.
+            Assert.NotNull(connections[0].DesLane);
+            Assert.Null(connections[1].DesLane);
 
             read.MessageModels[0].ExportMAPEM(new ExportParameter { OutputPath = location });
             var trajectory = XDocument.Load(Path.Combine(location, "North.mapem.xer")).Descendants("ConnectionTrajectory-addGrpC").Single();
@@ -79,20 +83,6 @@ namespace Map2x.Tests.J2735
             imported.ImportMessageFromFile(Path.Combine(location, "North.mapem.xer"));
             connections = imported.MessageModels.Single().Topologies.Single().LaneSet.BackArray[0].connectsTo.Connection;
             Assert.Equal(new[] { 10, 0 }, connections.Select(c => Nodes(c).Length));
-        }
-
-        [Fact]
-        public void RemoteConnection_IsNotBoundToTheLocalLaneWithItsLaneId()
-        {
-            var project = CreateProject(location);
-            // Lane 2 of intersection 99 has the id of the local egress lane.
-            project.MessageModels[0].Topologies[0].LaneSet.BackArray[0].AddChild(J2735Factory.CreateRemoteConnection(2, 3, 99, 2));
-            project.Write();
-            var read = new ProjectModel();
-            read.ReadProjectFile(location, project.ProjectFile);
-            var connections = read.MessageModels.Single().Topologies.Single().LaneSet.BackArray[0].connectsTo.Connection;
-            Assert.NotNull(connections[0].DesLane);
-            Assert.Null(connections[1].DesLane);
         }
 
         [Fact]
