@@ -81,9 +81,11 @@ namespace DevExpress.Xpf.CodeView {
 		}
 
 		public void Execute(T parameter) {
+			// An ignored nested call returns before the try, so its finally does not clear the
+			// flag of the call still running.
+			if(PreventDeepRexecution && executing)
+				return;
 			try {
-				if(PreventDeepRexecution && executing)
-					return;
 				executing = true;
 				execute(parameter);
 			} catch(Exception ex) {

@@ -211,6 +211,10 @@ namespace J2735
             {
                 Restrictions.Remove(userType);
             }
+            else if (childObject is NodeXY nodeXY && this.nodeList?.Item is NodeSetXY nodeXYs)
+            {
+                nodeXYs.Remove(nodeXY);
+            }
             else
             {
                 throw new InvalidChildObjectException(string.Format("Invalid child object {0}", childObject));

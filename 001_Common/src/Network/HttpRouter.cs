@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Net;
+using System.Text;
 using System.Threading.Tasks;
 
 namespace Common.Network
@@ -15,6 +17,16 @@ namespace Common.Network
         public async Task<HttpWebResponse> RequestAsync(IEndPoint endpoint)
         {
             var request = buildRequest(endpoint);
+            if (endpoint.Task.BodyParams != null)
+            {
+                // The body parameters are joined as UrlEncoder joins the URL parameters.
+                var body = Encoding.UTF8.GetBytes(string.Join("&", endpoint.Task.BodyParams.Select(p => p.Key + "=" + p.Value)));
+                request.ContentType = "application/x-www-form-urlencoded";
+                using (var stream = await request.GetRequestStreamAsync())
+                {
+                    await stream.WriteAsync(body, 0, body.Length);
+                }
+            }
             var response = await request.GetResponseAsync();
             return (HttpWebResponse)response;
         }
@@ -33,6 +45,7 @@ namespace Common.Network
             // Without URL parameters the base URI is used unchanged, including any query it
             // already has.
             var httpWebRequest = (HttpWebRequest) HttpWebRequest.Create(uri);
+            httpWebRequest.Method = endpoint.HttpMethod.Method;
 
             if (endpoint.Headers != null)
             {

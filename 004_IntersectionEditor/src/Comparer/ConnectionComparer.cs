@@ -76,9 +76,10 @@ namespace IntersectionEditor.Comparer
                 }
                 else if (isCurrentSignalGroupInList)
                 {
-                    // The matched primary stays and the secondary takes the GeoJSON secondary,
-                    // even when that is 0. Current (3,5) with GeoJSON (3,0) becomes (3,0).
-                    if (connectionInCurrentLane.SecondarySignalGroup != connectionInGeoJSONLane.SecondarySignalGroup)
+                    // The matched primary stays and the secondary takes the other GeoJSON group,
+                    // even when that is 0. Current (3,5) with GeoJSON (3,0) becomes (3,0), with
+                    // GeoJSON (7,3) it becomes (3,7).
+                    if (connectionInCurrentLane.SignalGroup != connectionInGeoJSONLane.SecondarySignalGroup)
                     {
                         connectionInCurrentLane.SecondarySignalGroup = connectionInGeoJSONLane.SecondarySignalGroup;
                     }
@@ -90,8 +91,8 @@ namespace IntersectionEditor.Comparer
                 else if (isCurrentSecondarySignalGroupInList)
                 {
                     // The matched value stays in the secondary slot. Current (3,5) with GeoJSON
-                    // (5,7) becomes (7,5).
-                    if (connectionInCurrentLane.SignalGroup != connectionInGeoJSONLane.SecondarySignalGroup)
+                    // (5,7) or (7,5) becomes (7,5).
+                    if (connectionInCurrentLane.SecondarySignalGroup != connectionInGeoJSONLane.SecondarySignalGroup)
                     {
                         connectionInCurrentLane.SignalGroup = connectionInGeoJSONLane.SecondarySignalGroup;
                     }
@@ -181,9 +182,14 @@ namespace IntersectionEditor.Comparer
                 {
                     isCurrentSecondarySignalGroupInList = true;
                 }
+                // Both groups found: the apply path leaves them as they are.
+                if (isCurrentSignalGroupInList && isCurrentSecondarySignalGroupInList)
+                {
+                    return result;
+                }
                 if (isCurrentSignalGroupInList)
                 {
-                    if (connectionInCurrentLane.SecondarySignalGroup != connectionInGeoJSONLane.SecondarySignalGroup)
+                    if (connectionInCurrentLane.SignalGroup != connectionInGeoJSONLane.SecondarySignalGroup)
                     {
                         result += string.Format(Resources.MergeImportGeoJSONConnectionSecondarySignalGroupChangeMessage, connectionInGeoJSONLane.SecondarySignalGroup);
                         return result;
@@ -196,7 +202,7 @@ namespace IntersectionEditor.Comparer
                 }
                 if (isCurrentSecondarySignalGroupInList)
                 {
-                    if (connectionInCurrentLane.SignalGroup != connectionInGeoJSONLane.SecondarySignalGroup)
+                    if (connectionInCurrentLane.SecondarySignalGroup != connectionInGeoJSONLane.SecondarySignalGroup)
                     {
                         result += string.Format(Resources.MergeImportGeoJSONConnectionSignalGroupChangeMessage, connectionInGeoJSONLane.SecondarySignalGroup);
                         return result;

@@ -927,11 +927,10 @@ namespace IntersectionEditor.ViewModels
         /// </summary>
         private void SyncRefPointLocation(double lat, double lon)
         {
-            refPointLocation = new Location(lat, lon);
-
-            if (refPointLocation.Latitude < -90 || refPointLocation.Latitude > 90 ||
-                    refPointLocation.Longitude < -180 || refPointLocation.Longitude > 180)
+            if (lat < -90 || lat > 90 || lon < -180 || lon > 180)
                 throw new ArgumentOutOfRangeException();
+
+            refPointLocation = new Location(lat, lon);
 
             // The overlay is realigned against the old map center before the map is moved.
             // CenterAnimationCompleted realigns it again once the move has finished.

@@ -292,16 +292,14 @@ namespace Map2x.ViewModels
         {
             Logger.GetLog().Error(@$"Start archiving project |{projectModel.ProjectName}| at |{projectModel.Location}|. Path of output archive/file (defined by user) is |{archiveFilePath}|.");
 
-            if (File.Exists (archiveFilePath))
-            {
-                Logger.GetLog().Error(@$"File with path is |{archiveFilePath}| already exists -> delete it.");
-                // Any existing file at the chosen path is deleted before the try block, so an
-                // exception thrown here is not caught by the handlers below.
-                File.Delete (archiveFilePath);
-            }
-
             try
             {
+                if (File.Exists (archiveFilePath))
+                {
+                    Logger.GetLog().Error(@$"File with path is |{archiveFilePath}| already exists -> delete it.");
+                    File.Delete (archiveFilePath);
+                }
+
                 Logger.GetLog().Error(@$"Create a new file with path is |{archiveFilePath}|.");
                 using (FileStream fs = File.Create (archiveFilePath))
                 {

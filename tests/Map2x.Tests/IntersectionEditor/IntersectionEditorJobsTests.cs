@@ -80,6 +80,27 @@ namespace Map2x.Tests.IntersectionEditor
             Assert.Equal(4, current.LaneSet.BackArray.Single(l => l.laneID == 1).IngressApproach);
         }
 
+        /// <summary>
+        /// A connection with groups (3,5) keeps the group that the imported pair also holds and
+        /// takes the other imported group; with both groups held only the changed ID is told.
+        /// </summary>
+        [Fact]
+        public void MergeImport_KeepsTheSharedSignalGroupOfAConnection()
+        {
+            var (signalGroups, text) = MergeSignalGroups(7, 5, 1);
+            Assert.Equal((7, 5), signalGroups);
+            Assert.EndsWith(string.Format(Resources.MergeImportGeoJSONConnectionSignalGroupChangeMessage, 7), text);
+
+            (signalGroups, text) = MergeSignalGroups(7, 3, 1);
+            Assert.Equal((3, 7), signalGroups);
+            Assert.EndsWith(string.Format(Resources.MergeImportGeoJSONConnectionSecondarySignalGroupChangeMessage, 7), text);
+
+            (signalGroups, text) = MergeSignalGroups(5, 3, 2);
+            Assert.Equal((3, 5), signalGroups);
+            Assert.Equal(string.Format(Resources.MergeImportGeoJSONConnectionPropertyChangeNotifyMessage, 1, 2)
+                + string.Format(Resources.MergeImportGeoJSONConnectionIDChangeMessage, 2), text);
+        }
+
         [Fact]
         public void PropertyChange_IsUndoneAndRedoneThroughTheActionManager()
         {
@@ -119,6 +140,19 @@ namespace Map2x.Tests.IntersectionEditor
                 intersection.AddChild(lane);
             }
             return intersection;
+        }
+
+        /// <summary>
+        /// Merges an imported connection into a current one with ID 1 and groups (3,5), as
+        /// LaneComparer does: the text first, then the change.
+        /// </summary>
+        private static ((byte, byte), string) MergeSignalGroups(byte signalGroup, byte secondarySignalGroup, byte connectionID)
+        {
+            var current = new Connection { ConnectionID = 1, SignalGroup = 3, SecondarySignalGroup = 5 };
+            var imported = new Connection { ConnectionID = connectionID, SignalGroup = signalGroup, SecondarySignalGroup = secondarySignalGroup };
+            var text = ConnectionComparer.CompareConnectionAndGenerateText(imported, current, 1, 2);
+            ConnectionComparer.CompareConnectionAndApplyChange(imported, current);
+            return ((current.SignalGroup, current.SecondarySignalGroup), text);
         }
 
         private static void AssertPosition(double[] actual, double longitude, double latitude, double altitude)

@@ -163,6 +163,17 @@ namespace Map2x.Tests.J2735
         }
 
         [Fact]
+        public void RemovedTrajectoryNode_LeavesTheSavedTrajectory()
+        {
+            var connection = CreateProject(location).MessageModels[0].Topologies[0].LaneSet.BackArray[0].connectsTo.Connection[0];
+            var nodes = Nodes(connection).ToArray();
+
+            connection.RemoveChild(nodes[1]);
+
+            Assert.Equal(nodes.Where((node, i) => i != 1), connection.GenericLaneRegionalSEQUENCE.regExtValue.Item.nodes.NodeXY);
+        }
+
+        [Fact]
         public void ImportGeoJson_SavedTopologyKeepsConnectionTrajectory()
         {
             string file = Path.Combine(root, "crossing.geojson");
